@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class QuestIndicator : MonoBehaviour
+{
+
+	void Start () 
+	{
+	}
+
+	void Update () 
+	{
+		
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This stage adds no behaviour beyond GameView.
+/// </summary>
+public class Stage36Script : GameView {
+	
+}

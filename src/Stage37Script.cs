@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This stage adds no behaviour beyond CodeGameView.
+/// </summary>
+public class Stage37Script : CodeGameView {
+	
+}

@@ -1,0 +1,119 @@
+using UnityEngine;
+
+public class Stage47Script : GameView {
+	/// <summary>
+	/// The bulb takes water at the left end of the cart track and freezes at the right end.
+	/// </summary>
+	public GameObject water, cart, bulbWater, bulbIce, bulbWaterStick, bulbIceStick, stick, key;
+	GameObject currentObj;
+	bool isStickSet;
+	float cartLeftThresholdX = -1.354370f, cartRightThresholdX = 1.169181f;
+	
+	Vector3 stickBulbPosition = new Vector3 (0.167f, 1.581f, 0);
+	
+	float bulbIceStickDownY = 1.328f;
+	
+	public void OnValveClick(EventData eventData) {
+		// The valve works only with the cart at the left threshold, and its object is destroyed
+		// after one use.
+		if (cart.transform.position.x <= cartLeftThresholdX) {
+			water.SetActive(true);
+			// The water effect shows for one second.
+			Invoke("HideWater", 1f);
+			Destroy(eventData.EventObject);
+			
+			if (isStickSet) {
+				// With the stick already set, the water fills the stick version of the bulb.
+				currentObj = bulbWaterStick;
+				LeanTween.hide (stick);
+			} else {
+				currentObj = bulbWater;
+			}
+			
+			Singleton<SoundManager>.Instance.PlayWaterSound();
+			
+			LeanTween.alpha(currentObj, 1, 1);
+		}
+	}
+	
+	void HideWater() {
+		water.SetActive (false);
+	}
+	
+	public void OnCartEndDrag(EventData eventData) {
+		//Only move forward
+		if (cart.transform.position.x >= cartRightThresholdX && currentObj != null) {
+			if (currentObj.Equals (bulbWater) || currentObj.Equals (bulbWaterStick)) {
+				
+				if (isStickSet) {
+					// The key is parented to the frozen stick bulb so the two move together, and
+					// dragging is enabled once it fades in.
+					LeanTween.alpha (bulbIceStick, 1, 1).setOnComplete (() => {
+						bulbIceStick.GetComponent<DragTrigger>().enabled = true;
+						key.transform.parent = bulbIceStick.transform;
+						Singleton<SoundManager>.Instance.PlaySuccessSound();
+					});
+					LeanTween.hide (bulbWaterStick);
+					currentObj = bulbIceStick;
+				}else {
+					LeanTween.alpha (bulbIce, 1, 1);
+					LeanTween.hide (bulbWater);
+					currentObj = bulbIce;
+				}
+				
+			}
+		}
+		//But Back
+		if (cart.transform.position.x < cartRightThresholdX && currentObj != null && currentObj.Equals (bulbIce)) {
+			currentObj = bulbWater;
+			LeanTween.alpha (bulbWater, 1, 1);
+			LeanTween.hide (bulbIce);
+		}
+	}
+	
+	public void OnStickClick(EventData eventData) {
+		Inventory.AddItem (eventData.EventObject);
+	}
+	
+	public void OnBulbClick(EventData eventData) {
+		if (Inventory.SelectedItemIs ("stick")) {
+			// The stick goes into an empty bulb or a water-filled one only; it does not go into
+			// ice.
+			if (currentObj == null) {
+				isStickSet = true;
+				Inventory.RemoveSelectedItem ();
+				AddStickToBulb ();
+				Singleton<SoundManager>.Instance.PlaySuccessSound ();
+			} else if (currentObj.Equals (bulbWater)) { 
+				isStickSet = true;
+				Inventory.RemoveSelectedItem ();
+				LeanTween.alpha (bulbWater, 1, 1);
+				LeanTween.alpha (bulbWaterStick, 1, 1);
+				currentObj = bulbWaterStick;
+				Singleton<SoundManager>.Instance.PlaySuccessSound ();
+			}
+		}
+	}
+	
+	void AddStickToBulb () {
+		stick.SetActive (true);
+		stick.transform.localScale = Vector3.one;
+		stick.transform.parent = cart.transform;
+		stick.transform.localPosition = stickBulbPosition;
+	}
+	
+	void OnKeyClick(EventData eventData) {
+		Inventory.AddItem (eventData.EventObject);
+	}
+	
+	public override void OnDoorClick (EventData eventData)
+	{
+		// Before the door opens, only the selected key opens it.
+		if (isDoorOpened) {
+			base.OnDoorClick(eventData);
+		} else if (Inventory.SelectedItemIs ("key")) {
+			Inventory.RemoveSelectedItem ();
+			OpenDoors ();
+		}
+	}
+}

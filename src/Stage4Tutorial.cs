@@ -1,0 +1,25 @@
+using UnityEngine;
+using System.Collections;
+
+public class Stage4Tutorial : TutorialController
+{
+    bool shaked = false;
+    protected override void InitTutorial()
+    {
+        DeclarePhases(new TutorialPhase(FirstPhase));
+        // The flag is set on any shake, whether or not the phase is running.
+        GameView.OnShakeAction += delegate { shaked = true; };
+    }
+
+    IEnumerator FirstPhase()
+    {
+        ShowShake();
+        // Polls every 0.1 s until the player shakes.
+        while (!shaked)
+        {
+            yield return new WaitForSeconds(.1f);
+        }
+
+        EndTutorial();
+    }
+}
