@@ -1,4 +1,3 @@
-using Assets.Scripts.PersistentData;
 using System;
 using UnityEngine;
 using UnityEngine.Advertisements;

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.PersistentData;
 using GoogleMobileAds.Api;
 using UnityEngine;
 

@@ -9,7 +9,7 @@ public class BasicTrigger : MonoBehaviour
 {
     public GameObject CallRecipient;
     public string Tag;
-    protected EventData eventData;
+    protected EventData eventData = new EventData();
 
     protected virtual void OnEnable()
     {

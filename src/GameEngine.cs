@@ -182,6 +182,7 @@ public class GameEngine : Singleton<GameEngine>
         propertiesKeeper = new JsonPropertiesKeeper(PropertiesPath, save: true);
 
         LoadProperties();
+        SmartLocalization.LanguageManager.Instance.ChangeLanguage(Settings.Language);
 
         // Every balance change writes the whole properties file straight away.
         Keys.OnBalanceChanged += SaveProperties;
@@ -196,6 +197,8 @@ public class GameEngine : Singleton<GameEngine>
         miniGamesManager = new MiniGamesManager(this, properties.MinigamesData);
         fortuneWheelManager = new FortuneWheelManager(this);
         CurrentTime = gameObject.AddComponent<CurrentTime>();
+        FacebookManager = gameObject.AddComponent<FBManager>();
+        FacebookManager.Data = properties.FacebookData;
 
         // Notifications need the quest, minigame and wheel managers, so this comes after they are
         // created.

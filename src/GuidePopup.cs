@@ -78,8 +78,8 @@ public class GuidePopup : PopupBehaviour
     /// </summary>
     private void Awake()
     {
-        // Load revealed pages from state
-        numberOfRevealedPages = engine.Hints.BoughtPages[engine.GetCurrentLevelNumber()].Amount;
+        // Load revealed pages from state; entry 0 holds level 1
+        numberOfRevealedPages = engine.Hints.BoughtPages[engine.GetCurrentLevelNumber() - 1].Amount;
         
         inventory = GameObject.Find("Inventory").GetComponent<Inventory>();
 
@@ -440,7 +440,7 @@ public class GuidePopup : PopupBehaviour
     {
         numberOfRevealedPages++;
 
-        engine.Hints.BoughtPages[engine.GetCurrentLevelNumber()].Give(1);
+        engine.Hints.BoughtPages[engine.GetCurrentLevelNumber() - 1].Give(1);
     }
 
     private void OnCloseClick()

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Valtetia.Frontend.Events;
-using Valtetia.Frontend.UI.Buttons;
-using Valtetia.TypogenicText;
 
 /// <summary>
 /// Three-slot item bar plus the hint panel. Hint counters are mirrored from engine currencies

@@ -118,7 +118,7 @@ public class PurchaseManager
 	}
 
 	//Provide purchased items
-	public void OnQueryInventorySucceded(Inventory inventory)
+	public void OnQueryInventorySucceded(OnePF.Inventory inventory)
 	{
 		if (inventory == null)
 			return;

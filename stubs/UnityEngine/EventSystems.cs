@@ -177,8 +177,29 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
+    // Lays the children out in a grid of cells, row by row from the top left.
+    public class GridLayoutGroup : UnityEngine.EventSystems.UIBehaviour
+    {
+        public Vector2 cellSize = new Vector2(100, 100);
+        public Vector2 spacing;
+        public int constraintCount = 1;
+
+        internal void Arrange()
+        {
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                int column = i % System.Math.Max(1, constraintCount), row = i / System.Math.Max(1, constraintCount);
+                transform.GetChild(i).localPosition = new Vector3(column * (cellSize.x + spacing.x), -row * (cellSize.y + spacing.y), 0);
+            }
+        }
+    }
+
     public static class LayoutRebuilder
     {
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
+        public static void MarkLayoutForRebuild(RectTransform rect)
+        {
+            var grid = rect != null ? rect.GetComponent<GridLayoutGroup>() : null;
+            if (grid != null) grid.Arrange();
+        }
     }
 }

@@ -14,14 +14,16 @@ namespace UnityEngine
         private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static readonly object Skip = new object();
 
-        private static bool IsEngineType(Type t) { return t.Assembly == typeof(Object).Assembly; }
+        // The engine's own components (renderers, colliders, cameras...) are copied whole; scripts,
+        // the stand-ins' scripts among them, by the serialization rules.
+        private static bool IsEngineType(Type t) { return t.Assembly == typeof(Object).Assembly && !typeof(MonoBehaviour).IsAssignableFrom(t); }
 
         private static IEnumerable<FieldInfo> Fields(Type type, bool engineOwnsAll)
         {
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(Declared))
                 {
-                    if (f.IsInitOnly || f.IsLiteral) continue;
+                    if (f.IsInitOnly || f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (engineOwnsAll && IsEngineType(t)) { yield return f; continue; }
                     if (f.IsNotSerialized) continue;
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) yield return f;

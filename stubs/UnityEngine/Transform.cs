@@ -15,6 +15,7 @@ namespace UnityEngine
         public Vector3 localPosition = Vector3.zero;
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
+        public bool hasChanged = true;
 
         public Transform parent { get { return parentField; } set { SetParent(value, true); } }
 

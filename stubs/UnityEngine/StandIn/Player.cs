@@ -19,7 +19,7 @@ namespace UnityEngine.StandIn
         public static IList<AudioClip> PlayedSounds { get { return AudioSource.Played; } }
         public static bool QuitRequested { get { return Application.QuitRequested; } }
 
-        /// <summary>Destroys every object and forgets scenes, prefabs, time, input and logs.</summary>
+        /// <summary>Destroys every object and forgets scenes, prefabs, time, input, logs and what the other stand-ins recorded.</summary>
         public static void Reset()
         {
             World.Reset();
@@ -36,6 +36,12 @@ namespace UnityEngine.StandIn
             sortingLayers.Clear();
             sortingLayers.AddRange(new[] { "Default", "foreground", "light", "transition" });
             if (Application.persistentDataPath == null) Application.persistentDataPath = System.IO.Path.GetTempPath();
+            Facebook.StandIn.FacebookGraph.Reset();
+            OnePF.StandIn.BillingStore.Reset();
+            GoogleMobileAds.StandIn.AdMobHost.Reset();
+            UnityEngine.Advertisements.StandIn.UnityAdsHost.Reset();
+            GoogleAnalytics.StandIn.AnalyticsHits.Reset();
+            Valtetia.StandIn.PhoneNotifications.Reset();
         }
 
         public static string PersistentDataPath

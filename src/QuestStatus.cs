@@ -1,0 +1,8 @@
+public enum QuestStatus
+{
+    Closed,
+    Available,
+    InProgress,
+    Completed,
+    Rewarded
+}
