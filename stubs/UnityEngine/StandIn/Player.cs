@@ -71,6 +71,9 @@ namespace UnityEngine.StandIn
         /// <summary>Registers a prefab that Resources.Load finds under its path; built once, on first load.</summary>
         public static void RegisterPrefab(string path, Func<GameObject> build) { Resources.Prefabs[path] = build; }
 
+        /// <summary>Builds a prefab that a scene's field refers to: not in the scene, cloned by Instantiate.</summary>
+        public static GameObject Asset(Func<GameObject> build) { return World.BuildAsset(build); }
+
         /// <summary>Loads a scene at once, as the engine does at start.</summary>
         public static void LoadScene(string name) { World.LoadLevelNow(name); Check(); }
 
