@@ -25,6 +25,7 @@ public class MapView : BaseView
     public Popup ComingSoonPopup;
     public Popup FBMessagesPopup;
     public Popup FBHelpPopup;
+    public RatePopup RatePopup;
 
     public LocationPreview[] Locations;
 
@@ -43,6 +44,7 @@ public class MapView : BaseView
     /// in a session.
     /// </summary>
     private static bool isFirstLoad = true;
+    private static int openLevelsOnLastVisit;
 
     void Awake()
     {
@@ -62,6 +64,10 @@ public class MapView : BaseView
     protected override void Start()
     {
         base.Start();
+
+        // A level passed since the last map visit in this session may ask for a rating.
+        bool levelPassed = !isFirstLoad && gameEngine.OpenLevelsRaw > openLevelsOnLastVisit;
+        openLevelsOnLastVisit = gameEngine.OpenLevelsRaw;
 
         // The clouds part after a one second delay, and the cloud sound is timed to start with
         // them.
@@ -113,6 +119,11 @@ public class MapView : BaseView
             {
                 MiniGamesPopup.Show();
             }
+        }
+
+        if (levelPassed && !tutorialInProgress && !gameEngine.IsRated && Array.IndexOf(RatePopup.ShowInLevels, gameEngine.OpenLevelsRaw - 1) >= 0)
+        {
+            RatePopup.Show();
         }
 
         gameEngine.AdManager.HideBannerAd();

@@ -134,8 +134,9 @@ namespace UnityEngine.EventSystems
             return go;
         }
 
-        // One gesture: press at the first point, move through the others, release at the last.
-        internal void Deliver(IList<Vector2> screenPoints)
+        // One gesture: press at the first point, move through the others, release at the last; the
+        // host's step (a frame) runs after each move when given.
+        internal void Deliver(IList<Vector2> screenPoints, System.Action afterMove = null)
         {
             var data = new PointerEventData { position = screenPoints[0], pressPosition = screenPoints[0], eligibleForClick = true };
             var over = Hit(data);
@@ -161,6 +162,7 @@ namespace UnityEngine.EventSystems
                     }
                 }
                 Execute<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
+                if (afterMove != null) afterMove();
             }
             data.delta = Vector2.zero;
             Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));

@@ -176,15 +176,17 @@ namespace UnityEngine.StandIn
 
         // ---- touch ----
 
-        private static Camera CameraFor(Vector3 world)
+        // The camera a touch at the world point goes through: the deepest one with a raycaster whose
+        // screen holds the point and, for a touch on an object, that draws the object's layer.
+        private static Camera CameraFor(Vector3 world, int layer = -1)
         {
-            var cameras = Camera.allCameras.Where(c => c.GetComponent<BaseRaycaster>() != null).OrderByDescending(c => c.depth);
+            var cameras = Camera.allCameras.Where(c => c.GetComponent<BaseRaycaster>() != null && (layer < 0 || (c.cullingMask & (1 << layer)) != 0)).OrderByDescending(c => c.depth).ToList();
             foreach (var c in cameras)
             {
                 var s = c.WorldToScreenPoint(world);
                 if (s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height) return c;
             }
-            return Camera.main;
+            return layer >= 0 && cameras.Count > 0 ? cameras[0] : Camera.main;
         }
 
         private static Vector2 ToScreen(Camera camera, Vector3 world) { return camera.WorldToScreenPoint(world); }
@@ -195,12 +197,12 @@ namespace UnityEngine.StandIn
             return c != null ? c.bounds.center : go.transform.position;
         }
 
-        private static void Gesture(IList<Vector3> worldPoints)
+        private static void Gesture(IList<Vector3> worldPoints, int layer = -1, bool frameByFrame = false)
         {
             var system = EventSystem.current;
             if (system == null || !system.isActiveAndEnabled) { Frame(); return; }
-            var camera = CameraFor(worldPoints[0]);
-            system.Deliver(worldPoints.Select(p => ToScreen(camera, p)).ToList());
+            var camera = CameraFor(worldPoints[0], layer);
+            system.Deliver(worldPoints.Select(p => ToScreen(camera, p)).ToList(), frameByFrame ? (Action)Frame : null);
             Check();
             Frame();
         }
@@ -209,7 +211,7 @@ namespace UnityEngine.StandIn
         public static void Tap(Vector3 world) { Gesture(new[] { world }); }
 
         /// <summary>Taps the middle of an object's collider (or its position), then runs a frame.</summary>
-        public static void Tap(GameObject go) { Tap(PointOf(go)); }
+        public static void Tap(GameObject go) { Gesture(new[] { PointOf(go) }, go.layer); }
 
         public static void Tap(string objectName)
         {
@@ -218,17 +220,20 @@ namespace UnityEngine.StandIn
             Tap(go);
         }
 
-        /// <summary>Drags from one world point to another in a number of steps, then runs a frame.</summary>
-        public static void Drag(Vector3 from, Vector3 to, int steps = 10)
+        /// <summary>Drags from one world point to another in a number of steps, then runs a frame; frame by
+        /// frame, a frame runs after each step, as a finger moves.</summary>
+        public static void Drag(Vector3 from, Vector3 to, int steps = 10, bool frameByFrame = false) { Drag(from, to, steps, frameByFrame, -1); }
+
+        private static void Drag(Vector3 from, Vector3 to, int steps, bool frameByFrame, int layer)
         {
             var points = new List<Vector3>();
             for (int i = 0; i <= steps; i++) points.Add(Vector3.Lerp(from, to, (float)i / steps));
-            Gesture(points);
+            Gesture(points, layer, frameByFrame);
         }
 
-        public static void Drag(GameObject go, Vector3 to, int steps = 10) { Drag(PointOf(go), to, steps); }
+        public static void Drag(GameObject go, Vector3 to, int steps = 10, bool frameByFrame = false) { Drag(PointOf(go), to, steps, frameByFrame, go.layer); }
 
         /// <summary>Swipes from an object by a world offset.</summary>
-        public static void Swipe(GameObject go, Vector2 offset) { Drag(PointOf(go), PointOf(go) + (Vector3)offset, 3); }
+        public static void Swipe(GameObject go, Vector2 offset) { Drag(PointOf(go), PointOf(go) + (Vector3)offset, 3, false, go.layer); }
     }
 }
