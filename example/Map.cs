@@ -396,7 +396,8 @@ namespace Example
             return popup;
         }
 
-        private static void OnUILayer(GameObject go)
+        /// <summary>Puts the object and all below it on the UI layer, which the map's UI camera draws.</summary>
+        public static void OnUILayer(GameObject go)
         {
             go.layer = UILayer;
             foreach (Transform child in go.transform) OnUILayer(child.gameObject);

@@ -72,6 +72,7 @@ namespace Example
             Build.Trigger<ButtonScript>("btn", string.Empty, ok);
             foreach (var part in new[] { "phone", "hand", "highlight", "arrow" })
                 Build.Sprite(part, layer).SetActive(false);
+            Map.OnUILayer(layer);
             return layer;
         }
 
