@@ -20,6 +20,7 @@ public class Stage27Script : GameView
 	/// </summary>
 	protected override void Update()
 	{		
+		base.Update();
 		if (!isDoorOpened)
 		{
 			if (!LeanTween.isTweening(MugLeft))
