@@ -79,7 +79,8 @@ public class GameView : BaseView
     {
         if (Inventory.PausePopup.gameObject.activeSelf)
         {
-            Inventory.PausePopup.Hide();
+            // Time runs again before the popup hides, as its Play button does.
+            Inventory.PausePopup.OnPlayClick();
         }
         else
         {
