@@ -89,6 +89,8 @@ public class Stage34Script : GameView {
 		base.OpenDoors ();
 		// Matches the board exit from OnKeyClick.
 		LeanTween.moveLocalX (GameObject.Find ("board"), -4.45f, 1f).setEase (LeanTweenType.easeInBack);
-		GameObject.Find("Key").SetActive(false);
+		// The key is already gone from the scene when it was taken and used on the door.
+		GameObject key = GameObject.Find("Key");
+		if (key != null) key.SetActive(false);
 	}
 }

@@ -228,6 +228,15 @@ namespace UnityEngine.StandIn
 
         public static void Drag(GameObject go, Vector3 to, int steps = 10) { Drag(PointOf(go), to, steps); }
 
+        /// <summary>Drags through the world points in turn, in a number of steps between each two, then runs a frame.</summary>
+        public static void Drag(IList<Vector3> path, int steps = 10)
+        {
+            var points = new List<Vector3> { path[0] };
+            for (int p = 1; p < path.Count; p++)
+                for (int i = 1; i <= steps; i++) points.Add(Vector3.Lerp(path[p - 1], path[p], (float)i / steps));
+            Gesture(points);
+        }
+
         /// <summary>Swipes from an object by a world offset.</summary>
         public static void Swipe(GameObject go, Vector2 offset) { Drag(PointOf(go), PointOf(go) + (Vector3)offset, 3); }
     }
