@@ -46,9 +46,9 @@ namespace Tests
             });
         }
 
-        static GameObject Falling(string name, string onEnter, float x, float y)
+        static GameObject Falling(string name, string onClick, string onEnter, float x, float y)
         {
-            var go = Build.Click(name, name == "Key" ? "OnKeyClick" : "", UI, x, y);
+            var go = Build.Click(name, onClick, UI, x, y);
             go.AddComponent<Rigidbody2D>().isKinematic = true;
             go.AddComponent<CollisionTrigger>().CollisionEnter = onEnter;
             return go;
@@ -131,7 +131,7 @@ namespace Tests
                     pin.OnEndDragEvent = "OnDragEnd";
                     pin.Tag = i.ToString();
                 }
-                Falling("Key", "OnKeyEnter", 2f, 0f);
+                Falling("Key", "OnKeyClick", "OnKeyEnter", 2f, 0f);
                 Build.Sprite("floor", UI, 2f, -2f).AddComponent<BoxCollider2D>();
             });
             var key = Find("Key");
@@ -198,6 +198,7 @@ namespace Tests
         public void Rooms39And45ButtonCodesAfterAStrayPress()
         {
             Buttons<Stage39Script>(39, "abdhpfl", false);
+            Player.Run(1f);
             Buttons<Stage45Script>(45, "531402", true);
         }
 
@@ -221,7 +222,7 @@ namespace Tests
             {
                 Tab(v, "5921");
                 v.Owl = Build.Obj("Owl");
-                v.Cover = Falling("Cover", "OnCoverEnter", 1.5f, 2.5f);
+                v.Cover = Falling("Cover", "", "OnCoverEnter", 1.5f, 2.5f);
                 Build.Click("plafond", "OnPlafondClick", UI, -1.5f, 3f);
                 Build.Sprite("floor", UI, 1.5f, -2.5f).AddComponent<BoxCollider2D>();
             });
