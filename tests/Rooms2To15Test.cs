@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>Rooms 2 to 15 played through their own scripts, each with a harmless mistake.</summary>
-    public class RoomsATest : GameTest
+    public class Rooms2To15Test : GameTest
     {
         static bool Opened { get { return Camera.main.GetComponent<GameView>().IsDoorOpened(); } }
 
