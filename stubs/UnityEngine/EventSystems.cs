@@ -134,8 +134,8 @@ namespace UnityEngine.EventSystems
             return go;
         }
 
-        // One gesture: press at the first point, move through the others, release at the last.
-        internal void Deliver(IList<Vector2> screenPoints)
+        // One gesture: press at the first point (held while `held` runs), move through the others, release at the last.
+        internal void Deliver(IList<Vector2> screenPoints, System.Action held = null)
         {
             var data = new PointerEventData { position = screenPoints[0], pressPosition = screenPoints[0], eligibleForClick = true };
             var over = Hit(data);
@@ -143,6 +143,7 @@ namespace UnityEngine.EventSystems
             var press = Execute<IPointerDownHandler>(HandlerOf<IPointerDownHandler>(over), h => h.OnPointerDown(data));
             data.pointerPress = press ?? HandlerOf<IPointerClickHandler>(over);
             data.pointerDrag = HandlerOf<IDragHandler>(over);
+            if (held != null) held();
             for (int i = 1; i < screenPoints.Count; i++)
             {
                 data.delta = screenPoints[i] - data.position;

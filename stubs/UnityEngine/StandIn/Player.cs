@@ -195,12 +195,12 @@ namespace UnityEngine.StandIn
             return c != null ? c.bounds.center : go.transform.position;
         }
 
-        private static void Gesture(IList<Vector3> worldPoints)
+        private static void Gesture(IList<Vector3> worldPoints, Action held = null)
         {
             var system = EventSystem.current;
             if (system == null || !system.isActiveAndEnabled) { Frame(); return; }
             var camera = CameraFor(worldPoints[0]);
-            system.Deliver(worldPoints.Select(p => ToScreen(camera, p)).ToList());
+            system.Deliver(worldPoints.Select(p => ToScreen(camera, p)).ToList(), held);
             Check();
             Frame();
         }
@@ -217,6 +217,9 @@ namespace UnityEngine.StandIn
             if (go == null) throw new ArgumentException("No active object named " + objectName);
             Tap(go);
         }
+
+        /// <summary>Presses an object and holds it while the action runs (frames may pass), then releases it and runs a frame.</summary>
+        public static void Hold(GameObject go, Action whileHeld) { Gesture(new[] { PointOf(go) }, whileHeld); }
 
         /// <summary>Drags from one world point to another in a number of steps, then runs a frame.</summary>
         public static void Drag(Vector3 from, Vector3 to, int steps = 10)
