@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Rooms 46 to 60 played as a player would, through their doors (56 is the plain code tab room).</summary>
+    /// <summary>Rooms 46 to 60 played as a player would, through their doors (48, 54 and 60 share the tests of rooms 41, 39 and 45; 56 the plain code tab room's).</summary>
     public class Rooms46To60Test : GameTest
     {
         const string Letters = "abcdefghijkl";
@@ -16,8 +16,6 @@ namespace Tests
         static bool Open { get { return Camera.main.GetComponent<GameView>().IsDoorOpened(); } }
 
         static float Alpha(string name) { return Find(name).GetComponent<SpriteRenderer>().color.a; }
-
-        static float Angle(string name) { return (Find(name).transform.eulerAngles.z % 360 + 360) % 360; }
 
         static GameObject Hidden(string name) { var go = Build.Sprite(name); go.SetActive(false); return go; }
 
@@ -117,17 +115,14 @@ namespace Tests
             PassThroughDoor();
         }
 
-        [Fact] // Rooms 48 and 58: cells turned (by fifths, or by halves) to their states open the door; a cell turned past its last state comes round.
-        public void Rooms48And58TurnedCells()
+        [Fact] // Room 58: each tap turns a cell half round whatever its state; the cells set right open the door and lift the booth.
+        public void Room58CellsTurnedByHalves()
         {
-            Cells<Stage48Script>(48, 5, new[] { 1, 2, 4 }, s => Build.Sprite("ring"));
-            Press("Cell", "123", "111111223333");
-            Player.Run(0.2f);
-            Assert.Equal(72, Angle("Cell3"), 1);
-            PassThroughDoor();
             Cells<Stage58Script>(58, 2, new[] { 1, 1, 1 }, s => Build.Sprite("booth"));
             Press("Cell", "123", "12223");
-            Assert.Equal(180, Angle("Cell2"), 1);
+            Player.Run(1f);
+            Assert.Equal(180f, Find("Cell2").transform.eulerAngles.z, 1);
+            Assert.Equal(6.2f, Find("booth").transform.localPosition.y, 1);
             PassThroughDoor();
         }
 
@@ -258,18 +253,6 @@ namespace Tests
                 Player.Tap("Door");
             }
             PassThroughDoor();
-        }
-
-        [Fact] // Rooms 54 and 60: buttons pressed in the code's order open the door, whatever came before; 60 leads past the last level.
-        public void Rooms54And60ButtonCodes()
-        {
-            Room<Stage54Script>(54, s => Grid("b", "OnButtonClick", "123456789"));
-            Press("b", "123456789", "12123456789");
-            PassThroughDoor();
-            Room<Stage60Script>(60, s => { Grid("b", "OnButtonClick", Letters); Build.Sprite("clock"); });
-            Press("b", Letters, "dhedhekib");
-            PassThroughDoor();
-            Assert.Equal(60, Engine.OpenedLevel);
         }
 
         [Fact] // Room 55: the sliding cells set right lift the cap off the key, and only the key opens the door.

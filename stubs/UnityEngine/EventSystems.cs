@@ -134,8 +134,9 @@ namespace UnityEngine.EventSystems
             return go;
         }
 
-        // One gesture: press at the first point (held while `held` runs), move through the others, release at the last.
-        internal void Deliver(IList<Vector2> screenPoints, System.Action held = null)
+        // One gesture: press at the first point (held while `held` runs, when given), move through the
+        // others, release at the last; the host's step (a frame) runs after each move when given.
+        internal void Deliver(IList<Vector2> screenPoints, System.Action afterMove = null, System.Action held = null)
         {
             var data = new PointerEventData { position = screenPoints[0], pressPosition = screenPoints[0], eligibleForClick = true };
             var over = Hit(data);
@@ -162,6 +163,7 @@ namespace UnityEngine.EventSystems
                     }
                 }
                 Execute<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
+                if (afterMove != null) afterMove();
             }
             data.delta = Vector2.zero;
             Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
