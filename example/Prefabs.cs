@@ -28,17 +28,17 @@ namespace Example
             Player.RegisterPrefab("Prefabs/MiniGameEndPopup", () => Popup<MiniGameEndPopup>("MiniGameEndPopup", (p, content) =>
             {
                 p.RewardText = Build.Text("Reward", content);
-                Build.Click("OkBtn", "OnOkClick", content, 0, -1, recipient: p.gameObject);
-            }));
+                Build.Click("OkBtn", "OnOkClick", content, 0, -1, recipient: p.gameObject).GetComponent<SpriteRenderer>().sortingOrder = 1;
+            }, active: false));
             Player.RegisterPrefab("Prefabs/MiniGameInventory", MiniGameInventory);
             Player.RegisterPrefab("Prefabs/glow_circle", () => Build.Sprite("glow_circle"));
             Player.RegisterPrefab("Prefabs/FX/To Inventory FX", () => Build.Obj("To Inventory FX").AddComponent<ParticleSystem>().gameObject);
         }
 
-        /// <summary>A popup prefab: Background, Content, and what the filler adds to the content.</summary>
-        public static GameObject Popup<T>(string name, System.Action<T, GameObject> fill = null) where T : PopupBehaviour
+        /// <summary>A popup prefab: Background, Content, and what the filler adds to the content; inactive if it waits for its Show.</summary>
+        public static GameObject Popup<T>(string name, System.Action<T, GameObject> fill = null, bool active = true) where T : PopupBehaviour
         {
-            var popup = Build.Popup<T>(name, active: true);
+            var popup = Build.Popup<T>(name, active: active);
             if (fill != null) fill(popup, popup.transform.Find("Content").gameObject);
             return popup.gameObject;
         }
