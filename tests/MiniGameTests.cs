@@ -12,9 +12,32 @@ namespace Tests
     {
         static int Level(Type type) { return Engine.miniGamesManager.GetMinigameCurrentLevel(type); }
 
+        /// <summary>A saved game past the inn's story with these levels won, the last win that many seconds ago; then the map's minigames popup.</summary>
+        static void Inn(int coins, double secondsAgo, params int[] levels)
+        {
+            var saved = new Properties { StoryLinePhase = StoryLine.NewLocation, Money = new Currency(coins) };
+            for (int i = 0; i < levels.Length; i++)
+            {
+                saved.MinigamesData.currentLevel[(Type)i] = levels[i];
+                saved.MinigamesData.lastWinTime[(Type)i] = System.DateTime.UtcNow.AddSeconds(-secondsAgo);
+            }
+            new JsonPropertiesKeeper(GameEngine.PropertiesPath, true).Save(saved);
+            Player.LoadScene("MapScene");
+            Player.Frame();
+            Player.Tap("Mini Games House");
+            Player.Run(0.5f);
+        }
+
+        static MiniGamePreview Preview(string name) { return Find(name).GetComponent<MiniGamePreview>(); }
+
+        static void Win(Type type, int times)
+        {
+            for (int i = 0; i < times; i++) Engine.miniGamesManager.OnMinigameWin(type);
+        }
+
         static void Open(string scene, Type type, int level)
         {
-            for (int i = 0; i < level; i++) Engine.miniGamesManager.OnMinigameWin(type);
+            Win(type, level);
             Player.LoadScene(scene);
             Player.Frame();
         }
@@ -49,6 +72,7 @@ namespace Tests
         public void CardMoveInOrderWinsPaysAndReturnsToTheMap()
         {
             Player.SystemLanguage = SystemLanguage.Russian;
+            Engine.StoryLinePhase = StoryLine.NewLocation;
             Open("CardMoveGameScene", Type.CardMove, 0);
             var inventory = Object.FindObjectOfType<MiniGameInventory>();
             Assert.Equal("01", inventory.LevelNumberText.Text);
@@ -72,7 +96,7 @@ namespace Tests
             Assert.Equal("12", Find("MiniGameEndPopup(Clone)").GetComponent<MiniGameEndPopup>().RewardText.Text);
             Player.Run(0.4f);
             Player.Tap("OkBtn");
-            Assert.True(Player.RunUntil(() => Application.loadedLevelName == "MapScene"));
+            Assert.True(Player.RunUntil(() => GameObject.Find("MiniGamesPopup") != null));
         }
 
         [Fact]
@@ -125,12 +149,55 @@ namespace Tests
         [Fact]
         public void NotificationsTellTheSoonestCooldown()
         {
-            Open("LockPickingGameScene", Type.CardStack, 10);
-            Engine.miniGamesManager.OnMinigameWin(Type.LockPicking);
-            Engine.miniGamesManager.OnMinigameWin(Type.LockPicking);
-            Engine.miniGamesManager.OnMinigameWin(Type.CardMove);
+            Win(Type.CardStack, 10);
+            Win(Type.LockPicking, 2);
+            Win(Type.CardMove, 1);
             Player.Pause(true);
             Assert.InRange(PhoneNotifications.Pending.Single(n => n.Id == (int)Notification.MinigameReady).DelaySeconds, 295, 300);
+        }
+
+        [Fact]
+        public void PreviewsShowTheirLevelsAndPaidPlaySkipsTheCooldown()
+        {
+            Inn(50, 10, 1, 0, 0);
+            var card = Preview("CardMovePreview");
+            Assert.Equal("01", card.LevelView.Text);
+            Assert.Equal(12, card.RewardView.Amount);
+            Assert.Equal("Icon_Image", card.IconView.sprite.name);
+            Assert.Equal("Card Slide", card.NameView.Text);
+            Assert.True(card.ReadyView.activeSelf);
+            var lockPicking = Preview("LockPickingPreview");
+            Assert.Equal("02", lockPicking.LevelView.Text);
+            Assert.False(lockPicking.ReadyView.activeSelf);
+            Assert.StartsWith("00:04:", lockPicking.CountdownView.GetComponent<TypogenicText>().Text);
+            Assert.Equal(5, lockPicking.PriceView.Amount);
+
+            Player.Tap(lockPicking.OnCooldownView);
+            Assert.Equal(45, Engine.Money.Amount);
+            Assert.True(lockPicking.ReadyView.activeSelf);
+            Assert.True(Player.RunUntil(() => Application.loadedLevelName == "LockPickingGameScene"));
+        }
+
+        [Fact]
+        public void ShortCoinsOpenTheShopAndAllLevelsWonShowTheCompletedView()
+        {
+            Inn(4, 10, 1, 10, 0);
+            Assert.True(Preview("StackCardsPreview").CompleteView.activeSelf);
+            Player.Tap(Preview("LockPickingPreview").OnCooldownView);
+            Assert.Equal(4, Engine.Money.Amount);
+            Assert.True(Engine.CoinShopPopup.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void PlayStartsTheSceneOnceTheCooldownIsOver()
+        {
+            Inn(50, 298, 1, 0, 0);
+            var preview = Preview("LockPickingPreview");
+            Assert.False(preview.ReadyView.activeSelf);
+            System.Threading.Thread.Sleep(2100);
+            Player.Run(1f);
+            Player.Tap(preview.ReadyView);
+            Assert.True(Player.RunUntil(() => Application.loadedLevelName == "LockPickingGameScene"));
         }
     }
 }
