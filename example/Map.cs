@@ -283,6 +283,7 @@ namespace Example
             preview.PriceView = Countable("Price", preview.OnCooldownView);
             preview.CountdownView = Timer(preview.OnCooldownView, 0, -0.4f);
             preview.OnCooldownView.SetActive(false);
+            preview.ReadyView.SetActive(false);
         }
 
         private static SettingsPopup SettingsPopup(GameObject parent)

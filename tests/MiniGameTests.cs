@@ -183,6 +183,7 @@ namespace Tests
         {
             Inn(4, 10, 1, 10, 0);
             Assert.True(Preview("StackCardsPreview").CompleteView.activeSelf);
+            Player.Tap(Preview("StackCardsPreview").CompleteView);
             Player.Tap(Preview("LockPickingPreview").OnCooldownView);
             Assert.Equal(4, Engine.Money.Amount);
             Assert.True(Engine.CoinShopPopup.gameObject.activeSelf);
