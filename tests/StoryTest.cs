@@ -68,6 +68,9 @@ namespace Tests
             Assert.Equal("MapScene", Application.loadedLevelName);
             Tap("StackCardsPreview/PlayBtn/ReadyState");
             Scene("CardStackGameScene");
+            Player.LoadScene("LockPickingGameScene");
+            Player.Frame();
+            Assert.Equal(StoryLine.InnMapFinal, Engine.StoryLinePhase);
         }
 
         [Fact]
