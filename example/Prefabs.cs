@@ -19,7 +19,11 @@ namespace Example
             Player.RegisterPrefab("Prefabs/PausePopup", PausePopup);
             Player.RegisterPrefab("Prefabs/ErrorPopup", () => Popup<ErrorPopup>("ErrorPopup", (p, content) => p.MessageView = Build.Text("Message", content)));
             Player.RegisterPrefab("Prefabs/CheckConnectionPopup", () => Build.Sprite("CheckConnectionPopup").AddComponent<CheckConnectionPopup>().gameObject);
-            Player.RegisterPrefab("Prefabs/QuestItemPopup", () => Popup<QuestItemPopup>("QuestItemPopup", (p, content) => p.ItemView = Build.Sprite("Item", content).GetComponent<SpriteRenderer>()));
+            Player.RegisterPrefab("Prefabs/QuestItemPopup", () => Popup<QuestItemPopup>("QuestItemPopup", (p, content) =>
+            {
+                p.ItemView = Build.Sprite("Item", content).GetComponent<SpriteRenderer>();
+                Build.Trigger<ClosePopupButton>("CloseBtn", string.Empty, content, 2f, 3f);
+            }));
             Player.RegisterPrefab("Prefabs/VideoBannerRewardPopUp", () => Popup<VideoBannerRewardPopUp>("VideoBannerRewardPopUp", (p, content) =>
             {
                 p.RewardText = Build.Text("Reward", content);

@@ -199,5 +199,10 @@ public class GameView : BaseView
         {
             Destroy(data.EventObject);
         }
+        else
+        {
+            // The object stays in the room, but it is picked up only once.
+            Destroy(item);
+        }
     }
 }

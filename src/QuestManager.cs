@@ -163,6 +163,15 @@ public class QuestManager : INotificationSource
 			return;
         Quest quest = GetQuestById(ID);
 
+        // The quests before it in its chain are skipped too, so none of them stays in progress
+        foreach (Quest previous in quests)
+        {
+            if (previous.NextQuest == ID)
+            {
+                SkipQuest(previous.ID);
+            }
+        }
+
         ActiveQuest = null;
 
         //Mark the quest as Rewarded
