@@ -134,9 +134,9 @@ namespace UnityEngine.EventSystems
             return go;
         }
 
-        // One gesture: press at the first point, move through the others, release at the last; the
-        // host's step (a frame) runs after each move when given.
-        internal void Deliver(IList<Vector2> screenPoints, System.Action afterMove = null)
+        // One gesture: press at the first point (held while `held` runs, when given), move through the
+        // others, release at the last; the host's step (a frame) runs after each move when given.
+        internal void Deliver(IList<Vector2> screenPoints, System.Action afterMove = null, System.Action held = null)
         {
             var data = new PointerEventData { position = screenPoints[0], pressPosition = screenPoints[0], eligibleForClick = true };
             var over = Hit(data);
@@ -144,6 +144,7 @@ namespace UnityEngine.EventSystems
             var press = Execute<IPointerDownHandler>(HandlerOf<IPointerDownHandler>(over), h => h.OnPointerDown(data));
             data.pointerPress = press ?? HandlerOf<IPointerClickHandler>(over);
             data.pointerDrag = HandlerOf<IDragHandler>(over);
+            if (held != null) held();
             for (int i = 1; i < screenPoints.Count; i++)
             {
                 data.delta = screenPoints[i] - data.position;

@@ -197,12 +197,12 @@ namespace UnityEngine.StandIn
             return c != null ? c.bounds.center : go.transform.position;
         }
 
-        private static void Gesture(IList<Vector3> worldPoints, int layer = -1, bool frameByFrame = false)
+        private static void Gesture(IList<Vector3> worldPoints, int layer = -1, bool frameByFrame = false, Action held = null)
         {
             var system = EventSystem.current;
             if (system == null || !system.isActiveAndEnabled) { Frame(); return; }
             var camera = CameraFor(worldPoints[0], layer);
-            system.Deliver(worldPoints.Select(p => ToScreen(camera, p)).ToList(), frameByFrame ? (Action)Frame : null);
+            system.Deliver(worldPoints.Select(p => ToScreen(camera, p)).ToList(), frameByFrame ? (Action)Frame : null, held);
             Check();
             Frame();
         }
@@ -220,6 +220,9 @@ namespace UnityEngine.StandIn
             Tap(go);
         }
 
+        /// <summary>Presses an object and holds it while the action runs (frames may pass), then releases it and runs a frame.</summary>
+        public static void Hold(GameObject go, Action whileHeld) { Gesture(new[] { PointOf(go) }, go.layer, false, whileHeld); }
+
         /// <summary>Drags from one world point to another in a number of steps, then runs a frame; frame by
         /// frame, a frame runs after each step, as a finger moves.</summary>
         public static void Drag(Vector3 from, Vector3 to, int steps = 10, bool frameByFrame = false) { Drag(from, to, steps, frameByFrame, -1); }
@@ -232,6 +235,15 @@ namespace UnityEngine.StandIn
         }
 
         public static void Drag(GameObject go, Vector3 to, int steps = 10, bool frameByFrame = false) { Drag(PointOf(go), to, steps, frameByFrame, go.layer); }
+
+        /// <summary>Drags through the world points in turn, in a number of steps between each two, then runs a frame.</summary>
+        public static void Drag(IList<Vector3> path, int steps = 10)
+        {
+            var points = new List<Vector3> { path[0] };
+            for (int p = 1; p < path.Count; p++)
+                for (int i = 1; i <= steps; i++) points.Add(Vector3.Lerp(path[p - 1], path[p], (float)i / steps));
+            Gesture(points);
+        }
 
         /// <summary>Swipes from an object by a world offset.</summary>
         public static void Swipe(GameObject go, Vector2 offset) { Drag(PointOf(go), PointOf(go) + (Vector3)offset, 3, false, go.layer); }
