@@ -94,6 +94,14 @@ namespace Example
             return popup;
         }
 
+        /// <summary>Draws a popup above the room: its Background at the order, everything else in it just above.</summary>
+        public static GameObject Raise(GameObject popup, int order)
+        {
+            foreach (var renderer in popup.GetComponentsInChildren<SpriteRenderer>(true))
+                renderer.sortingOrder = renderer.gameObject.name == "Background" ? order : order + 1;
+            return popup;
+        }
+
         public static AudioClip Clip(string name)
         {
             return new AudioClip { name = name, length = 0.5f };

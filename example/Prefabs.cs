@@ -84,7 +84,7 @@ namespace Example
             popup.Content = Build.Obj("Content", root);
             Build.Trigger<PausePopupButton>("PlayBtn", "OnPlayClick", popup.Content, 0, 1, recipient: root);
             Build.Trigger<PausePopupButton>("MenuBtn", "OnMenuClick", popup.Content, 0, 0, recipient: root);
-            return root;
+            return Build.Raise(root, 100);
         }
 
         private static GameObject MiniGameInventory()

@@ -47,7 +47,7 @@ namespace Example
             Build.Click("PauseBtn", "OnPauseClick", root, 2f, 0, recipient: root);
             Build.Click("RestartBtn", "OnRestartClick", root, 2f, 0.6f, recipient: root);
 
-            inventory.OpenHelpBtn = Build.Click("OpenHelpBtn", "OnHelpClick", root, -1.4f, 0.6f, recipient: root);
+            inventory.OpenHelpBtn = Build.Click("open", "OnHelpClick", Build.Obj("HelpButton", root, -1.4f, 0.6f), recipient: root);
             inventory.OpenHelpBtn.AddComponent<TileScript>().TileTexture = Resources.Load<Texture2D>("help_button");
             inventory.panel = Build.Obj("panel", root, 0, 0.121f);
             inventory.panel.SetActive(false);
@@ -56,9 +56,11 @@ namespace Example
             inventory.passButton = HintButton("PassBtn", "OnPassClick", inventory.panel, -0.5f);
             inventory.flashlightButton = HintButton("FlashlightBtn", "OnFlashlightClick", inventory.panel, 0.5f);
             inventory.codelightButton = HintButton("CodelightBtn", "OnCodelightClick", inventory.panel, 1.5f);
-            Build.Click("InfoBtn", "OnInfoClick", inventory.panel, 2f, 0.6f, recipient: root);
+            Build.Click("info", "OnInfoClick", inventory.panel, 2f, 0.6f, recipient: root);
 
             inventory.InfoPopup = Build.Popup<InfoPopup>("InfoPopup", root);
+            Build.Trigger<ClosePopupButton>("CloseBtn", string.Empty, inventory.InfoPopup.transform.Find("Content").gameObject, 2f, 3.5f);
+            Build.Raise(inventory.InfoPopup.gameObject, 40);
             inventory.GuidePopup = GuidePopup(root);
             inventory.GuideShop = Shops.Hint<GuideShopProvider>("GuideShop", root);
             inventory.PassShop = Shops.Hint<PassShopProvider>("PassShop", root);
@@ -105,6 +107,7 @@ namespace Example
             popup.previous = Build.Click("previous", "OnPreviousClick", root, -1.5f, -1.84f, recipient: root);
             popup.next = Build.Click("next", "OnNextClick", root, 1.5f, -1.84f, recipient: root);
             Build.Click("CloseBtn", "OnCloseClick", root, 2f, 2f, recipient: root);
+            Build.Raise(root, 40);
             root.SetActive(false);
             return popup;
         }

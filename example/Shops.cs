@@ -11,16 +11,17 @@ namespace Example
         /// <summary>A hint shop: a ShopPopUp with the hint provider P beside it.</summary>
         public static ShopPopUp Hint<P>(string name, GameObject parent = null) where P : AbstractShopProvider
         {
-            return Shop<ShopPopUp, P>(name, parent);
+            return Shop<ShopPopUp, P>(name, parent, 60);
         }
 
         /// <summary>The coin shop.</summary>
         public static ShopPopUp Coins(GameObject parent = null)
         {
-            return Shop<CoinShopPopup, CoinShopProvider>("CoinShop", parent);
+            return Shop<CoinShopPopup, CoinShopProvider>("CoinShop", parent, 80);
         }
 
-        private static ShopPopUp Shop<T, P>(string name, GameObject parent) where T : ShopPopUp where P : AbstractShopProvider
+        /// <summary>A shop drawn at the order (above the room and the shops under it), its items just above.</summary>
+        private static ShopPopUp Shop<T, P>(string name, GameObject parent, int order) where T : ShopPopUp where P : AbstractShopProvider
         {
             var popup = Build.Popup<T>(name, parent);
             popup.gameObject.AddComponent<P>();
@@ -30,31 +31,28 @@ namespace Example
             var grid = items.AddComponent<GridLayoutGroup>();
             grid.cellSize = new Vector2(1.2f, 1f);
             grid.constraintCount = 2;
-            popup.ShopItem = ItemPrefab;
+            popup.ShopItem = Build.Raise(ItemPrefab, order);
             Build.Trigger<ClosePopupButton>("CloseBtn", string.Empty, popup.transform.Find("Content").gameObject, 2f, 3.5f);
+            Build.Raise(popup.gameObject, order);
             return popup;
         }
 
-        private static GameObject itemPrefab;
-
-        /// <summary>One shop entry: back, icon, title, price with its currency sign; a tap sends OnShopItemClick.</summary>
+        /// <summary>One shop entry (a prefab, one for each shop): back, icon, title, price with its currency sign; a tap sends OnShopItemClick.</summary>
         public static GameObject ItemPrefab
         {
             get
             {
-                if (itemPrefab == null)
-                    itemPrefab = Player.Asset(() =>
-                    {
-                        var go = Build.Click("ShopItem", "OnShopItemClick", size: 0.9f);
-                        var item = go.AddComponent<ShopItem>();
-                        item.BackImage = Build.Sprite("Back", go).GetComponent<SpriteRenderer>();
-                        item.IconImage = Build.Sprite("Icon", go).GetComponent<SpriteRenderer>();
-                        item.TitleText = Build.Text("Title", go, 0, 0.3f);
-                        item.PriceText = Build.Text("Price", go, 0, -0.3f);
-                        item.Currency = Build.Sprite("Currency", go, 0.3f, -0.3f);
-                        return go;
-                    });
-                return itemPrefab;
+                return Player.Asset(() =>
+                {
+                    var go = Build.Click("ShopItem", "OnShopItemClick", size: 0.9f);
+                    var item = go.AddComponent<ShopItem>();
+                    item.BackImage = Build.Sprite("Back", go).GetComponent<SpriteRenderer>();
+                    item.IconImage = Build.Sprite("Icon", go).GetComponent<SpriteRenderer>();
+                    item.TitleText = Build.Text("Title", go, 0, 0.3f);
+                    item.PriceText = Build.Text("Price", go, 0, -0.3f);
+                    item.Currency = Build.Sprite("Currency", go, 0.3f, -0.3f);
+                    return go;
+                });
             }
         }
     }

@@ -60,7 +60,9 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (var go in Roots.ToArray()) DestroyNow(go);
+            // An OnDestroy may create objects (a singleton asked for again): those go too.
+            for (int pass = 0; pass < 10 && Roots.Count > 0; pass++)
+                foreach (var go in Roots.ToArray()) DestroyNow(go);
             Roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); timers.Clear();
             pendingDestroys.Clear(); pendingAwake.Clear(); Scenes.Clear(); SceneOrder.Clear(); Errors.Clear();
             pendingLevel = null; deferDepth = 0; assetDepth = 0;
