@@ -45,6 +45,7 @@ namespace Tests
             Player.Run(0.5f);
             Assert.True(inventory.IsFull() && !inventory.ContainsItem("C"));
             Player.Tap("Slot2");
+            Assert.True(inventory.SelectedItemIs("A") && Find("Slot2/highlight").activeSelf);
             Player.Tap("Slot2");
             Assert.Equal("", inventory.GetSelectedItem());
             Player.Tap("Slot1");
@@ -60,6 +61,7 @@ namespace Tests
         {
             var view = Room<GameView>(5);
             Player.Tap("PauseBtn");
+            Assert.Equal(1f, Time.timeScale);
             Player.Run(0.5f);
             Assert.True(Shown(view.Inventory.PausePopup) && Time.timeScale == 0);
             Player.Tap("PlayBtn");
