@@ -182,7 +182,7 @@ namespace Tests
             Engine.StoryLinePhase = StoryLine.WheelIntro;
             var view = Room<Stage9Script>(9);
             Engine.Hints.PassCount.Give(1);
-            Tap("Door", "OpenHelpBtn");
+            Tap("Door", "open");
             Player.Run(0.5f);
             Tap("PassBtn", "Door");
             Assert.NotNull(view.GetComponent<WheelIntroTutorial>());
