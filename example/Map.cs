@@ -7,6 +7,7 @@
 // locations lie further down.
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -317,11 +318,13 @@ namespace Example
         {
             var popup = Popup<FacebookHelpPopup>("FBHelpPopup", parent);
             var content = Content(popup);
-            popup.AllFriendsTab = Build.Sprite("Selected", Build.Click("AllTab", "OnTabClick", content, -1f, 3f, "all", popup.gameObject));
-            popup.AppFriendsTab = Build.Sprite("Selected", Build.Click("AppTab", "OnTabClick", content, 1f, 3f, "app", popup.gameObject));
+            Build.Click("AllTab", "OnTabClick", content, -1f, 3f, "all", popup.gameObject);
+            Build.Click("AppTab", "OnTabClick", content, 1f, 3f, "app", popup.gameObject);
+            popup.AllFriendsLayout = FriendsTab("AllFriends", content, -1f);
+            popup.AppFriendsLayout = FriendsTab("AppFriends", content, 1f);
+            popup.AllFriendsTab = popup.AllFriendsLayout.transform.parent.gameObject;
+            popup.AppFriendsTab = popup.AppFriendsLayout.transform.parent.gameObject;
             popup.AppFriendsTab.SetActive(false);
-            popup.AllFriendsLayout = Build.Obj("AllFriends", content, 0, 1.5f);
-            popup.AppFriendsLayout = Build.Obj("AppFriends", content, 0, 1.5f);
             popup.LoadingView = Build.Sprite("Loading", content);
             popup.LoadingView.SetActive(false);
             popup.ConnectView = Build.Obj("ConnectView", content);
@@ -344,6 +347,24 @@ namespace Example
             return popup;
         }
 
+        /// <summary>A tab's page, shown while the tab is selected: its mark under the tab's button and the list of its friends.</summary>
+        private static GameObject FriendsTab(string name, GameObject content, float x)
+        {
+            var page = Build.Obj(name + "Tab", content);
+            Build.Sprite("Selected", page, x, 3f);
+            return List(name, page, new Vector2(3f, 0.7f));
+        }
+
+        /// <summary>A list that lays out its entries in a column from its top, one cell apart.</summary>
+        private static GameObject List(string name, GameObject parent, Vector2 cell)
+        {
+            var list = new GameObject(name, typeof(RectTransform));
+            list.transform.SetParent(parent.transform, false);
+            list.transform.localPosition = new Vector3(0, 1.5f, 0);
+            list.AddComponent<GridLayoutGroup>().cellSize = cell;
+            return list;
+        }
+
         private static FBMessagesPopup FBMessagesPopup(GameObject parent, FacebookHelpPopup invite, FBMailboxBtn mailbox)
         {
             var popup = Popup<FBMessagesPopup>("FBMessagesPopup", parent);
@@ -357,7 +378,7 @@ namespace Example
             popup.LoadingView.SetActive(false);
             popup.NoMessagesView = Build.Text("NoMessages", content).gameObject;
             popup.NoMessagesView.SetActive(false);
-            popup.MessagesView = Build.Obj("Messages", content, 0, 1.5f);
+            popup.MessagesView = List("Messages", content, new Vector2(4f, 0.9f));
             popup.GiftMessageSample = MessageSample("GiftMessage");
             popup.RequestMessageSample = MessageSample("RequestMessage");
             popup.SelectAllTick = Build.Sprite("Tick", Build.Click("SelectAllBtn", "OnSelectAllClick", content, -1.5f, -2.5f, recipient: popup.gameObject));

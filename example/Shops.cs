@@ -23,6 +23,7 @@ namespace Example
         private static ShopPopUp Shop<T, P>(string name, GameObject parent) where T : ShopPopUp where P : AbstractShopProvider
         {
             var popup = Build.Popup<T>(name, parent);
+            popup.transform.Find("Background").GetComponent<SpriteRenderer>().sortingOrder = -1;
             popup.gameObject.AddComponent<P>();
             var items = new GameObject("Items", typeof(RectTransform));
             items.transform.SetParent(popup.transform.Find("Content"), false);
@@ -52,6 +53,8 @@ namespace Example
                         item.TitleText = Build.Text("Title", go, 0, 0.3f);
                         item.PriceText = Build.Text("Price", go, 0, -0.3f);
                         item.Currency = Build.Sprite("Currency", go, 0.3f, -0.3f);
+                        // On the UI layer, which the map's UI camera draws (a room's camera draws every layer).
+                        foreach (var t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = Map.UILayer;
                         return go;
                     });
                 return itemPrefab;

@@ -59,6 +59,7 @@ public class FBMailboxBtn : MonoBehaviour
         if (currentCount == count)
             return;
 
+        LeanTween.cancel(MessagesBadge);
         if (count > 0)
         {
             MessagesCount.Text = count.ToString();

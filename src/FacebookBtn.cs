@@ -20,6 +20,7 @@ public class FacebookBtn : MonoBehaviour
         }
         else
         {
+            manager.OnLoggedInAction -= OnLoggedInForClick;
             manager.OnLoggedInAction += OnLoggedInForClick;
             manager.Login();
         }

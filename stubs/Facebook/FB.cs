@@ -1,12 +1,15 @@
 // Stand-in for the Facebook SDK for Unity: FB (init, login, logout, Graph API calls, app requests,
 // feed posts) and FBResult. It talks to no server: a local user signs in, and the Graph calls are
 // answered from the in-memory graph in Facebook.StandIn.FacebookGraph, which the host or a test fills.
-// Callbacks run at once, before the call returns.
+// Init completes at once; the other calls do their work at once but answer on a later frame, as the
+// SDK's own game object receives the platform's answers: the callbacks wait for its next Update.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Facebook;
 using Facebook.StandIn;
+using UnityEngine;
 
 public delegate void InitDelegate();
 
@@ -105,6 +108,7 @@ public static class FB
 
     internal static void Reset()
     {
+        FacebookCallbacks.Pending.Clear();
         IsInitialized = false;
         IsLoggedIn = false;
         AccessToken = string.Empty;
@@ -113,7 +117,39 @@ public static class FB
 
     private static void Reply(FacebookDelegate callback, string text, string error)
     {
-        if (callback != null) callback(new FBResult(text, error));
+        if (callback == null) return;
+        var result = new FBResult(text, error);
+        FacebookCallbacks.Post(() => callback(result));
+    }
+}
+
+namespace Facebook.StandIn
+{
+    /// <summary>The SDK's game object: it raises the answers that were waiting when a frame began.</summary>
+    public class FacebookCallbacks : MonoBehaviour
+    {
+        internal static readonly List<Action> Pending = new List<Action>();
+        private static FacebookCallbacks instance;
+
+        internal static void Post(Action answer)
+        {
+            Pending.Add(answer);
+            if (instance == null)
+            {
+                instance = new GameObject("UnityFacebookSDKPlugin").AddComponent<FacebookCallbacks>();
+                DontDestroyOnLoad(instance.gameObject);
+            }
+        }
+
+        private void Update()
+        {
+            for (int n = Pending.Count; n > 0 && Pending.Count > 0; n--)
+            {
+                var answer = Pending[0];
+                Pending.RemoveAt(0);
+                answer();
+            }
+        }
     }
 }
 

@@ -179,7 +179,8 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
-    // Lays the children out in a grid of cells, row by row from the top left.
+    // Lays the active children out in a grid of cells, row by row from the top left: when a rebuild
+    // is asked, and after each frame's updates, as the engine rebuilds a layout whose children changed.
     public class GridLayoutGroup : UnityEngine.EventSystems.UIBehaviour
     {
         public Vector2 cellSize = new Vector2(100, 100);
@@ -188,12 +189,17 @@ namespace UnityEngine.UI
 
         internal void Arrange()
         {
-            for (int i = 0; i < transform.childCount; i++)
+            int i = 0;
+            foreach (Transform child in transform)
             {
+                if (!child.gameObject.activeSelf) continue;
                 int column = i % System.Math.Max(1, constraintCount), row = i / System.Math.Max(1, constraintCount);
-                transform.GetChild(i).localPosition = new Vector3(column * (cellSize.x + spacing.x), -row * (cellSize.y + spacing.y), 0);
+                child.localPosition = new Vector3(column * (cellSize.x + spacing.x), -row * (cellSize.y + spacing.y), 0);
+                i++;
             }
         }
+
+        private void LateUpdate() { Arrange(); }
     }
 
     public static class LayoutRebuilder
