@@ -76,6 +76,7 @@ namespace Example
             OnUILayer(root);
             view.ShopPopUp = Shops.Coins();
             OnUILayer(view.ShopPopUp.gameObject);
+            OnUILayer(view.ShopPopUp.ShopItem);
             return view;
         }
 
@@ -284,6 +285,7 @@ namespace Example
             preview.PriceView = Countable("Price", preview.OnCooldownView);
             preview.CountdownView = Timer(preview.OnCooldownView, 0, -0.4f);
             preview.OnCooldownView.SetActive(false);
+            preview.ReadyView.SetActive(false);
         }
 
         private static SettingsPopup SettingsPopup(GameObject parent)

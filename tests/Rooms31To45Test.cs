@@ -31,7 +31,7 @@ namespace Tests
             TapEach(code, "Digit");
         }
 
-        static void Cells<T>(int level, int states, int[] current, int[] correct) where T : CellGameView
+        static void Cells<T>(int level, int states, int[] current, int[] correct, string extra = null) where T : CellGameView
         {
             Room<T>(level, v =>
             {
@@ -43,6 +43,7 @@ namespace Tests
                     cell.CellStatesCount = states;
                     cell.StatesImages = new[] { Build.Blank };
                 }
+                if (extra != null) Build.Sprite(extra);
             });
         }
 
@@ -195,18 +196,24 @@ namespace Tests
         }
 
         [Fact]
-        public void Rooms39And45ButtonCodesAfterAStrayPress()
+        public void Rooms39_45_54_60ButtonCodesAfterAStrayPress()
         {
             Buttons<Stage39Script>(39, "abdhpfl", false);
             Player.Run(1f);
             Buttons<Stage45Script>(45, "531402", true);
+            Player.Run(1f);
+            Buttons<Stage54Script>(54, "123456789", true);
+            Player.Run(1f);
+            Buttons<Stage60Script>(60, "dhekib", true);
+            Assert.Equal(60, Engine.OpenedLevel);
         }
 
         static void Buttons<T>(int level, string code, bool tagged) where T : GameView
         {
             Room<T>(level, v =>
             {
-                foreach (char c in code) Build.Trigger<ButtonScript>(tagged ? "button" + c : c.ToString(), "OnButtonClick", UI, code.IndexOf(c) * 0.6f - 1.8f, -1.5f, c.ToString());
+                foreach (char c in code) Build.Trigger<ButtonScript>(tagged ? "button" + c : c.ToString(), "OnButtonClick", UI, code.IndexOf(c) % 6 * 0.6f - 1.8f, -1.5f - code.IndexOf(c) / 6 * 0.6f, c.ToString());
+                if (level == 60) Build.Sprite("clock");
             });
             string prefix = tagged ? "button" : "";
             TapEach(code.Substring(1, 2) + code.Substring(0, code.Length - 1), prefix);
@@ -237,7 +244,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Room41CellsTurnAQuarterPerStateAndHideWhenSolved()
+        public void Rooms41And48CellsTurnAStepPerStateAndHideWhenSolved()
         {
             var correct = new int[16];
             correct[0] = 1;
@@ -250,6 +257,15 @@ namespace Tests
             Taps("Cell2", 3);
             Player.Run(2f);
             Assert.Null(GameObject.Find("Cell16"));
+            PassThroughDoor();
+            Player.Run(1f);
+            Cells<Stage48Script>(48, 5, new int[3], new[] { 1, 0, 4 }, "ring");
+            Taps("Cell1", 6);
+            Taps("Cell3", 3);
+            Assert.False(Opened);
+            Taps("Cell3");
+            Player.Run(0.3f);
+            Assert.Equal(72f, Find("Cell3").transform.eulerAngles.z, 1);
             PassThroughDoor();
         }
 
