@@ -21,6 +21,7 @@ namespace Tests
             Ok();
             Ok();
             Ok();
+            Assert.InRange(Find("hand").transform.position.x, 1.2f, 1.6f);
             Player.PressBack();
             Tap("FortuneWheel");
             Assert.False(Shown(map.ExitPopup) || Shown(map.LockedHousePopup));

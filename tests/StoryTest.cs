@@ -1,3 +1,4 @@
+using System.Linq;
 using Example;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -93,6 +94,7 @@ namespace Tests
             var tutorial = room.gameObject.AddComponent<T>();
             Player.Run(0.7f);
             Assert.False(tutorial.IsComplete);
+            Assert.True(new[] { "hand", "phone", "highlight", "highlight_wall" }.Any(n => GameObject.Find(n) != null), "nothing is shown");
             return tutorial;
         }
 
