@@ -14,6 +14,7 @@ namespace Example
             Player.RegisterScene("SplashScene", Splash);
             Map.Register();
             Rooms.Register();
+            Wheel.Register();
         }
 
         private static void Splash()

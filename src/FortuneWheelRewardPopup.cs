@@ -24,6 +24,9 @@ public class FortuneWheelRewardPopup : Popup
 
     public void OnConsumeClick()
     {
+        // A tap while the popup animates (a second tap as it hides) gives nothing.
+        if (IsAnimating)
+            return;
         GameEngine engine = GameEngine.Instance;
         switch (reward.ItemId)
         {

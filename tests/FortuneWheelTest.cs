@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Issue 6: the fortune wheel scene.</summary>
+    public class FortuneWheelTest : GameTest
+    {
+        [Fact]
+        public void TheStoryStepSpinsThenTheRewardIsGivenOnceAndTheCooldownRuns()
+        {
+            using var ntp = new Ntp().Answer();
+            Engine.StoryLinePhase = StoryLine.WheelMap;
+            Player.LoadScene("FortuneWheelScene");
+            Player.Run(0.1f);
+            Assert.Equal(StoryLine.WheelInner, Engine.StoryLinePhase);
+            Player.Tap("ReadyView");
+            Assert.Contains(Player.PlayedSounds, c => c.name == "Spinning");
+            Assert.Contains("\"LastSpinTime\": \"2030-01-01T12:00:0", File.ReadAllText(GameEngine.PropertiesPath));
+            Player.Run(5);
+            Assert.Equal(StoryLine.WheelMapFinal, Engine.StoryLinePhase);
+            Player.Tap("ConsumeBtn");
+            Assert.True(Player.RunUntil(() => Application.loadedLevelName == "MapScene"));
+
+            Player.LoadScene("FortuneWheelScene");
+            Player.Run(1.1f);
+            Assert.False(Find("SpinButton").transform.Find("ReadyView").gameObject.activeSelf);
+            Assert.StartsWith("11:59:5", Find("OnCooldownView").GetComponent<TypogenicText>().Text);
+            Engine.LastSpinTime = Engine.LastSpinTime.AddSeconds(-GameEngine.FortuneWheelCooldown);
+            Player.LoadScene("FortuneWheelScene");
+            Player.Frame();
+            var view = Camera.main.GetComponent<FortuneWheelView>();
+            FortuneWheel.Sector reward = null;
+            view.Wheel.OnSpinFinished += r => reward = r;
+            var balances = new Dictionary<string, Currency> { ["coins"] = Engine.Money, ["pass"] = Engine.Hints.PassCount,
+                ["flashlight"] = Engine.Hints.FlashlightCount, ["codelight"] = Engine.Hints.CodelightCount, ["ink"] = Engine.Hints.GuideCount };
+            var before = new Dictionary<string, int>();
+            foreach (var b in balances) before[b.Key] = b.Value.Amount;
+            Player.Tap("ReadyView");
+            Assert.True(view.Wheel.IsSpinning);
+            Assert.True(Player.RunUntil(() => reward != null, 6));
+            Player.Run(0.5f);
+            Assert.Same(ItemSprites.GetSprite(reward.ItemId), view.RewardPopup.RewardView.sprite);
+            Assert.Equal(reward.Amount.ToString(), view.RewardPopup.AmountText.Text);
+            Player.Tap("ConsumeBtn");
+            Player.Tap("ConsumeBtn");
+            foreach (var b in balances) Assert.Equal(before[b.Key] + (b.Key == reward.ItemId ? reward.Amount : 0), b.Value.Amount);
+        }
+
+        [Fact]
+        public void OnAnUnsyncedClockASpinShowsTheConnectionPopupAndSyncsInstead()
+        {
+            using var ntp = new Ntp();
+            Player.LoadScene("FortuneWheelScene");
+            Player.Run(8);
+            ntp.Answer();
+            Player.Tap("ReadyView");
+            var popup = UnityEngine.Object.FindObjectOfType<CheckConnectionPopup>();
+            Assert.NotNull(popup);
+            Assert.True(Engine.CurrentTime.IsSynced);
+            Assert.False(Camera.main.GetComponent<FortuneWheelView>().Wheel.IsSpinning);
+            Player.Run(1);
+            Assert.True(popup == null);
+            Player.Tap("ReadyView");
+            Assert.True(Camera.main.GetComponent<FortuneWheelView>().Wheel.IsSpinning);
+        }
+    }
+}

@@ -1,0 +1,111 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Valtetia.StandIn;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The game's NTP host mapped to a free local port; Answer() answers there with Time (+0.5 s).</summary>
+    sealed class Ntp : IDisposable
+    {
+        public static readonly DateTime Time = new DateTime(2030, 1, 1, 12, 0, 0);
+        public readonly int Port;
+        UdpClient udp;
+
+        public Ntp()
+        {
+            using (var probe = new UdpClient(0)) Port = ((IPEndPoint)probe.Client.LocalEndPoint).Port;
+            Environment.SetEnvironmentVariable("GAME_HOSTS", "pool.ntp.org=127.0.0.1:" + Port);
+        }
+
+        public Ntp Answer()
+        {
+            udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, Port));
+            var answer = new byte[48];
+            ulong seconds = (ulong)(Time - new DateTime(1900, 1, 1)).TotalSeconds;
+            for (int i = 0; i < 4; i++) answer[43 - i] = (byte)(seconds >> 8 * i);
+            answer[44] = 0x80;
+            Task.Run(() => { try { for (var from = new IPEndPoint(0, 0); ; udp.Send(answer, 48, from)) udp.Receive(ref from); } catch (Exception) { } });
+            return this;
+        }
+
+        public void Dispose()
+        {
+            if (udp != null) udp.Close();
+            Environment.SetEnvironmentVariable("GAME_HOSTS", null);
+        }
+    }
+
+    /// <summary>Issue 15: network time, local notifications, ads and analytics.</summary>
+    public class ServicesTest : GameTest
+    {
+        static double Since(DateTime time) { return (Engine.CurrentTime.Value - time).TotalSeconds; }
+
+        [Fact]
+        public void TheClockTakesTheNtpTransmitTimeAndAdvancesWithRealTime()
+        {
+            using var ntp = new Ntp().Answer();
+            Assert.True(Engine.CurrentTime.IsSynced);
+            Assert.InRange(Since(Ntp.Time), 0.49, 0.51);
+            Player.Run(2);
+            Assert.InRange(Since(Ntp.Time), 2.49, 2.52);
+        }
+
+        [Fact]
+        public void WithoutAnswerTheDeviceClockServesAndTheQueryIsRetried1_5SecondsLater()
+        {
+            using var ntp = new Ntp();
+            Assert.InRange(Since(DateTime.UtcNow), -1, 1);
+            Player.Run(1.4f);
+            ntp.Answer();
+            Assert.True(Player.RunUntil(() => Engine.CurrentTime.IsSynced, 0.2f));
+            Assert.InRange(Time.realtimeSinceStartup, 1.49, 1.53);
+        }
+
+        [Fact]
+        public void AfterFiveTriesOnlyARequestSuchAsTheFacebookLoginSyncsAgain()
+        {
+            using var ntp = new Ntp();
+            Assert.False(Engine.CurrentTime.IsSynced);
+            Player.Run(6.5f);
+            ntp.Answer();
+            Player.Run(3);
+            Assert.False(Engine.CurrentTime.IsSynced);
+            Engine.FacebookManager.Login();
+            Assert.True(Engine.CurrentTime.IsSynced);
+        }
+
+        [Fact]
+        public void NotificationsAreScheduledInTheBackgroundForSourcesAheadAndCancelledOnReturn()
+        {
+            Engine.questManager.AcceptQuest(QuestsHelper.OPEN_LOCATION2_PART2);
+            Engine.LastSpinTime = Engine.CurrentTime.Value;
+            var pending = PhoneNotifications.Pending;
+            Player.Pause(true);
+            Assert.Equal(new[] { 1, 3 }, pending.Select(n => n.Id));
+            Assert.Equal(new[] { "Your quest is ready!", "The Wheel of Fortune is ready to spin!" }, pending.Select(n => n.Title));
+            Assert.All(pending, n => Assert.Equal("Come back and continue your escape!", n.Message));
+            Assert.InRange(pending[0].DelaySeconds, 58, 60);
+            Assert.InRange(pending[1].DelaySeconds, 43198, 43200);
+            Player.Pause(false);
+            Assert.Empty(pending);
+            Player.Quit();
+            Assert.Equal(2, pending.Count);
+
+            Player.Pause(true);
+            pending.Clear();
+            Player.Quit();
+            Assert.Empty(pending);
+            Player.Pause(false);
+            Engine.Settings.Notifications = false;
+            Player.Pause(true);
+            Player.Quit();
+            Assert.Empty(pending);
+        }
+    }
+}
