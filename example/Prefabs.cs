@@ -20,11 +20,17 @@ namespace Example
             Player.RegisterPrefab("Prefabs/ErrorPopup", () => Popup<ErrorPopup>("ErrorPopup", (p, content) => p.MessageView = Build.Text("Message", content)));
             Player.RegisterPrefab("Prefabs/CheckConnectionPopup", () => Build.Sprite("CheckConnectionPopup").AddComponent<CheckConnectionPopup>().gameObject);
             Player.RegisterPrefab("Prefabs/QuestItemPopup", () => Popup<QuestItemPopup>("QuestItemPopup", (p, content) => p.ItemView = Build.Sprite("Item", content).GetComponent<SpriteRenderer>()));
-            Player.RegisterPrefab("Prefabs/VideoBannerRewardPopUp", () => Popup<VideoBannerRewardPopUp>("VideoBannerRewardPopUp", (p, content) =>
+            Player.RegisterPrefab("Prefabs/VideoBannerRewardPopUp", () =>
             {
-                p.RewardText = Build.Text("Reward", content);
-                Build.Click("OkBtn", "OnOkClick", content, 0, -1, recipient: p.gameObject);
-            }));
+                // Hidden until AdManager shows the reward.
+                var popup = Popup<VideoBannerRewardPopUp>("VideoBannerRewardPopUp", (p, content) =>
+                {
+                    p.RewardText = Build.Text("Reward", content);
+                    Build.Click("OkBtn", "OnOkClick", content, 0, -1, recipient: p.gameObject);
+                });
+                popup.SetActive(false);
+                return popup;
+            });
             Player.RegisterPrefab("Prefabs/MiniGameEndPopup", () => Popup<MiniGameEndPopup>("MiniGameEndPopup", (p, content) =>
             {
                 p.RewardText = Build.Text("Reward", content);

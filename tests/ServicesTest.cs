@@ -3,7 +3,12 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using Example;
+using GoogleAnalytics.StandIn;
+using GoogleMobileAds.StandIn;
 using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.Advertisements.StandIn;
 using UnityEngine.StandIn;
 using Valtetia.StandIn;
 using Xunit;
@@ -106,6 +111,65 @@ namespace Tests
             Player.Pause(true);
             Player.Quit();
             Assert.Empty(pending);
+        }
+
+        [Fact]
+        public void TheBannerShowsInMinigamesAndInterstitialsArePacedSavedAndReplacedOnClose()
+        {
+            Load("CardStackScene", () => Build.Camera<MiniGameView>());
+            Assert.True(AdMobHost.BannerVisible);
+            var ads = Engine.AdManager;
+            ads.HideBannerAd();
+            ads.ShowInterstitialAd();
+            Assert.False(AdMobHost.BannerVisible);
+            Assert.False(AdMobHost.InterstitialShowing);
+            Engine.OpenedLevel = 17;
+            ads.ShowInterstitialAd();
+            Assert.True(AdMobHost.InterstitialShowing);
+            Assert.True(AdMobHost.CloseInterstitial());
+            Assert.True(AdMobHost.InterstitialLoaded);
+
+            Scenes.Setup();
+            Engine.AdManager.ShowInterstitialAd();
+            Assert.False(AdMobHost.InterstitialShowing);
+            Engine.LastAdsShowTime = Engine.LastAdsShowTime.AddMinutes(-10);
+            Engine.AdManager.ShowInterstitialAd();
+            Assert.True(AdMobHost.InterstitialShowing);
+        }
+
+        [Fact]
+        public void TheRewardedVideoGivesFiveCoinsAndItsPopupOnlyWhenWatchedToTheEnd()
+        {
+            Player.Platform = RuntimePlatform.Android;
+            var ads = new AdManager(Engine);
+            UnityAdsHost.Result = ShowResult.Skipped;
+            ads.ShowVideoAdWithReward();
+            Assert.Equal(50, Engine.Money.Amount);
+            Assert.Null(GameObject.Find("VideoBannerRewardPopUp"));
+            UnityAdsHost.Result = ShowResult.Finished;
+            ads.ShowVideoAdWithReward();
+            Assert.Equal(55, Engine.Money.Amount);
+            Assert.Equal("5", Find("VideoBannerRewardPopUp").GetComponent<VideoBannerRewardPopUp>().RewardText.Text);
+        }
+
+        [Fact]
+        public void AnalyticsLogsEachEventWithItsCategoryActionAndLabel()
+        {
+            Room<GameView>(1);
+            var banner = Build.Obj("VideoBanner").AddComponent<Valtetia.VideoBanner>().gameObject;
+            Build.Click("Play", "OnVideoBannerClick", banner, 2, 2, recipient: banner);
+            Player.Tap("Play");
+            Assert.True(banner == null);
+            Build.Obj("Shop").AddComponent<CoinShopProvider>().TryToBuy(ShopItemsData.GetCoinShopItems()[0]);
+            OnePF.StandIn.BillingStore.CompletePurchase("com.valtetia.esaga.unlock1");
+            Engine.Hints.PassCount.Give(1);
+            Player.Tap("OpenHelpBtn");
+            Player.Run(0.5f);
+            Player.Tap("PassBtn");
+            Player.Tap("Door");
+            Assert.Equal(new[] { "Banner Clicked/1//1", "Coins Purchased/" + ShopItemsData.GetCoinShopItems()[0].SKU + "//1",
+                "Location Unlocked/Purchase/openLocation2Part2/1", "Pass Hint Used/1//1", "Level Passsed/1//1" }, AnalyticsHits.Events.Select(e => e.ToString()));
+            Assert.Equal(new[] { "coins", "quests" }, AnalyticsHits.Events.Skip(1).Take(2).Select(e => e.CustomDimensions[1]));
         }
     }
 }

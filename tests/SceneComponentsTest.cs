@@ -1,0 +1,117 @@
+using System.Linq;
+using Example;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Issue 15: the scene components that no script names.</summary>
+    public class SceneComponentsTest : GameTest
+    {
+        static string Shown(DigitScript digits)
+        {
+            return string.Join(" ", digits.GetComponentsInChildren<SpriteRenderer>().Skip(1).Select(r => r.sprite.name + "@" + r.transform.position.x.ToString("0.0")));
+        }
+
+        [Fact]
+        public void DigitScriptShowsTheNumberAndItsSignAndAllNinesPastItsWidth()
+        {
+            var digits = Build.Sprite("Score").AddComponent<DigitScript>();
+            digits.DigitTexture = new Texture2D(20, 30) { name = "digits" };
+            digits.SignTexture = new Texture2D(20, 30) { name = "sign" };
+            digits.NumberOfDigits = 3;
+            digits.InitNumber = 42;
+            Player.Frame();
+            Assert.Equal("digits_0@0.0 digits_4@0.2 digits_2@0.4 sign_1@-0.2", Shown(digits));
+            digits.SetNumber(-7);
+            Assert.Equal("digits_0@0.0 digits_0@0.2 digits_7@0.4 sign_0@-0.2", Shown(digits));
+            digits.SetNumber(1000);
+            Assert.Equal("digits_9@0.0 digits_9@0.2 digits_9@0.4 sign_1@-0.2", Shown(digits));
+        }
+
+        [Fact]
+        public void BlackoutFadesItsShadowOverTheColliderBetweenZeroAndItsAlpha()
+        {
+            var window = Build.Sprite("Window");
+            window.AddComponent<BoxCollider2D>().size = new Vector2(2, 1);
+            var blackout = window.AddComponent<BlackoutScript>();
+            var shadow = window.transform.Find("Shadow").GetComponent<SpriteRenderer>();
+            Assert.Equal(new Vector2(2, 1), (Vector2)shadow.bounds.size);
+            Assert.Equal(0.5f, shadow.color.a);
+            blackout.Show();
+            Player.Run(2.1f);
+            Assert.False(blackout.IsVisible);
+            blackout.Hide();
+            Player.Run(2.1f);
+            Assert.Equal(0.5f, shadow.color.a, 3);
+        }
+
+        [Fact]
+        public void BoxesStackOnTheScalesOnlyTheTopOneDragsAndTheIndicatorFollowsTheWeight()
+        {
+            Build.Camera<BaseView>();
+            var scales = Build.With<ScalesScript>("Scales", null, 1, -3);
+            var indicator = Build.Sprite("indicator", scales.gameObject).transform;
+            var light = Build.With<BoxScript>("1", null, -1.5f, 3);
+            var heavy = Build.With<BoxScript>("3", null, 1.5f, 3);
+            Player.Frame();
+            light.AddToScales(scales);
+            heavy.AddToScales(scales);
+            Player.Run(0.3f);
+            Assert.Equal(new Vector3(1, -0.319f, 0), heavy.transform.position);
+            Assert.Equal(1.051f + 0.31f * 4, indicator.localPosition.y, 3);
+            Player.Drag(light.gameObject, new Vector3(-1, 1, 0));
+            Assert.Equal(new Vector3(1, -0.869f, 0), light.transform.position);
+            Player.Drag(heavy.gameObject, new Vector3(-1, 1, 0));
+            Assert.InRange(heavy.transform.position.x, -1, -0.5f);
+            heavy.RemoveFromScales();
+            Player.Run(0.3f);
+            Assert.True(light.IsDragAllowed);
+            Assert.Equal(1.051f + 0.31f, indicator.localPosition.y, 3);
+        }
+
+        [Fact]
+        public void TheOtherComponentsDoTheirPartWhereAScenePutsThem()
+        {
+            var label = Build.Obj("Label");
+            label.AddComponent<Renderer>();
+            label.AddComponent<TextMesh>();
+            var photo = Build.Sprite("Photo");
+            var camera = new GameObject("Camera").AddComponent<Camera>();
+            var fitted = new GameObject("Fitted", typeof(RectTransform));
+            ((RectTransform)fitted.transform).sizeDelta = new Vector2(2, 1);
+            var glow = Player.Build(() =>
+            {
+                label.AddComponent<TextScript>().MaxTextLength = 10;
+                photo.AddComponent<ImageLoader>().Asset = Resources.Load<TextAsset>("Textures/photo");
+                camera.gameObject.AddComponent<CameraScaler>();
+                fitted.AddComponent<BoxCollider2D>();
+                fitted.AddComponent<ColliderSizeFitter>();
+                var layer = Build.Obj("Glow").AddComponent<SortingLayer>();
+                layer.Name = "light";
+                layer.Order = 3;
+                return layer;
+            });
+            var dialog = Build.Obj("RateDialog");
+            Build.Obj("Cancel", dialog).AddComponent<OnCancelRateClick>().OnTouchDown();
+            Build.Obj("Float").AddComponent<FloatingAnimationScript>();
+            Build.Obj("Cross").AddComponent<CrossRotation>();
+            Build.Obj("Spinner").AddComponent<SpinnerAnimation>();
+            var lockObj = Build.Obj("Lock").AddComponent<LockAnimation>();
+            lockObj.Face = Build.Obj("Face", lockObj.gameObject);
+            lockObj.LeftWing = Build.Obj("LeftWing", lockObj.gameObject);
+            lockObj.RightWing = Build.Obj("RightWing", lockObj.gameObject);
+            Player.Run(13);
+
+            label.GetComponent<TextScript>().SetText("one two three four");
+            Assert.Equal("one two\nthree four", label.GetComponent<TextMesh>().text);
+            Assert.Equal("UI", label.GetComponent<Renderer>().sortingLayerName);
+            Assert.Equal(new Vector2(0.4f, 0.2f), (Vector2)photo.GetComponent<SpriteRenderer>().sprite.bounds.size);
+            Assert.Equal(new[] { 4f, 0.6f }, new[] { camera.orthographicSize, camera.aspect });
+            Assert.Equal(new Vector2(2, 1), fitted.GetComponent<BoxCollider2D>().size);
+            Assert.Equal("light/3", glow.renderer.sortingLayerName + "/" + glow.renderer.sortingOrder);
+            Assert.False(dialog.activeSelf);
+        }
+    }
+}
