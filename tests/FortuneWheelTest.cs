@@ -43,6 +43,7 @@ namespace Tests
             Player.Tap("ReadyView");
             Assert.True(view.Wheel.IsSpinning);
             Assert.True(Player.RunUntil(() => reward != null, 6));
+            Assert.InRange((view.Wheel.transform.localEulerAngles.z + 72 * Array.IndexOf(view.Wheel.Sectors, reward) + 0.5f) % 360, 0, 1);
             Player.Run(0.5f);
             Assert.Same(ItemSprites.GetSprite(reward.ItemId), view.RewardPopup.RewardView.sprite);
             Assert.Equal(reward.Amount.ToString(), view.RewardPopup.AmountText.Text);

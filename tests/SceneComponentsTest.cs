@@ -79,6 +79,7 @@ namespace Tests
             label.AddComponent<TextMesh>();
             var photo = Build.Sprite("Photo");
             var camera = new GameObject("Camera").AddComponent<Camera>();
+            camera.aspect = 1;
             var fitted = new GameObject("Fitted", typeof(RectTransform));
             ((RectTransform)fitted.transform).sizeDelta = new Vector2(2, 1);
             var glow = Player.Build(() =>
