@@ -15,9 +15,13 @@ namespace Tests
         {
             using var ntp = new Ntp().Answer();
             Engine.StoryLinePhase = StoryLine.WheelMap;
-            Player.LoadScene("FortuneWheelScene");
-            Player.Run(0.1f);
+            Player.LoadScene("MapScene");
+            Player.Run(1);
+            Player.Tap("Map/HomeTown/FortuneWheel");
+            Assert.True(Player.RunUntil(() => Application.loadedLevelName == "FortuneWheelScene"));
+            Player.Run(1);
             Assert.Equal(StoryLine.WheelInner, Engine.StoryLinePhase);
+            Assert.Contains(Player.PlayedSounds, c => c.name == "FortuneMusic");
             Player.Tap("ReadyView");
             Assert.Contains(Player.PlayedSounds, c => c.name == "Spinning");
             Assert.Contains("\"LastSpinTime\": \"2030-01-01T12:00:0", File.ReadAllText(GameEngine.PropertiesPath));
@@ -25,11 +29,16 @@ namespace Tests
             Assert.Equal(StoryLine.WheelMapFinal, Engine.StoryLinePhase);
             Player.Tap("ConsumeBtn");
             Assert.True(Player.RunUntil(() => Application.loadedLevelName == "MapScene"));
+            Player.Frame();
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<WheelMapFinalTutorial>());
 
             Player.LoadScene("FortuneWheelScene");
             Player.Run(1.1f);
             Assert.False(Find("SpinButton").transform.Find("ReadyView").gameObject.activeSelf);
             Assert.StartsWith("11:59:5", Find("OnCooldownView").GetComponent<TypogenicText>().Text);
+            Player.PressBack();
+            Assert.True(Player.RunUntil(() => Application.loadedLevelName == "MapScene"));
+            Player.Run(1);
             Engine.LastSpinTime = Engine.LastSpinTime.AddSeconds(-GameEngine.FortuneWheelCooldown);
             Player.LoadScene("FortuneWheelScene");
             Player.Frame();

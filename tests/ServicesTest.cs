@@ -113,27 +113,32 @@ namespace Tests
             Assert.Empty(pending);
         }
 
+        static void Map()
+        {
+            Player.LoadScene("MapScene");
+            Player.Frame();
+        }
+
         [Fact]
-        public void TheBannerShowsInMinigamesAndInterstitialsArePacedSavedAndReplacedOnClose()
+        public void TheBannerShowsInMinigamesAndTheMapHidesItAndPacesInterstitialsReplacedOnClose()
         {
             Load("CardStackScene", () => Build.Camera<MiniGameView>());
             Assert.True(AdMobHost.BannerVisible);
-            var ads = Engine.AdManager;
-            ads.HideBannerAd();
-            ads.ShowInterstitialAd();
+            Engine.OpenedLevel = 16;
+            Map();
             Assert.False(AdMobHost.BannerVisible);
             Assert.False(AdMobHost.InterstitialShowing);
             Engine.OpenedLevel = 17;
-            ads.ShowInterstitialAd();
+            Map();
             Assert.True(AdMobHost.InterstitialShowing);
             Assert.True(AdMobHost.CloseInterstitial());
             Assert.True(AdMobHost.InterstitialLoaded);
 
             Scenes.Setup();
-            Engine.AdManager.ShowInterstitialAd();
+            Map();
             Assert.False(AdMobHost.InterstitialShowing);
             Engine.LastAdsShowTime = Engine.LastAdsShowTime.AddMinutes(-10);
-            Engine.AdManager.ShowInterstitialAd();
+            Map();
             Assert.True(AdMobHost.InterstitialShowing);
         }
 
