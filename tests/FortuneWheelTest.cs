@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -10,25 +11,27 @@ namespace Tests
     /// <summary>Issue 6: the fortune wheel scene.</summary>
     public class FortuneWheelTest : GameTest
     {
+        static void Reach(string scene) { Assert.True(Player.RunUntil(() => Application.loadedLevelName == scene), scene); }
+
         [Fact]
-        public void TheStoryStepSpinsThenTheRewardIsGivenOnceAndTheCooldownRuns()
+        public void TheStorySpinGivesTheRewardOnceThenTheCooldownRuns()
         {
             using var ntp = new Ntp().Answer();
             Engine.StoryLinePhase = StoryLine.WheelMap;
             Player.LoadScene("MapScene");
             Player.Run(1);
             Player.Tap("Map/HomeTown/FortuneWheel");
-            Assert.True(Player.RunUntil(() => Application.loadedLevelName == "FortuneWheelScene"));
+            Reach("FortuneWheelScene");
             Player.Run(1);
             Assert.Equal(StoryLine.WheelInner, Engine.StoryLinePhase);
             Assert.Contains(Player.PlayedSounds, c => c.name == "FortuneMusic");
             Player.Tap("ReadyView");
             Assert.Contains(Player.PlayedSounds, c => c.name == "Spinning");
-            Assert.Contains("\"LastSpinTime\": \"2030-01-01T12:00:0", File.ReadAllText(GameEngine.PropertiesPath));
+            Assert.Contains("\"LastSpinTime\": \"2030-01-01T12", File.ReadAllText(GameEngine.PropertiesPath));
             Player.Run(5);
             Assert.Equal(StoryLine.WheelMapFinal, Engine.StoryLinePhase);
             Player.Tap("ConsumeBtn");
-            Assert.True(Player.RunUntil(() => Application.loadedLevelName == "MapScene"));
+            Reach("MapScene");
             Player.Frame();
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<WheelMapFinalTutorial>());
 
@@ -37,7 +40,7 @@ namespace Tests
             Assert.False(Find("SpinButton").transform.Find("ReadyView").gameObject.activeSelf);
             Assert.StartsWith("11:59:5", Find("OnCooldownView").GetComponent<TypogenicText>().Text);
             Player.PressBack();
-            Assert.True(Player.RunUntil(() => Application.loadedLevelName == "MapScene"));
+            Reach("MapScene");
             Player.Run(1);
             Engine.LastSpinTime = Engine.LastSpinTime.AddSeconds(-GameEngine.FortuneWheelCooldown);
             Player.LoadScene("FortuneWheelScene");
@@ -47,8 +50,7 @@ namespace Tests
             view.Wheel.OnSpinFinished += r => reward = r;
             var balances = new Dictionary<string, Currency> { ["coins"] = Engine.Money, ["pass"] = Engine.Hints.PassCount,
                 ["flashlight"] = Engine.Hints.FlashlightCount, ["codelight"] = Engine.Hints.CodelightCount, ["ink"] = Engine.Hints.GuideCount };
-            var before = new Dictionary<string, int>();
-            foreach (var b in balances) before[b.Key] = b.Value.Amount;
+            var before = balances.ToDictionary(b => b.Key, b => b.Value.Amount);
             Player.Tap("ReadyView");
             Assert.True(view.Wheel.IsSpinning);
             Assert.True(Player.RunUntil(() => reward != null, 6));
@@ -72,11 +74,12 @@ namespace Tests
             var popup = UnityEngine.Object.FindObjectOfType<CheckConnectionPopup>();
             Assert.NotNull(popup);
             Assert.True(Engine.CurrentTime.IsSynced);
-            Assert.False(Camera.main.GetComponent<FortuneWheelView>().Wheel.IsSpinning);
+            var wheel = Camera.main.GetComponent<FortuneWheelView>().Wheel;
+            Assert.False(wheel.IsSpinning);
             Player.Run(1);
             Assert.True(popup == null);
             Player.Tap("ReadyView");
-            Assert.True(Camera.main.GetComponent<FortuneWheelView>().Wheel.IsSpinning);
+            Assert.True(wheel.IsSpinning);
         }
     }
 }

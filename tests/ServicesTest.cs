@@ -171,9 +171,17 @@ namespace Tests
             Player.Tap("OpenHelpBtn");
             Player.Run(0.5f);
             Player.Tap("PassBtn");
+            Engine.StoryLinePhase = StoryLine.Finished;
             Player.Tap("Door");
+            Player.Run(2);
+            var quest = Camera.main.GetComponent<MapView>().QuestRewardPopup;
+            quest.QuestId = QuestsHelper.OPEN_LOCATION2_PART1;
+            quest.Show();
+            Player.Run(0.5f);
+            Player.Tap("OpenLocationBtn");
             Assert.Equal(new[] { "Banner Clicked/1//1", "Coins Purchased/" + ShopItemsData.GetCoinShopItems()[0].SKU + "//1",
-                "Location Unlocked/Purchase/openLocation2Part2/1", "Pass Hint Used/1//1", "Level Passsed/1//1" }, AnalyticsHits.Events.Select(e => e.ToString()));
+                "Location Unlocked/Purchase/openLocation2Part2/1", "Pass Hint Used/1//1", "Level Passsed/1//1",
+                "Location Unlocked/Quest/openLocation2Part1/1" }, AnalyticsHits.Events.Select(e => e.ToString()));
             Assert.Equal(new[] { "coins", "quests" }, AnalyticsHits.Events.Skip(1).Take(2).Select(e => e.CustomDimensions[1]));
         }
     }
