@@ -19,32 +19,31 @@ namespace Example
             Player.RegisterPrefab("Prefabs/PausePopup", PausePopup);
             Player.RegisterPrefab("Prefabs/ErrorPopup", () => Popup<ErrorPopup>("ErrorPopup", (p, content) => p.MessageView = Build.Text("Message", content)));
             Player.RegisterPrefab("Prefabs/CheckConnectionPopup", () => Build.Sprite("CheckConnectionPopup").AddComponent<CheckConnectionPopup>().gameObject);
-            Player.RegisterPrefab("Prefabs/QuestItemPopup", () => Popup<QuestItemPopup>("QuestItemPopup", (p, content) => p.ItemView = Build.Sprite("Item", content).GetComponent<SpriteRenderer>()));
-            Player.RegisterPrefab("Prefabs/VideoBannerRewardPopUp", () =>
+            Player.RegisterPrefab("Prefabs/QuestItemPopup", () => Popup<QuestItemPopup>("QuestItemPopup", (p, content) =>
             {
-                // Hidden until AdManager shows the reward.
-                var popup = Popup<VideoBannerRewardPopUp>("VideoBannerRewardPopUp", (p, content) =>
-                {
-                    p.RewardText = Build.Text("Reward", content);
-                    Build.Click("OkBtn", "OnOkClick", content, 0, -1, recipient: p.gameObject);
-                });
-                popup.SetActive(false);
-                return popup;
-            });
-            Player.RegisterPrefab("Prefabs/MiniGameEndPopup", () => Popup<MiniGameEndPopup>("MiniGameEndPopup", (p, content) =>
+                p.ItemView = Build.Sprite("Item", content).GetComponent<SpriteRenderer>();
+                Build.Trigger<ClosePopupButton>("CloseBtn", string.Empty, content, 2f, 3f);
+            }));
+            // Hidden until AdManager shows the reward.
+            Player.RegisterPrefab("Prefabs/VideoBannerRewardPopUp", () => Popup<VideoBannerRewardPopUp>("VideoBannerRewardPopUp", (p, content) =>
             {
                 p.RewardText = Build.Text("Reward", content);
                 Build.Click("OkBtn", "OnOkClick", content, 0, -1, recipient: p.gameObject);
-            }));
+            }, active: false));
+            Player.RegisterPrefab("Prefabs/MiniGameEndPopup", () => Popup<MiniGameEndPopup>("MiniGameEndPopup", (p, content) =>
+            {
+                p.RewardText = Build.Text("Reward", content);
+                Build.Click("OkBtn", "OnOkClick", content, 0, -1, recipient: p.gameObject).GetComponent<SpriteRenderer>().sortingOrder = 1;
+            }, active: false));
             Player.RegisterPrefab("Prefabs/MiniGameInventory", MiniGameInventory);
             Player.RegisterPrefab("Prefabs/glow_circle", () => Build.Sprite("glow_circle"));
             Player.RegisterPrefab("Prefabs/FX/To Inventory FX", () => Build.Obj("To Inventory FX").AddComponent<ParticleSystem>().gameObject);
         }
 
-        /// <summary>A popup prefab: Background, Content, and what the filler adds to the content.</summary>
-        public static GameObject Popup<T>(string name, System.Action<T, GameObject> fill = null) where T : PopupBehaviour
+        /// <summary>A popup prefab: Background, Content, and what the filler adds to the content; inactive if it waits for its Show.</summary>
+        public static GameObject Popup<T>(string name, System.Action<T, GameObject> fill = null, bool active = true) where T : PopupBehaviour
         {
-            var popup = Build.Popup<T>(name, active: true);
+            var popup = Build.Popup<T>(name, active: active);
             if (fill != null) fill(popup, popup.transform.Find("Content").gameObject);
             return popup.gameObject;
         }
@@ -90,7 +89,7 @@ namespace Example
             popup.Content = Build.Obj("Content", root);
             Build.Trigger<PausePopupButton>("PlayBtn", "OnPlayClick", popup.Content, 0, 1, recipient: root);
             Build.Trigger<PausePopupButton>("MenuBtn", "OnMenuClick", popup.Content, 0, 0, recipient: root);
-            return root;
+            return Build.Raise(root, 100);
         }
 
         private static GameObject MiniGameInventory()

@@ -134,9 +134,9 @@ namespace UnityEngine.EventSystems
             return go;
         }
 
-        // One gesture: press at the first point, move through the others, release at the last; the
-        // host's step (a frame) runs after each move when given.
-        internal void Deliver(IList<Vector2> screenPoints, System.Action afterMove = null)
+        // One gesture: press at the first point (held while `held` runs, when given), move through the
+        // others, release at the last; the host's step (a frame) runs after each move when given.
+        internal void Deliver(IList<Vector2> screenPoints, System.Action afterMove = null, System.Action held = null)
         {
             var data = new PointerEventData { position = screenPoints[0], pressPosition = screenPoints[0], eligibleForClick = true };
             var over = Hit(data);
@@ -144,6 +144,7 @@ namespace UnityEngine.EventSystems
             var press = Execute<IPointerDownHandler>(HandlerOf<IPointerDownHandler>(over), h => h.OnPointerDown(data));
             data.pointerPress = press ?? HandlerOf<IPointerClickHandler>(over);
             data.pointerDrag = HandlerOf<IDragHandler>(over);
+            if (held != null) held();
             for (int i = 1; i < screenPoints.Count; i++)
             {
                 data.delta = screenPoints[i] - data.position;
@@ -179,7 +180,8 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
-    // Lays the children out in a grid of cells, row by row from the top left.
+    // Lays the active children out in a grid of cells, row by row from the top left: when a rebuild
+    // is asked, and after each frame's updates, as the engine rebuilds a layout whose children changed.
     public class GridLayoutGroup : UnityEngine.EventSystems.UIBehaviour
     {
         public Vector2 cellSize = new Vector2(100, 100);
@@ -188,12 +190,17 @@ namespace UnityEngine.UI
 
         internal void Arrange()
         {
-            for (int i = 0; i < transform.childCount; i++)
+            int i = 0;
+            foreach (Transform child in transform)
             {
+                if (!child.gameObject.activeSelf) continue;
                 int column = i % System.Math.Max(1, constraintCount), row = i / System.Math.Max(1, constraintCount);
-                transform.GetChild(i).localPosition = new Vector3(column * (cellSize.x + spacing.x), -row * (cellSize.y + spacing.y), 0);
+                child.localPosition = new Vector3(column * (cellSize.x + spacing.x), -row * (cellSize.y + spacing.y), 0);
+                i++;
             }
         }
+
+        private void LateUpdate() { Arrange(); }
     }
 
     public static class LayoutRebuilder

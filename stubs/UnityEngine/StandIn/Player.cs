@@ -197,12 +197,12 @@ namespace UnityEngine.StandIn
             return c != null ? c.bounds.center : go.transform.position;
         }
 
-        private static void Gesture(IList<Vector3> worldPoints, int layer = -1, bool frameByFrame = false)
+        private static void Gesture(IList<Vector3> worldPoints, int layer = -1, bool frameByFrame = false, Action held = null)
         {
             var system = EventSystem.current;
             if (system == null || !system.isActiveAndEnabled) { Frame(); return; }
             var camera = CameraFor(worldPoints[0], layer);
-            system.Deliver(worldPoints.Select(p => ToScreen(camera, p)).ToList(), frameByFrame ? (Action)Frame : null);
+            system.Deliver(worldPoints.Select(p => ToScreen(camera, p)).ToList(), frameByFrame ? (Action)Frame : null, held);
             Check();
             Frame();
         }
@@ -219,6 +219,9 @@ namespace UnityEngine.StandIn
             if (go == null) throw new ArgumentException("No active object named " + objectName);
             Tap(go);
         }
+
+        /// <summary>Presses an object and holds it while the action runs (frames may pass), then releases it and runs a frame.</summary>
+        public static void Hold(GameObject go, Action whileHeld) { Gesture(new[] { PointOf(go) }, go.layer, false, whileHeld); }
 
         /// <summary>Drags from one world point to another in a number of steps, then runs a frame; frame by
         /// frame, a frame runs after each step, as a finger moves.</summary>
