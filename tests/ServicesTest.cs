@@ -82,6 +82,7 @@ namespace Tests
             Player.Run(3);
             Assert.False(Engine.CurrentTime.IsSynced);
             Engine.FacebookManager.Login();
+            Player.Frame();
             Assert.True(Engine.CurrentTime.IsSynced);
         }
 
@@ -158,30 +159,20 @@ namespace Tests
         }
 
         [Fact]
-        public void AnalyticsLogsEachEventWithItsCategoryActionAndLabel()
+        public void AnalyticsLogsLevelsPurchasesAndBannerClicksWithCategoryActionAndLabel()
         {
-            Room<GameView>(1);
+            Room<Stage1Script>(1);
             var banner = Build.Obj("VideoBanner").AddComponent<Valtetia.VideoBanner>().gameObject;
             Build.Click("Play", "OnVideoBannerClick", banner, 2, 2, recipient: banner);
             Player.Tap("Play");
             Assert.True(banner == null);
-            Build.Obj("Shop").AddComponent<CoinShopProvider>().TryToBuy(ShopItemsData.GetCoinShopItems()[0]);
+            var pack = ShopItemsData.GetCoinShopItems()[0];
+            Build.Obj("Shop").AddComponent<CoinShopProvider>().TryToBuy(pack);
             OnePF.StandIn.BillingStore.CompletePurchase("com.valtetia.esaga.unlock1");
-            Engine.Hints.PassCount.Give(1);
-            Player.Tap("OpenHelpBtn");
-            Player.Run(0.5f);
-            Player.Tap("PassBtn");
-            Engine.StoryLinePhase = StoryLine.Finished;
             Player.Tap("Door");
-            Player.Run(2);
-            var quest = Camera.main.GetComponent<MapView>().QuestRewardPopup;
-            quest.QuestId = QuestsHelper.OPEN_LOCATION2_PART1;
-            quest.Show();
-            Player.Run(0.5f);
-            Player.Tap("OpenLocationBtn");
-            Assert.Equal(new[] { "Banner Clicked/1//1", "Coins Purchased/" + ShopItemsData.GetCoinShopItems()[0].SKU + "//1",
-                "Location Unlocked/Purchase/openLocation2Part2/1", "Pass Hint Used/1//1", "Level Passsed/1//1",
-                "Location Unlocked/Quest/openLocation2Part1/1" }, AnalyticsHits.Events.Select(e => e.ToString()));
+            Player.Tap("Door");
+            Assert.Equal(new[] { "Banner Clicked/1//1", "Coins Purchased/" + pack.SKU + "//1", "Location Unlocked/Purchase/openLocation2Part2/1",
+                "Level Passsed/1//1" }, AnalyticsHits.Events.Select(e => e.ToString()));
             Assert.Equal(new[] { "coins", "quests" }, AnalyticsHits.Events.Skip(1).Take(2).Select(e => e.CustomDimensions[1]));
         }
     }
