@@ -114,32 +114,32 @@ namespace Tests
             Assert.Empty(pending);
         }
 
-        static void Map()
+        static void Open(string scene)
         {
-            Player.LoadScene("MapScene");
+            Player.LoadScene(scene);
             Player.Frame();
         }
 
         [Fact]
         public void TheBannerShowsInMinigamesAndTheMapHidesItAndPacesInterstitialsReplacedOnClose()
         {
-            Load("CardStackScene", () => Build.Camera<MiniGameView>());
+            Open("LockPickingGameScene");
             Assert.True(AdMobHost.BannerVisible);
             Engine.OpenedLevel = 16;
-            Map();
+            Open("MapScene");
             Assert.False(AdMobHost.BannerVisible);
             Assert.False(AdMobHost.InterstitialShowing);
             Engine.OpenedLevel = 17;
-            Map();
+            Open("MapScene");
             Assert.True(AdMobHost.InterstitialShowing);
             Assert.True(AdMobHost.CloseInterstitial());
             Assert.True(AdMobHost.InterstitialLoaded);
 
             Scenes.Setup();
-            Map();
+            Open("MapScene");
             Assert.False(AdMobHost.InterstitialShowing);
             Engine.LastAdsShowTime = Engine.LastAdsShowTime.AddMinutes(-10);
-            Map();
+            Open("MapScene");
             Assert.True(AdMobHost.InterstitialShowing);
         }
 
