@@ -24,11 +24,12 @@ namespace Example
                 p.ItemView = Build.Sprite("Item", content).GetComponent<SpriteRenderer>();
                 Build.Trigger<ClosePopupButton>("CloseBtn", string.Empty, content, 2f, 3f);
             }));
+            // Hidden until AdManager shows the reward.
             Player.RegisterPrefab("Prefabs/VideoBannerRewardPopUp", () => Popup<VideoBannerRewardPopUp>("VideoBannerRewardPopUp", (p, content) =>
             {
                 p.RewardText = Build.Text("Reward", content);
                 Build.Click("OkBtn", "OnOkClick", content, 0, -1, recipient: p.gameObject);
-            }));
+            }, active: false));
             Player.RegisterPrefab("Prefabs/MiniGameEndPopup", () => Popup<MiniGameEndPopup>("MiniGameEndPopup", (p, content) =>
             {
                 p.RewardText = Build.Text("Reward", content);

@@ -15,6 +15,7 @@ namespace Example
             Map.Register();
             Rooms.Register();
             MiniGames.Register();
+            Wheel.Register();
         }
 
         private static void Splash()
