@@ -90,7 +90,6 @@ namespace Tests
         [Fact]
         public void HousesShowTheLockedHousePopupUntilTheStoryOpensThem()
         {
-            Player.RegisterScene("FortuneWheelScene", () => Example.Build.Camera<BaseView>());
             var map = Map(2, StoryLine.WheelIntro);
             Tap("Mini Games House");
             Assert.True(Shown(map.LockedHousePopup) && !Shown(map.MiniGamesPopup));

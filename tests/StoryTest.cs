@@ -48,7 +48,6 @@ namespace Tests
         [Fact]
         public void WheelMapTutorialLetsOnlyTheWheelBeTouched()
         {
-            Player.RegisterScene("FortuneWheelScene", () => Example.Build.Camera<BaseView>());
             var map = Map(10, StoryLine.WheelMap);
             Tap("Mini Games House");
             Assert.False(Shown(map.LockedHousePopup));
@@ -182,12 +181,7 @@ namespace Tests
             Assert.NotNull(Find("highlight_wall"));
             Player.Run(13f);
             Assert.True(tutorial.IsComplete);
-            var eight = Room<GameView>(8, v =>
-            {
-                var inventory = Find("Inventory");
-                Example.Build.Click("open", "OnHelpClick", Example.Build.Obj("HelpButton", inventory, 1.4f, 0.6f), recipient: inventory);
-                Example.Build.Click("info", "OnInfoClick", inventory.transform.Find("panel").gameObject, 1.4f, 0.6f, recipient: inventory);
-            });
+            var eight = Room<GameView>(8);
             tutorial = Tutorial<Stage8Tutorial>(eight);
             Tap("open");
             Player.Run(1f);
