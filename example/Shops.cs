@@ -31,29 +31,26 @@ namespace Example
             var grid = items.AddComponent<GridLayoutGroup>();
             grid.cellSize = new Vector2(1.2f, 1f);
             grid.constraintCount = 2;
-            popup.ShopItem = Build.Raise(ItemPrefab, order);
+            popup.ShopItem = Build.Raise(ItemPrefab(), order);
             Build.Trigger<ClosePopupButton>("CloseBtn", string.Empty, popup.transform.Find("Content").gameObject, 2f, 3.5f);
             Build.Raise(popup.gameObject, order);
             return popup;
         }
 
-        /// <summary>One shop entry (a prefab, one for each shop): back, icon, title, price with its currency sign; a tap sends OnShopItemClick.</summary>
-        public static GameObject ItemPrefab
+        /// <summary>Builds one shop entry prefab (one for each shop): back, icon, title, price with its currency sign; a tap sends OnShopItemClick.</summary>
+        private static GameObject ItemPrefab()
         {
-            get
+            return Player.Asset(() =>
             {
-                return Player.Asset(() =>
-                {
-                    var go = Build.Click("ShopItem", "OnShopItemClick", size: 0.9f);
-                    var item = go.AddComponent<ShopItem>();
-                    item.BackImage = Build.Sprite("Back", go).GetComponent<SpriteRenderer>();
-                    item.IconImage = Build.Sprite("Icon", go).GetComponent<SpriteRenderer>();
-                    item.TitleText = Build.Text("Title", go, 0, 0.3f);
-                    item.PriceText = Build.Text("Price", go, 0, -0.3f);
-                    item.Currency = Build.Sprite("Currency", go, 0.3f, -0.3f);
-                    return go;
-                });
-            }
+                var go = Build.Click("ShopItem", "OnShopItemClick", size: 0.9f);
+                var item = go.AddComponent<ShopItem>();
+                item.BackImage = Build.Sprite("Back", go).GetComponent<SpriteRenderer>();
+                item.IconImage = Build.Sprite("Icon", go).GetComponent<SpriteRenderer>();
+                item.TitleText = Build.Text("Title", go, 0, 0.3f);
+                item.PriceText = Build.Text("Price", go, 0, -0.3f);
+                item.Currency = Build.Sprite("Currency", go, 0.3f, -0.3f);
+                return go;
+            });
         }
     }
 }
