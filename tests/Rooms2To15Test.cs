@@ -177,14 +177,32 @@ namespace Tests
         }
 
         [Fact]
-        public void Room9StoryStepTakesTheOpenDoorsClick()
+        public void Room9BoxesOfTheRightWeightOnTheScalesOpenTheDoorForTheStoryStep()
         {
             Engine.StoryLinePhase = StoryLine.WheelIntro;
-            var view = Room<Stage9Script>(9);
-            Engine.Hints.PassCount.Give(1);
-            Tap("Door", "open");
-            Player.Run(0.5f);
-            Tap("PassBtn", "Door");
+            var scales = new Vector3(1.5f, -1.4f);
+            var view = Room<Stage9Script>(9, v =>
+            {
+                v.Scales = Build.With<ScalesScript>("Scales", Rooms.Interactions, scales.x, scales.y, 1);
+                Build.Sprite("indicator", v.Scales.gameObject);
+                v.DoorWeight = 3;
+                foreach (var weight in new[] { 1, 2, 4 })
+                    Build.With<BoxScript>(weight.ToString(), Rooms.Interactions, weight * 0.8f - 2.8f, -2).OnEndDragEvent = "OnBoxEndDrag";
+            });
+            Player.Drag(Find("4"), scales);
+            Player.Drag(Find("1"), scales);
+            Assert.Equal(5, view.Scales.TotalWeight);
+            Assert.False(Opened);
+            Player.Drag(Find("4"), new Vector3(-2, 3));
+            Assert.Equal(new Vector3(1.5f, -0.869f), Find("4").transform.position);
+            Player.Drag(Find("1"), new Vector3(-2, 3));
+            Assert.Equal(new Vector3(-2, -2), Find("1").transform.position);
+            Player.Drag(Find("4"), new Vector3(-2, 3));
+            Player.Drag(Find("2"), scales);
+            Player.Drag(Find("1"), scales);
+            Player.Run(0.3f);
+            Assert.Equal(1.051f + 0.31f * 3, Find("indicator").transform.localPosition.y, 3);
+            Player.Tap("Door");
             Assert.NotNull(view.GetComponent<WheelIntroTutorial>());
             Assert.Equal(10, Engine.OpenLevelsRaw);
             for (int i = 0; i < 2; i++)
@@ -194,6 +212,8 @@ namespace Tests
             }
             Assert.True(Player.RunUntil(() => Application.loadedLevelName == "MapScene"), "the story did not return to the map");
             Assert.Equal(StoryLine.WheelMap, Engine.StoryLinePhase);
+            Player.Run(0.1f);
+            Assert.NotNull(Camera.main.GetComponent<WheelMapTutorial>());
         }
 
         [Fact]

@@ -48,30 +48,6 @@ namespace Tests
         }
 
         [Fact]
-        public void BoxesStackOnTheScalesOnlyTheTopOneDragsAndTheIndicatorFollowsTheWeight()
-        {
-            Build.Camera<BaseView>();
-            var scales = Build.With<ScalesScript>("Scales", null, 1, -3);
-            var indicator = Build.Sprite("indicator", scales.gameObject).transform;
-            var light = Build.With<BoxScript>("1", null, -1.5f, 3);
-            var heavy = Build.With<BoxScript>("3", null, 1.5f, 3);
-            Player.Frame();
-            light.AddToScales(scales);
-            heavy.AddToScales(scales);
-            Player.Run(0.3f);
-            Assert.Equal(new Vector3(1, -0.319f, 0), heavy.transform.position);
-            Assert.Equal(1.051f + 0.31f * 4, indicator.localPosition.y, 3);
-            Player.Drag(light.gameObject, new Vector3(-1, 1, 0));
-            Assert.Equal(new Vector3(1, -0.869f, 0), light.transform.position);
-            Player.Drag(heavy.gameObject, new Vector3(-1, 1, 0));
-            Assert.InRange(heavy.transform.position.x, -1, -0.5f);
-            heavy.RemoveFromScales();
-            Player.Run(0.3f);
-            Assert.True(light.IsDragAllowed);
-            Assert.Equal(1.051f + 0.31f, indicator.localPosition.y, 3);
-        }
-
-        [Fact]
         public void TheOtherComponentsDoTheirPartWhereAScenePutsThem()
         {
             var label = Build.Obj("Label");

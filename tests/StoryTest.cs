@@ -6,25 +6,22 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The story tutorials on the map and in rooms 9 and 13, and the tutorials of rooms 2 to 8.</summary>
+    /// <summary>The story tutorials on the map and in room 13, and the tutorials of rooms 2 to 8.</summary>
     public class StoryTest : MapGame
     {
-        [Theory]
-        [InlineData(9, StoryLine.WheelIntro, StoryLine.WheelMap)]
-        [InlineData(13, StoryLine.InnIntro, StoryLine.InnMap)]
-        public void RoomsNineAndThirteenIntroduceAHouseAndReturnToTheMap(int level, StoryLine phase, StoryLine next)
+        [Fact]
+        public void RoomThirteenIntroducesTheInnAndReturnsToTheMap()
         {
-            Engine.StoryLinePhase = phase;
-            GameView room = level == 9 ? Room<Stage9Script>(level) : Room<Stage13Script>(level);
-            room.OpenDoors();
+            Engine.StoryLinePhase = StoryLine.InnIntro;
+            Room<Stage13Script>(13).OpenDoors();
             Player.Tap("Door");
-            Assert.Equal(level + 1, Engine.OpenLevelsRaw);
+            Assert.Equal(14, Engine.OpenLevelsRaw);
             Ok();
             Ok();
-            Assert.Equal(next, Engine.StoryLinePhase);
+            Assert.Equal(StoryLine.InnMap, Engine.StoryLinePhase);
             Scene("MapScene");
             Player.Run(0.1f);
-            Assert.NotNull(Camera.main.GetComponent(level == 9 ? typeof(WheelMapTutorial) : typeof(InnMapTutorial)));
+            Assert.NotNull(Camera.main.GetComponent<InnMapTutorial>());
         }
 
         [Theory]
