@@ -1,4 +1,5 @@
-// The engine's part for the inn's minigame scenes (CardMoveGameScene, LockPickingGameScene) and the
+// The engine's part for the inn's minigame scenes (CardMoveGameScene, LockPickingGameScene,
+// CardStackGameScene: only its view, as the card stack's play is not in the game's scripts) and the
 // lock picking panel prefab, with just the objects, names and field values their scripts look up.
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -14,6 +15,7 @@ namespace Example
         {
             Player.RegisterScene("CardMoveGameScene", CardMove);
             Player.RegisterScene("LockPickingGameScene", LockPicking);
+            Player.RegisterScene("CardStackGameScene", () => Build.Camera<CardStackGameScript>());
             Player.RegisterPrefab("panel", Panel);
         }
 

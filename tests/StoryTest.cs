@@ -26,7 +26,6 @@ namespace Tests
 
         [Theory]
         [InlineData(10, StoryLine.WheelMapFinal, 3, StoryLine.InnIntro, "Stage10Scene")]
-        [InlineData(14, StoryLine.InnMapFinal, 2, StoryLine.NewLocation, "Stage14Scene")]
         [InlineData(61, StoryLine.LastLevel, 2, StoryLine.Finished, "MapScene")]
         public void MapStoryMessagesIgnoreOtherTouchesThenMoveTheStoryOn(int level, StoryLine phase, int messages, StoryLine next, string scene)
         {
@@ -55,7 +54,7 @@ namespace Tests
         [Fact]
         public void InnMapTutorialPointsAtTheInnThenTheFirstMinigame()
         {
-            Player.RegisterScene("CardStackGameScene", () => Example.Build.Camera<BaseView>());
+            Dummy("Stage14Scene");
             var map = Map(14, StoryLine.InnMap);
             Tap("FortuneWheel");
             Tap("Mini Games House");
@@ -65,9 +64,18 @@ namespace Tests
             Assert.Equal("MapScene", Application.loadedLevelName);
             Tap("StackCardsPreview/PlayBtn/ReadyState");
             Scene("CardStackGameScene");
-            Player.LoadScene("LockPickingGameScene");
-            Player.Frame();
+            Player.Run(1);
+            Assert.StartsWith("Arrange the red cards", Object.FindObjectOfType<MiniGameInventory>().Description.Text);
             Assert.Equal(StoryLine.InnMapFinal, Engine.StoryLinePhase);
+            Player.Tap("PauseBtn");
+            Player.Run(0.5f);
+            Player.Tap("MenuBtn");
+            Scene("MapScene");
+            Player.Run(0.1f);
+            Ok();
+            Ok();
+            Assert.Equal(StoryLine.NewLocation, Engine.StoryLinePhase);
+            Scene("Stage14Scene");
         }
 
         [Fact]

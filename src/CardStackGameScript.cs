@@ -1,0 +1,6 @@
+public class CardStackGameScript : MiniGameView {
+
+    void Awake () {
+        minigameType = MiniGamesManager.MiniGameType.CardStack;
+    }
+}
