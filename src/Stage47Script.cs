@@ -57,7 +57,7 @@ public class Stage47Script : GameView {
 					currentObj = bulbIceStick;
 				}else {
 					LeanTween.alpha (bulbIce, 1, 1);
-					LeanTween.alpha (bulbWater, 0, 1);
+					LeanTween.hide (bulbWater);
 					currentObj = bulbIce;
 				}
 				
@@ -67,7 +67,7 @@ public class Stage47Script : GameView {
 		if (cart.transform.position.x < cartRightThresholdX && currentObj != null && currentObj.Equals (bulbIce)) {
 			currentObj = bulbWater;
 			LeanTween.alpha (bulbWater, 1, 1);
-			LeanTween.alpha (bulbIce, 0, 1);
+			LeanTween.hide (bulbIce);
 		}
 	}
 	

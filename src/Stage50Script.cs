@@ -69,7 +69,7 @@ public class Stage50Script : GameView
 			// come without a miss.
 			ResetCatchedBalls();
 
-			LeanTween.alpha(ball, 0f, 1f).setOnComplete(()=> {
+			LeanTween.hide(ball).setOnComplete(()=> {
 				//  Change state
 				NextState();
 				

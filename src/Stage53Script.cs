@@ -43,7 +43,7 @@ public class Stage53Script : GameView
 			SoundManager.Instance.PlayClickSound();
 			Inventory.RemoveSelectedItem();
 
-			LeanTween.alpha(eventData.EventObject, 0f, 1f);
+			LeanTween.hide(eventData.EventObject);
 
 			// The collider is off so an opened lock cannot be entered twice.
 			eventData.EventObject.GetComponent<BoxCollider2D>().enabled = false;

@@ -261,7 +261,7 @@ namespace Tests
             Light("lazer2", 3);
             Assert.True(Opened);
             Player.Run(2.1f);
-            Assert.Null(GameObject.Find("prisoner1"));
+            Assert.Equal(0f, Alpha("prisoner1"));
             Player.Tap("case");
             Assert.True(view.Key.renderer.enabled && view.Key.collider2D.enabled);
             PassThroughDoor();

@@ -256,7 +256,7 @@ namespace Tests
             Assert.False(Opened);
             Taps("Cell2", 3);
             Player.Run(2f);
-            Assert.Null(GameObject.Find("Cell16"));
+            Assert.Equal(0f, Alpha("Cell16"));
             PassThroughDoor();
             Player.Run(1f);
             Cells<Stage48Script>(48, 5, new int[3], new[] { 1, 0, 4 }, "ring");
@@ -289,8 +289,8 @@ namespace Tests
             TapEach("1234", "Cell");
             Taps("Cell2");
             Player.Run(2f);
-            Assert.Null(GameObject.Find("Cell4"));
-            Find("Cell3");
+            Assert.Equal(0f, Alpha("Cell4"));
+            Assert.Equal(1f, Alpha("Cell3"));
             PassThroughDoor();
         }
 

@@ -44,7 +44,6 @@ public class LTDescr
     internal Action begin;
     internal Action<float> apply;
     internal Action onPass;
-    internal Action finish;
     internal Action onComplete;
     internal Action<object> onCompleteParam;
     internal object onCompleteArg;
@@ -139,7 +138,6 @@ public class LTDescr
     internal void Complete()
     {
         if (onPass != null) onPass();
-        if (finish != null) finish();
         if (onComplete != null) onComplete();
         if (onCompleteParam != null) onCompleteParam(onCompleteArg);
     }
@@ -147,7 +145,7 @@ public class LTDescr
 
 public static class LeanTween
 {
-    /// <summary>How long LeanTween.hide fades an object out before deactivating it.</summary>
+    /// <summary>How long LeanTween.hide fades an object out.</summary>
     public const float HideTime = 1f;
 
     private static readonly List<LTDescr> tweens = new List<LTDescr>();
@@ -219,12 +217,10 @@ public static class LeanTween
         });
     }
 
-    /// <summary>Fades the object out, then deactivates it; the caller's onComplete runs after that.</summary>
+    /// <summary>Fades the object out; it stays active.</summary>
     public static LTDescr hide(GameObject go)
     {
-        var d = alpha(go, 0f, HideTime);
-        d.finish = () => { if (go != null) go.SetActive(false); };
-        return d;
+        return alpha(go, 0f, HideTime);
     }
 
     // ---- scale ----
