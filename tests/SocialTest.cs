@@ -111,13 +111,13 @@ namespace Tests
             var help = Button<FacebookHelpBtn>("Help", null, 1.5f, -1.5f).gameObject;
             Player.Frame();
             FacebookGraph.DeclineLogin = true;
-            Player.Tap(share);
+            Player.Tap(help);
             FacebookGraph.DeclineLogin = false;
             Player.Tap(share);
+            Player.Frame();
+            Assert.Contains("escaping", Assert.Single(FacebookGraph.Feed).LinkDescription);
             Player.Tap(help);
             Player.Frame();
-            Assert.Equal(2, FacebookGraph.Feed.Count);
-            Assert.Contains("escaping", FacebookGraph.Feed[0].LinkDescription);
             Assert.Contains("level 7", FacebookGraph.Feed[1].LinkDescription);
             Engine.IsShared = true;
             Player.Tap(help);
