@@ -54,9 +54,10 @@ namespace Tests
             Assert.Equal(Find("Loc2").transform.position.y, Camera.main.transform.position.y, 1);
             Tap("Loc2");
             Assert.Equal("Begin", Text("QuestBtn/Label"));
+            var before = Engine.CurrentTime.Value;
             Tap("QuestBtn");
             Assert.True(Quests.IsQuestInProgress(Q1));
-            Assert.InRange((Engine.CurrentTime.Value - Quests.GetAcceptTimeForQuest(Q1)).TotalSeconds, 0, 5);
+            Assert.InRange(Quests.GetAcceptTimeForQuest(Q1), before, Engine.CurrentTime.Value);
             Assert.Equal("The Lost Notebook", Text("QuestPopup/Content/Title"));
             Assert.Equal("0/1", Text("QuestPopup/Content/Goal"));
             Assert.Equal("15", Text("QuestPopup/Content/RewardValue"));
