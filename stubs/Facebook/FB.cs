@@ -77,7 +77,7 @@ public static class FB
         if (!IsLoggedIn) { Reply(callback, null, "The user is not logged in"); return; }
         string error;
         string text = FacebookGraph.SendRequests(message, actionType == OGActionType.AskFor ? "askfor" : "send",
-                                                 objectId, to, data, title, out error);
+                                                 objectId, to, out error);
         Reply(callback, text, error);
     }
 
@@ -85,10 +85,7 @@ public static class FB
                             string picture = "", FacebookDelegate callback = null)
     {
         if (!IsLoggedIn) { Reply(callback, null, "The user is not logged in"); return; }
-        var post = new FacebookPost
-        {
-            Link = link, LinkName = linkName, LinkCaption = linkCaption, LinkDescription = linkDescription, Picture = picture,
-        };
+        var post = new FacebookPost { LinkDescription = linkDescription };
         post.Id = FacebookGraph.Me.Id + "_" + (FacebookGraph.Feed.Count + 1);
         FacebookGraph.Feed.Add(post);
         Reply(callback, new JsonObject { ["id"] = post.Id }.ToJsonString(), null);

@@ -35,18 +35,12 @@ namespace Facebook.StandIn
         /// <summary>"send" or "askfor".</summary>
         public string ActionType { get; set; }
         public string ObjectId { get; set; }
-        public string Data { get; set; }
-        public string Title { get; set; }
     }
 
     public class FacebookPost
     {
         public string Id { get; set; }
-        public string Link { get; set; }
-        public string LinkName { get; set; }
-        public string LinkCaption { get; set; }
         public string LinkDescription { get; set; }
-        public string Picture { get; set; }
     }
 
     public static class FacebookGraph
@@ -103,16 +97,16 @@ namespace Facebook.StandIn
                 foreach (var pair in query.Substring(q + 1).Split('&'))
                 {
                     int eq = pair.IndexOf('=');
-                    if (eq > 0) args[Uri.UnescapeDataString(pair.Substring(0, eq))] = Uri.UnescapeDataString(pair.Substring(eq + 1));
+                    if (eq > 0) args[pair.Substring(0, eq)] = pair.Substring(eq + 1);
                 }
             string token, fields;
             if (args.TryGetValue("access_token", out token) && token != FB.AccessToken) { error = "Invalid OAuth access token."; return null; }
             args.TryGetValue("fields", out fields);
 
             if (method == HttpMethod.GET && path == "me")
-                return Project(Me, fields ?? "id,name").ToJsonString();
+                return Project(Me, fields).ToJsonString();
             if (method == HttpMethod.GET && path == "me/apprequests")
-                return List(Requests.Where(r => r.ToId == Me.Id), fields ?? "id,from,to,message,action_type,object").ToJsonString();
+                return List(Requests.Where(r => r.ToId == Me.Id), fields).ToJsonString();
             if (method == HttpMethod.DELETE && path.Length > 0 && !path.Contains("/"))
             {
                 var request = Requests.FirstOrDefault(r => r.Id == path && (r.ToId == Me.Id || r.FromId == Me.Id));
@@ -124,8 +118,7 @@ namespace Facebook.StandIn
             return null;
         }
 
-        internal static string SendRequests(string message, string actionType, string objectId, string[] to,
-                                            string data, string title, out string error)
+        internal static string SendRequests(string message, string actionType, string objectId, string[] to, out string error)
         {
             error = null;
             var recipients = (to ?? new string[0]).Where(id => Friends.Any(f => f.Id == id)).Distinct().ToList();
@@ -135,7 +128,7 @@ namespace Facebook.StandIn
                 Requests.Add(new FacebookRequest
                 {
                     Id = requestId + "_" + id, FromId = Me.Id, ToId = id, Message = message, ActionType = actionType,
-                    ObjectId = objectId, Data = data, Title = title,
+                    ObjectId = objectId,
                 });
             var list = new JsonArray();
             foreach (var id in recipients) list.Add(id);
@@ -176,22 +169,21 @@ namespace Facebook.StandIn
                     case "friends":
                     case "invitable_friends":
                         if (user != Me || !FB.GrantedScopes.Contains("user_friends")) return null;
-                        return List(Friends.Where(f => f.Installed == (name == "friends")), sub ?? "id,name");
+                        return List(Friends.Where(f => f.Installed == (name == "friends")), sub);
                 }
             var request = entity as FacebookRequest;
             if (request != null)
                 switch (name)
                 {
                     case "id": return request.Id;
-                    case "from": return request.FromId == null ? null : Project(FindUser(request.FromId), sub ?? "id,name");
+                    case "from": return request.FromId == null ? null : Project(FindUser(request.FromId), sub);
                     case "to": return request.ToId == null ? null : Project(FindUser(request.ToId), sub ?? "id,name");
                     case "message": return request.Message;
                     case "action_type": return request.ActionType;
-                    case "data": return request.Data;
                     case "object":
                         if (request.ObjectId == null) return null;
                         var o = Objects.FirstOrDefault(x => x.Id == request.ObjectId) ?? new FacebookObject { Id = request.ObjectId };
-                        return Project(o, sub ?? "id,type,title");
+                        return Project(o, sub);
                 }
             var obj = entity as FacebookObject;
             if (obj != null)
@@ -212,13 +204,12 @@ namespace Facebook.StandIn
 
         private static JsonNode Picture(FacebookUser user, Dictionary<string, string> mods)
         {
-            string w, h;
             var data = new JsonObject
             {
                 ["url"] = user.PictureUrl,
                 ["is_silhouette"] = user.PictureUrl == null,
-                ["width"] = mods.TryGetValue("width", out w) ? int.Parse(w) : 50,
-                ["height"] = mods.TryGetValue("height", out h) ? int.Parse(h) : 50,
+                ["width"] = int.Parse(mods["width"]),
+                ["height"] = int.Parse(mods["height"]),
             };
             return new JsonObject { ["data"] = data };
         }

@@ -1,7 +1,7 @@
 // Stand-in for the Google Mobile Ads (AdMob) plugin, namespace GoogleMobileAds.Api: banners and
 // interstitials with their ad requests. No ad network is asked: an ad counts as loaded once
-// LoadAd is called, and what is loaded, shown, hidden and destroyed is written to
-// GoogleMobileAds.StandIn.AdMobHost, where a test reads it and closes the interstitial on screen.
+// LoadAd is called, and the ads made are kept in GoogleMobileAds.StandIn.AdMobHost, where a test
+// reads whether a banner is on screen or an interstitial loaded or showing, and closes the one on screen.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,55 +13,42 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        internal readonly int Width, Height;
-        private AdSize(int width, int height) { Width = width; Height = height; }
-        public static readonly AdSize Banner = new AdSize(320, 50);
+        private AdSize() { }
+        public static readonly AdSize Banner = new AdSize();
     }
 
     public class AdRequest
     {
-        internal readonly List<string> TestDevices;
-        private AdRequest(List<string> testDevices) { TestDevices = testDevices; }
+        private AdRequest() { }
 
         public class Builder
         {
-            private readonly List<string> testDevices = new List<string>();
-            public Builder AddTestDevice(string deviceId) { testDevices.Add(deviceId); return this; }
-            public AdRequest Build() { return new AdRequest(testDevices.ToList()); }
+            public Builder AddTestDevice(string deviceId) { return this; }
+            public AdRequest Build() { return new AdRequest(); }
         }
     }
 
     public class BannerView
     {
-        internal readonly string AdUnitId;
         internal bool Loaded, Hidden, Destroyed;
 
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
-        {
-            AdUnitId = adUnitId;
-            AdMobHost.Banners.Add(this);
-        }
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { AdMobHost.Banners.Add(this); }
 
-        public void LoadAd(AdRequest request) { if (!Destroyed) { Loaded = true; AdMobHost.Log.Add("banner " + AdUnitId + " loaded"); } }
-        public void Show() { if (!Destroyed) { Hidden = false; AdMobHost.Log.Add("banner " + AdUnitId + " shown"); } }
-        public void Hide() { if (!Destroyed) { Hidden = true; AdMobHost.Log.Add("banner " + AdUnitId + " hidden"); } }
-        public void Destroy() { Destroyed = true; AdMobHost.Log.Add("banner " + AdUnitId + " destroyed"); }
+        public void LoadAd(AdRequest request) { if (!Destroyed) Loaded = true; }
+        public void Show() { if (!Destroyed) Hidden = false; }
+        public void Hide() { if (!Destroyed) Hidden = true; }
+        public void Destroy() { Destroyed = true; }
     }
 
     public class InterstitialAd
     {
-        internal readonly string AdUnitId;
         internal bool Loaded, Showing, Destroyed;
 
         public event EventHandler<EventArgs> AdClosed;
 
-        public InterstitialAd(string adUnitId)
-        {
-            AdUnitId = adUnitId;
-            AdMobHost.Interstitials.Add(this);
-        }
+        public InterstitialAd(string adUnitId) { AdMobHost.Interstitials.Add(this); }
 
-        public void LoadAd(AdRequest request) { if (!Destroyed) { Loaded = true; AdMobHost.Log.Add("interstitial " + AdUnitId + " loaded"); } }
+        public void LoadAd(AdRequest request) { if (!Destroyed) Loaded = true; }
 
         public bool IsLoaded() { return Loaded && !Destroyed; }
 
@@ -71,20 +58,17 @@ namespace GoogleMobileAds.Api
             if (!IsLoaded() || Showing) return;
             Loaded = false;
             Showing = true;
-            AdMobHost.Log.Add("interstitial " + AdUnitId + " shown");
         }
 
         public void Destroy()
         {
             Destroyed = true;
             Showing = false;
-            AdMobHost.Log.Add("interstitial " + AdUnitId + " destroyed");
         }
 
         internal void Close()
         {
             Showing = false;
-            AdMobHost.Log.Add("interstitial " + AdUnitId + " closed");
             var handler = AdClosed;
             if (handler != null) handler(this, EventArgs.Empty);
         }
@@ -100,9 +84,6 @@ namespace GoogleMobileAds.StandIn
     {
         internal static readonly List<BannerView> Banners = new List<BannerView>();
         internal static readonly List<InterstitialAd> Interstitials = new List<InterstitialAd>();
-
-        /// <summary>What happened, in order, e.g. "banner UNIT loaded", "interstitial UNIT shown", "interstitial UNIT closed".</summary>
-        public static readonly List<string> Log = new List<string>();
 
         /// <summary>Whether a loaded banner is on screen.</summary>
         public static bool BannerVisible { get { return Banners.Any(b => b.Loaded && !b.Hidden && !b.Destroyed); } }
@@ -122,6 +103,6 @@ namespace GoogleMobileAds.StandIn
             return true;
         }
 
-        public static void Reset() { Banners.Clear(); Interstitials.Clear(); Log.Clear(); }
+        public static void Reset() { Banners.Clear(); Interstitials.Clear(); }
     }
 }

@@ -55,10 +55,7 @@ namespace OnePF
             BillingStore.Post(OpenIABEventManager.RaiseBillingSupported);
         }
 
-        public static void mapSku(string sku, string storeName, string storeSku)
-        {
-            BillingStore.SkuMap[storeName + "/" + storeSku] = sku;
-        }
+        public static void mapSku(string sku, string storeName, string storeSku) { }
 
         public static void purchaseProduct(string sku, string developerPayload)
         {
@@ -142,16 +139,12 @@ namespace OnePF.StandIn
         public const int ErrorBillingUnavailable = 3;
 
         private static readonly List<Action> pending = new List<Action>();
-        internal static readonly Dictionary<string, string> SkuMap = new Dictionary<string, string>();
 
         /// <summary>The products the player owns and has not consumed; queryInventory and restoreTransactions report these.</summary>
         public static readonly List<string> OwnedPurchases = new List<string>();
 
         /// <summary>The options the game last passed to OpenIAB.init (null before init).</summary>
         public static Options Options { get; internal set; }
-
-        /// <summary>Answers still waiting for an OpenIABEventManager's next Update.</summary>
-        public static int PendingAnswers { get { return pending.Count; } }
 
         /// <summary>
         /// Test only: the player pays for a product. It becomes owned, and purchaseSucceededEvent is
@@ -168,7 +161,6 @@ namespace OnePF.StandIn
         public static void Reset()
         {
             pending.Clear();
-            SkuMap.Clear();
             OwnedPurchases.Clear();
             Options = null;
             OpenIABEventManager.ClearEvents();

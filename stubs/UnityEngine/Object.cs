@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
-        public int GetInstanceID() { return instanceId; }
-
         private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
         public static bool operator ==(Object a, Object b)
@@ -123,8 +121,6 @@ namespace UnityEngine
             if (value && activeInHierarchy) World.Activate(this);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
@@ -180,16 +176,6 @@ namespace UnityEngine
         public Camera camera { get { return GetComponent<Camera>(); } }
 
         public static GameObject Find(string name) { return World.Find(name); }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return World.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return World.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
     }
 
     public class Component : Object
@@ -200,7 +186,6 @@ namespace UnityEngine
         public Transform transform { get { return gameObjectField.transform; } }
         public override string name { get { return gameObjectField.name; } set { gameObjectField.name = value; } }
         public string tag { get { return gameObjectField.tag; } set { gameObjectField.tag = value; } }
-        public bool CompareTag(string t) { return gameObjectField.tag == t; }
 
         public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
         public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
@@ -258,15 +243,9 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { World.StopCoroutines(this, c => c.Root == routine); }
         public void StopCoroutine(Coroutine routine) { World.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { World.StopCoroutines(this, c => c.MethodName == methodName); }
-        public void StopAllCoroutines() { World.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { World.Invoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { World.Invoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { World.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return World.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

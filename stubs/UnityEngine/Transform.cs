@@ -50,7 +50,6 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-        public int GetSiblingIndex() { return parentField != null ? parentField.children.IndexOf(this) : 0; }
 
         public Vector3 position
         {
@@ -89,30 +88,13 @@ namespace UnityEngine
             return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
         }
 
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : rotation * translation;
-        }
-
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-
         public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
 
         public void Rotate(Vector3 eulerAngles, Space relativeTo)
         {
             var q = Quaternion.Euler(eulerAngles);
             if (relativeTo == Space.Self) localRotation = localRotation * q;
             else rotation = q * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
         }
 
         public Transform Find(string name)

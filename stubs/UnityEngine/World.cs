@@ -258,12 +258,7 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { Owner = mb, Name = name, Due = Time.time + time, Rate = rate });
         }
 
-        internal static void CancelInvoke(MonoBehaviour mb, string name)
-        {
-            invokes.RemoveAll(i => i.Owner == mb && (name == null || i.Name == name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string name) { return invokes.Any(i => i.Owner == mb && i.Name == name); }
+        internal static void CancelInvokes(MonoBehaviour mb) { invokes.RemoveAll(i => i.Owner == mb); }
 
         private static void RunInvokes()
         {
@@ -398,7 +393,7 @@ namespace UnityEngine
             if (mb == null) return;
             behaviours.Remove(mb);
             StopCoroutines(mb, x => true);
-            CancelInvoke(mb, null);
+            CancelInvokes(mb);
         }
 
         // ---- find ----
@@ -511,7 +506,6 @@ namespace UnityEngine
             pendingDestroys.RemoveAll(d => !d.Key);
             Application.loadedLevelName = name;
             Application.loadedLevel = SceneOrder.IndexOf(name);
-            Time.LevelLoaded();
             Defer();
             try { build(); }
             finally { Flush(); }
