@@ -151,6 +151,8 @@ namespace Example
             var mailbox = Build.Click("FBMessagesBtn", "OnFBMessagesClick", hud, -1f, 3.5f).AddComponent<FBMailboxBtn>();
             mailbox.MessagesBadge = Build.Sprite("Badge", mailbox.gameObject, 0.2f, 0.2f);
             mailbox.MessagesCount = Build.Text("Count", mailbox.MessagesBadge);
+            // Drawn under the popups' backgrounds, so an open popup takes the touches over the HUD.
+            foreach (var renderer in hud.GetComponentsInChildren<SpriteRenderer>(true)) renderer.sortingOrder = -2;
         }
 
         private static void Popups(MapView view, GameObject root)
@@ -197,7 +199,7 @@ namespace Example
             view.RatePopup = RatePopup(root);
         }
 
-        /// <summary>A popup on the UI: its background sits under its buttons.</summary>
+        /// <summary>A popup on the UI: its background sits over the HUD and under its buttons.</summary>
         private static T Popup<T>(string name, GameObject parent) where T : Popup
         {
             var popup = Build.Popup<T>(name, parent);
@@ -383,9 +385,9 @@ namespace Example
             popup.MessagesView = List("Messages", content, new Vector2(4f, 0.9f));
             popup.GiftMessageSample = MessageSample("GiftMessage");
             popup.RequestMessageSample = MessageSample("RequestMessage");
-            popup.SelectAllTick = Build.Sprite("Tick", Build.Click("SelectAllBtn", "OnSelectAllClick", content, -1.5f, -2.5f, recipient: popup.gameObject));
-            Build.Click("AcceptBtn", "OnAcceptClick", content, 0, -2.5f, recipient: popup.gameObject);
-            Build.Click("InviteBtn", "OnInviteClick", content, 1.5f, -2.5f, recipient: popup.gameObject);
+            popup.SelectAllTick = Build.Sprite("Tick", Build.Click("SelectAllBtn", "OnSelectAllClick", content, -1.5f, -3.2f, recipient: popup.gameObject));
+            Build.Click("AcceptBtn", "OnAcceptClick", content, 0, -3.2f, recipient: popup.gameObject);
+            Build.Click("InviteBtn", "OnInviteClick", content, 1.5f, -3.2f, recipient: popup.gameObject);
             Close(content);
             return popup;
         }

@@ -17,7 +17,17 @@ namespace Example
             Player.RegisterPrefab("Transition/Prefabs/FadeTransition", FadeTransition);
             Player.RegisterPrefab("Tutorial Layer/Prefabs/Tutorial Layer", TutorialLayer);
             Player.RegisterPrefab("Prefabs/PausePopup", PausePopup);
-            Player.RegisterPrefab("Prefabs/ErrorPopup", () => Popup<ErrorPopup>("ErrorPopup", (p, content) => p.MessageView = Build.Text("Message", content)));
+            // On the UI layer, which the map's UI camera draws, and above the shops that buy.
+            Player.RegisterPrefab("Prefabs/ErrorPopup", () =>
+            {
+                var popup = Popup<ErrorPopup>("ErrorPopup", (p, content) =>
+                {
+                    p.MessageView = Build.Text("Message", content);
+                    Build.Trigger<ClosePopupButton>("CloseBtn", string.Empty, content, 2f, 3f);
+                });
+                Map.OnUILayer(popup);
+                return Build.Raise(popup, 90);
+            });
             Player.RegisterPrefab("Prefabs/CheckConnectionPopup", () => Build.Sprite("CheckConnectionPopup").AddComponent<CheckConnectionPopup>().gameObject);
             Player.RegisterPrefab("Prefabs/QuestItemPopup", () => Popup<QuestItemPopup>("QuestItemPopup", (p, content) =>
             {

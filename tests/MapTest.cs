@@ -62,6 +62,9 @@ namespace Tests
             Tap(Door(18).gameObject);
             Player.Run(1f);
             Assert.Equal("MapScene", Application.loadedLevelName);
+            Tap("LocationPopup/Content/CloseBtn");
+            Assert.False(Shown(map.LocationPopup) || Shown(map.SettingsPopup));
+            Tap("Loc2");
             Tap(Door(17).gameObject);
             Scene("Stage17Scene");
         }

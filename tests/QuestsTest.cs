@@ -178,10 +178,11 @@ namespace Tests
             Map();
             Tap("Loc2");
             Tap("UnlockBtn");
-            Assert.True(Find("ErrorPopup(Clone)").activeSelf);
+            var error = Find("ErrorPopup(Clone)");
             Assert.Equal(QuestStatus.Available, Quests.GetQuestStatus(Q1));
             Assert.Equal(QuestStatus.Closed, Quests.GetQuestStatus(Q2));
-            Player.PressBack();
+            Tap("ErrorPopup(Clone)/Content/CloseBtn");
+            Assert.False(error.activeSelf);
             Tap("HomeBtn");
             Assert.Equal(0f, Camera.main.transform.position.y, 1);
             OnePF.StandIn.BillingStore.CompletePurchase(ShopItemsData.GetUnlockShopItems()[0].SKU);

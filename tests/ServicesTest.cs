@@ -168,6 +168,9 @@ namespace Tests
             Assert.True(banner == null);
             var pack = ShopItemsData.GetCoinShopItems()[0];
             Build.Obj("Shop").AddComponent<CoinShopProvider>().TryToBuy(pack);
+            Player.Run(0.5f);
+            Player.Tap("ErrorPopup(Clone)/Content/CloseBtn");
+            Player.Run(0.5f);
             OnePF.StandIn.BillingStore.CompletePurchase("com.valtetia.esaga.unlock1");
             Player.Tap("Door");
             Player.Tap("Door");
