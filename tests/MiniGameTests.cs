@@ -192,10 +192,10 @@ namespace Tests
         [Fact]
         public void PlayStartsTheSceneOnceTheCooldownIsOver()
         {
-            Inn(50, 298, 1, 0, 0);
+            Inn(50, 296, 1, 0, 0);
             var preview = Preview("LockPickingPreview");
             Assert.False(preview.ReadyView.activeSelf);
-            System.Threading.Thread.Sleep(2100);
+            System.Threading.Thread.Sleep(4100);
             Player.Run(1f);
             Player.Tap(preview.ReadyView);
             Assert.True(Player.RunUntil(() => Application.loadedLevelName == "LockPickingGameScene"));
