@@ -24,10 +24,10 @@ public class BlackoutScript: MonoBehaviour
             }
         }
         
-        // Setting any value, even false, applies Alpha.
+        // True shows the shadow at Alpha, false clears it; Alpha itself is kept.
         set 
         {
-            SetAlpha(Alpha);
+            shadow.GetComponent<SpriteRenderer>().SetAlpha(value ? Alpha : 0);
         }
     }
     

@@ -42,9 +42,11 @@ public class BoxScript : DragTrigger
 
 	public void RemoveFromScales()
 	{
-		// The reference to the scales is kept after removal, so IsOnScales stays true.
 		if (IsOnScales)
+		{
 			scales.RemoveBox(this);
+			scales = null;
+		}
 	}
 
 	public override void OnBeginDrag(PointerEventData data)

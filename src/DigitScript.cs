@@ -22,7 +22,6 @@ public class DigitScript : MonoBehaviour {
 	
     void Start()
     {
-        signSprites = Resources.LoadAll<Sprite>(SignTexture.name);
         digitSprites = Resources.LoadAll<Sprite>(DigitTexture.name) ;
 	
         digits = new List<GameObject>();
@@ -32,9 +31,10 @@ public class DigitScript : MonoBehaviour {
             digits.Add(getNextDigit());
         }
         
-        // Tests DigitTexture, not SignTexture, before building the sign.
-        if (DigitTexture != null)
+        // The sign is built only when a SignTexture is set.
+        if (SignTexture != null)
         {
+            signSprites = Resources.LoadAll<Sprite>(SignTexture.name);
             isSignAvailable = true;
             CreateSign();
         }
@@ -84,10 +84,10 @@ public class DigitScript : MonoBehaviour {
     public void SetNumber(int number)
     {
         
-        // Values too large for the display show as all nines.
+        // Values too large for the display show as all nines and are kept as maxDigit, with their sign.
         if (Mathf.Abs(number) >= maxDigit)
         {
-            currentNumber = maxDigit;
+            currentNumber = number < 0 ? -maxDigit : maxDigit;
             for (int i = 0; i < NumberOfDigits; i++)
             {
                 SetDigitState(i, 9);
@@ -135,7 +135,7 @@ public class DigitScript : MonoBehaviour {
     
     public void AddNumber(int number) 
     {
-        // Adds to the stored number, which is clamped to maxDigit after an overflow.
+        // Adds to the stored number, which is clamped to ±maxDigit after an overflow.
         currentNumber+=number;
         this.SetNumber(currentNumber);
     }

@@ -81,7 +81,7 @@ public class Stage18Script : GameView
 		part.SetActive (true);
 		part.transform.position = partsPositions [currentOrder];
 		part.collider2D.enabled = false;
-		part.transform.localRotation = new Quaternion (0, 0, 0, 0);
+		part.transform.localRotation = Quaternion.identity;
 		part.GetComponent<SpriteRenderer> ().sortingOrder = currentOrder;
 		Inventory.RemoveSelectedItem ();
 		LeanTween.scale (part, Vector3.one, 0.3f).setEase (LeanTweenType.easeOutBack);

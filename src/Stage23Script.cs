@@ -96,6 +96,8 @@ public class Stage23Script : GameView
 					}		
 				});
 			}
+			else
+				LeanTween.delayedCall(0.4f, () =>animationsComplete = true);
 		}
 		else
 		{

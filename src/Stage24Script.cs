@@ -45,6 +45,10 @@ public class Stage24Script : GameView
 			if (Vector3.Distance(target, eventData.EventObject.transform.position) < eps)
 			{				
 				eventData.EventObject.transform.position = target;
+				// A label moved straight from another target frees the slot it left.
+				for (var j = 0; j < targets.Length; ++j)
+					if (currentState[j] == int.Parse(eventData.Tag))
+						currentState[j] = -1;
 				currentState[i] = int.Parse (eventData.Tag);
 				
 				CheckCode();

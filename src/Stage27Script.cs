@@ -75,7 +75,8 @@ public class Stage27Script : GameView
 		LeanTween.moveLocalY(mug, EndY, speed).setEase(LeanTweenType.easeInSine).setOnComplete(() =>
 		{				
 			SwitchLight(lightToSwitch);
-			LeanTween.delayedCall(0.3f, () =>
+			// The pause is tied to the mug, so a click cannot drop it again before it rises.
+			LeanTween.delayedCall(mug, 0.3f, () =>
 			{
 				SwitchLight(lightToSwitch);
 				LeanTween.moveLocalY(mug, StartY, 1f).setEase(LeanTweenType.easeOutSine);

@@ -20,6 +20,9 @@ public class Stage38Script : GameView {
 	int endCodeIndex = 4;
 	
 	public void OnPictureClick(EventData eventData) {
+		// All rows are done once the door is open.
+		if (isDoorOpened)
+			return;
 		Singleton<SoundManager>.Instance.PlayClickSound ();
 		string inputName = eventData.EventObject.name;
 		if (IsLegalInput(inputName)) {

@@ -150,7 +150,7 @@ public class Stage44Script : GameView {
 	}
 	
 	void CheckNextState () {
-		if (input.SequenceEqual (keys [currentGameState])) {
+		if (currentGameState < numberOfGameStates && input.SequenceEqual (keys [currentGameState])) {
 			Singleton<SoundManager>.Instance.PlaySuccessSound();
 			LeanTween.moveLocalY (posters[currentGameState], posterUpY, posterSpeed).setEase(LeanTweenType.easeOutExpo);
 			// A match lifts the current poster and lowers the next; after the third, the door

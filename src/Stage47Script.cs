@@ -87,7 +87,7 @@ public class Stage47Script : GameView {
 			} else if (currentObj.Equals (bulbWater)) { 
 				isStickSet = true;
 				Inventory.RemoveSelectedItem ();
-				LeanTween.alpha (bulbWater, 1, 1);
+				LeanTween.hide (bulbWater);
 				LeanTween.alpha (bulbWaterStick, 1, 1);
 				currentObj = bulbWaterStick;
 				Singleton<SoundManager>.Instance.PlaySuccessSound ();

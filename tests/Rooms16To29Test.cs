@@ -375,6 +375,8 @@ namespace Tests
             });
             var left = v.LightLeft.GetComponent<SpriteRenderer>();
             Player.Tap("MugRight");
+            Player.Run(0.6f);
+            Player.Tap("MugRight");
             Assert.True(Player.RunUntil(() => left.color.a > 0.75f));
             Assert.True(Player.RunUntil(() => left.color.a < 0.75f));
             Assert.False(v.IsDoorOpened());

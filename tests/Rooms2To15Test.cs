@@ -197,6 +197,7 @@ namespace Tests
             Assert.Equal(new Vector3(1.5f, -0.869f), Find("4").transform.position);
             Player.Drag(Find("1"), new Vector3(-2, 3));
             Assert.Equal(new Vector3(-2, -2), Find("1").transform.position);
+            Assert.False(Find("1").GetComponent<BoxScript>().IsOnScales);
             Player.Drag(Find("4"), new Vector3(-2, 3));
             Player.Drag(Find("2"), scales);
             Player.Drag(Find("1"), scales);

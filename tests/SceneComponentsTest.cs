@@ -28,6 +28,12 @@ namespace Tests
             Assert.Equal("digits_0@0.0 digits_0@0.2 digits_7@0.4 sign_0@-0.2", Shown(digits));
             digits.SetNumber(1000);
             Assert.Equal("digits_9@0.0 digits_9@0.2 digits_9@0.4 sign_1@-0.2", Shown(digits));
+            var unsigned = Build.Sprite("Moves").AddComponent<DigitScript>();
+            unsigned.DigitTexture = digits.DigitTexture;
+            unsigned.NumberOfDigits = 2;
+            unsigned.InitNumber = 7;
+            Player.Frame();
+            Assert.Equal("digits_0@0.0 digits_7@0.2", Shown(unsigned));
         }
 
         [Fact]
@@ -44,6 +50,10 @@ namespace Tests
             Assert.False(blackout.IsVisible);
             blackout.Hide();
             Player.Run(2.1f);
+            Assert.Equal(0.5f, shadow.color.a, 3);
+            blackout.IsVisible = false;
+            Assert.False(blackout.IsVisible);
+            blackout.IsVisible = true;
             Assert.Equal(0.5f, shadow.color.a, 3);
         }
 
