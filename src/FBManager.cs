@@ -121,7 +121,8 @@ public class FBManager : MonoBehaviour
             {
                 if (result.Error == null)
                 {
-                    var request = userRequests.Find(f => f.id == requestId);
+                    // The cache is gone after a logout.
+                    var request = userRequests != null ? userRequests.Find(f => f.id == requestId) : null;
                     if (request != null)
                         userRequests.Remove(request);
 
@@ -202,8 +203,10 @@ public class FBManager : MonoBehaviour
     {
         var www = new WWW(url);
         yield return www;
-        // The callback is skipped when no texture was produced.
-        if (www.texture != null)
-            callback(www.texture);
+        // The callback is skipped when no texture was produced; each read of www.texture makes a new one.
+        Texture2D texture = www.texture;
+        if (texture != null)
+            callback(texture);
+        www.Dispose();
     }
 }

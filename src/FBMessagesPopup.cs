@@ -166,6 +166,10 @@ public class FBMessagesPopup : Popup
                 break;
         }
         
+        // An ask for an item that can't be sent is not accepted, so it stays on the server.
+        if (req.action_type.Equals("askfor") && !manager.RequestableItems.ContainsKey(req.graphObject.type))
+            return;
+
         // The request is deleted on the server first and the reward or reply happens only in the
         // success callback, so a failed delete grants nothing.
         manager.RemoveUserRequest(req.id, () =>
@@ -200,7 +204,7 @@ public class FBMessagesPopup : Popup
     {
         Debug.Log("Sending Item: "+ itemType);
         
-        // Throws KeyNotFoundException if the item type is not among the requestable items.
+        // AcceptRequest sends only the requestable items.
         string actionLink = manager.RequestableItems[itemType];
         
         string message = Strings.Get("Facebook.Send.Msg");

@@ -19,6 +19,12 @@ public class FacebookConnectBtn : MonoBehaviour
             UpdateView();
     }
 
+    private void OnDestroy()
+    {
+        manager.OnInitCompleteAction -= OnInitComplete;
+        manager.OnLoggedInAction -= OnUserLoggedIn;
+    }
+
     protected void OnInitComplete()
     {
         UpdateView();

@@ -227,10 +227,13 @@ public class FacebookHelpPopup : Popup
             
             FBRequestResponse response = JsonConvert.DeserializeObject<FBRequestResponse>(result.Text);
             // Cooldowns are stored only for recipients the SDK response lists, not for every
-            // selected id.
-            foreach (string receiverId in response.to)
+            // selected id; a cancelled dialog lists none.
+            if (response.to != null)
             {
-                manager.Data.RequestTimes[receiverId] = Singleton<GameEngine>.Instance.CurrentTime.Value.Ticks;
+                foreach (string receiverId in response.to)
+                {
+                    manager.Data.RequestTimes[receiverId] = Singleton<GameEngine>.Instance.CurrentTime.Value.Ticks;
+                }
             }
             
             Singleton<GameEngine>.Instance.SaveProperties();

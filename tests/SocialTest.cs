@@ -101,6 +101,10 @@ namespace Tests
             Assert.False(FB.IsLoggedIn);
             Assert.Same(connect.LoginSprite, connect.GetComponent<SpriteRenderer>().sprite);
             Assert.Equal(0f, mailbox.MessagesBadge.transform.localScale.x);
+            Map();
+            Engine.FacebookManager.Login();
+            Player.Run(0.5f);
+            Assert.Same(connect.LoginSprite, connect.GetComponent<SpriteRenderer>().sprite);
         }
 
         [Fact]
@@ -155,6 +159,11 @@ namespace Tests
             Assert.Equal(new[] { "1", "4" }, Asked());
             var saved = new JsonPropertiesKeeper(GameEngine.PropertiesPath, false).Load().FacebookData.RequestTimes;
             Assert.True(saved["1"] > times["3"] && saved["4"] > times["3"]);
+            Tap("UI/HUD/FBMessagesBtn");
+            Tap("UI/FBMessagesPopup/Content/InviteBtn");
+            FacebookGraph.DeclineRequests = true;
+            Tap("UI/FBHelpPopup/Content/SendBtn");
+            Assert.Null(UnityEngine.Object.FindObjectOfType<FacebookHelpPopup>());
         }
 
         [Fact]
@@ -186,6 +195,20 @@ namespace Tests
             Tap("UI/FBMessagesPopup/Content/CloseBtn");
             Tap("UI/HUD/FBMessagesBtn");
             Assert.True(Find("UI/FBMessagesPopup/Content/NoMessages").activeSelf);
+        }
+
+        [Fact]
+        public void AnAskForAnItemThatCannotBeSentStaysInTheMessages()
+        {
+            Friends("7");
+            FacebookGraph.Objects.Add(new FacebookObject { Id = "p", Type = "escapesaga:pass" });
+            FacebookGraph.Receive("7", "askfor", "p");
+            FacebookGraph.RememberSession = true;
+            Map();
+            Tap("UI/HUD/FBMessagesBtn");
+            Tap("UI/FBMessagesPopup/Content/AcceptBtn");
+            Assert.Equal("askfor", Assert.Single(FacebookGraph.Requests).ActionType);
+            Assert.Single(Find("UI/FBMessagesPopup/Content/Messages").GetComponentsInChildren<FBMessageView>());
         }
     }
 }

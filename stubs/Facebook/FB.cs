@@ -75,6 +75,7 @@ public static class FB
                                   string data, string title, FacebookDelegate callback)
     {
         if (!IsLoggedIn) { Reply(callback, null, "The user is not logged in"); return; }
+        if (FacebookGraph.DeclineRequests) { Reply(callback, "{\"cancelled\":true}", null); return; }
         string error;
         string text = FacebookGraph.SendRequests(message, actionType == OGActionType.AskFor ? "askfor" : "send",
                                                  objectId, to, out error);

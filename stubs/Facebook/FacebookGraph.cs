@@ -57,6 +57,8 @@ namespace Facebook.StandIn
         public static readonly List<FacebookPost> Feed = new List<FacebookPost>();
         /// <summary>When set, the login dialog is cancelled by the user.</summary>
         public static bool DeclineLogin { get; set; }
+        /// <summary>When set, the request dialog is cancelled by the user: no error and no recipients.</summary>
+        public static bool DeclineRequests { get; set; }
         /// <summary>Whether the device keeps a login for the next FB.Init (set by Login, cleared by Logout).</summary>
         public static bool RememberSession { get; set; }
         internal static string RememberedScopes;
@@ -82,7 +84,7 @@ namespace Facebook.StandIn
             FB.Reset();
             Me = NewMe();
             Friends.Clear(); Objects.Clear(); Requests.Clear(); Feed.Clear();
-            DeclineLogin = false; RememberSession = false; RememberedScopes = null;
+            DeclineLogin = false; DeclineRequests = false; RememberSession = false; RememberedScopes = null;
         }
 
         // ---- the Graph API ----
