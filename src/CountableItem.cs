@@ -40,7 +40,7 @@ public class CountableItem : MonoBehaviour {
         spriteRenderer.sprite = ItemSprite;
         if (SpriteOffset == Vector2.zero)
         {
-            spriteOffset = new Vector2(spriteRenderer.bounds.extents.x, 0);
+            SpriteOffset = new Vector2(spriteRenderer.bounds.extents.x, 0);
         }
         UpdateText();
 

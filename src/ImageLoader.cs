@@ -40,6 +40,11 @@ public class ImageLoader : MonoBehaviour
 
     }
 
+    private void OnDestroy()
+    {
+        Destroy();
+    }
+
     private void Destroy()
     {
         Destroy(sprite);

@@ -41,8 +41,7 @@ public static class ItemSprites
         Sprites.TryGetValue(itemId, out sprite);
 
         // Unknown ids return null and are not cached. Known paths are cached even when the load
-        // yields null, so every later call retries Resources.Load. That retry would then make Add
-        // throw on the duplicate key.
+        // yields null, so every later call retries Resources.Load and replaces the cached entry.
         if (sprite == null)
         {
             string path;
@@ -52,7 +51,7 @@ public static class ItemSprites
             if (!string.IsNullOrEmpty(path))
             {
                 sprite = Resources.Load<Sprite>(path);
-                Sprites.Add(itemId, sprite);
+                Sprites[itemId] = sprite;
             }
         }
 

@@ -107,7 +107,7 @@ public class LocationPreview : ButtonScript, IQuestView
 	{
 		List<Color> initialColors = new List<Color>(partsToColorize.Select(part => part.material.color));
 		float elapsedTime = 0;
-		// Stops before reaching t = 1, so the last frame can fall just short of the target colour.
+		// The loop stops before t = 1, so the target colour is set once it ends.
 		while (elapsedTime < time)
 		{
 			for (int i = 0; i < partsToColorize.Count; i++)
@@ -116,6 +116,10 @@ public class LocationPreview : ButtonScript, IQuestView
 			}
 			elapsedTime += Time.deltaTime;
 			yield return null;
+		}
+		for (int i = 0; i < partsToColorize.Count; i++)
+		{
+			partsToColorize[i].material.color = color;
 		}
 	}
 

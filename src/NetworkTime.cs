@@ -8,7 +8,8 @@ public class NetworkTime
     private const string NTPTimeProvider = "pool.ntp.org";
 
     /// <summary>
-    /// Asks an NTP server for the time over UDP port 123. Any exception gives null.
+    /// Asks an NTP server for the time over UDP port 123. Any exception, or no reply within 3 s,
+    /// gives null.
     /// </summary>
     public static DateTime? GetTime()
     {
@@ -22,12 +23,20 @@ public class NetworkTime
             //open connection to NTP provider
             var ipEndPoint = new IPEndPoint(Dns.GetHostEntry(NTPTimeProvider).AddressList[0], 123);
             var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            socket.Connect(ipEndPoint);
+            try
+            {
+                socket.Connect(ipEndPoint);
+                // A lost reply gives up after 3 s instead of blocking for good.
+                socket.ReceiveTimeout = 3000;
 
-            //send and wait for incoming stream
-            socket.Send(ntpData);
-            socket.Receive(ntpData);
-            socket.Close();
+                //send and wait for incoming stream
+                socket.Send(ntpData);
+                socket.Receive(ntpData);
+            }
+            finally
+            {
+                socket.Close();
+            }
 
             //read server transmit time
             const byte serverResponseTimeByte = 40; //Transmit Timestamp start byte

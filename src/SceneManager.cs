@@ -26,9 +26,12 @@ public class SceneManager : Singleton<SceneManager>
         }
         catch
         {
-            // If the prefab fails to load or instantiate, loads run without a transition and the
-            // stored path stays unchanged.
+            // If the prefab fails to load or instantiate, the old transition is destroyed and loads
+            // run without one until a transition is set again.
+            if (transition != null)
+                Destroy(transition.gameObject);
             transition = null;
+            currentTransitionPath = string.Empty;
             return;
         }
 
@@ -61,13 +64,15 @@ public class SceneManager : Singleton<SceneManager>
             Singleton<SoundManager>.Instance.FadeOutMusic(0.65f);
 
             // The scene loads only once the hide animation completes.
-            transition.SetOnHideCompleteAction(() => LoadScene(sceneId));
+            bool hidden = false;
+            transition.SetOnHideCompleteAction(() => { LoadScene(sceneId); hidden = true; });
             transition.HideScene();
 
-            // Polls every 0.1 s until the target scene is current, then reveals it.
+            // Polls every 0.1 s until the hide is over and the target scene is current, then
+            // reveals it; reloading the current scene waits for the hide as well.
             while (true)
             {
-                if (IsSceneLoaded(sceneId))
+                if (hidden && IsSceneLoaded(sceneId))
                     break;
 
                 yield return new WaitForSeconds(0.1f);

@@ -55,8 +55,9 @@ public abstract class TutorialController : MonoBehaviour
             }
 
             // Reuses a RestrictedRaycaster already on the camera, so running Start again does not
-            // stack a second one.
-            Raycasters.Add(camera.GetComponent<RestrictedRaycaster>() ?? camera.gameObject.AddComponent<RestrictedRaycaster>());
+            // stack a second one. The engine's null check, not ??, tells a missing component.
+            RestrictedRaycaster restrictedRaycaster = camera.GetComponent<RestrictedRaycaster>();
+            Raycasters.Add(restrictedRaycaster != null ? restrictedRaycaster : camera.gameObject.AddComponent<RestrictedRaycaster>());
         }
 
         TutorialLayer = GameObject.Find("TutorialLayer");
@@ -140,9 +141,10 @@ public abstract class TutorialController : MonoBehaviour
                 {
                     messagePopupOkBtn.SetActive(false);
                 }
-                OnLastMessage?.Invoke();
-                // The default handler is restored, so the next OK press moves to the next phase.
+                // The default handler is restored, so the next OK press moves to the next phase,
+                // unless the last-message callback installs its own.
                 OnOkButtonClick = NextTutorialPhase;
+                OnLastMessage?.Invoke();
             }
             else
             {
@@ -313,6 +315,8 @@ public abstract class TutorialController : MonoBehaviour
     {
         phone.transform.localPosition = position;
         phone.SetActive(true);
+        // An earlier HideTilt may have faded the phone out.
+        LeanTween.alpha(phone, 1.0f, 0.1f);
 
         phone.transform.localEulerAngles = new Vector3(0, 0, -5);
         LeanTween.rotateAround(phone, Vector3.back, -60, 0.15f).setEase(LeanTweenType.easeInOutSine).setLoopPingPong().setRepeat(6);
@@ -412,11 +416,12 @@ public abstract class TutorialController : MonoBehaviour
             }
             // The 0.5 s delay lets the 0.4 s hide fades finish before the next phase shows its
             // elements.
+            // A later phase change, such as a second OK press within the delay, makes this call stale.
+            int phase = CurrentTutorialPhase;
             LeanTween.delayedCall(0.5f, () =>
             {
-                // CurrentTutorialPhase is read when the delayed call runs, not when it is
-                // scheduled.
-                StartCoroutine(Phases[CurrentTutorialPhase].Invoke());
+                if (phase == CurrentTutorialPhase)
+                    StartCoroutine(Phases[phase].Invoke());
             });
         }
         else

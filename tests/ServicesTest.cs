@@ -73,6 +73,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ASilentTimeServerGivesNoTimeInsteadOfAHang()
+        {
+            using var ntp = new Ntp();
+            using var silent = new UdpClient(new IPEndPoint(IPAddress.Loopback, ntp.Port));
+            var query = Task.Run(NetworkTime.GetTime);
+            Assert.True(query.Wait(10000), "the time query hangs");
+            Assert.Null(query.Result);
+        }
+
+        [Fact]
         public void AfterFiveTriesOnlyARequestSuchAsTheFacebookLoginSyncsAgain()
         {
             using var ntp = new Ntp();

@@ -47,6 +47,14 @@ namespace Tests
             Assert.True(!Door(2).Locked && Door(3).Locked);
         }
 
+        [Fact]
+        public void ReloadingTheCurrentSceneShowsItAfterTheLoad()
+        {
+            var map = Map();
+            SceneManager.Instance.Load("MapScene");
+            Assert.True(Player.RunUntil(() => Camera.main.GetComponent<MapView>() != map, 2f), "the map did not reload");
+        }
+
         [Theory]
         [InlineData(SystemLanguage.Ukrainian, "ru")]
         [InlineData(SystemLanguage.German, "en")]

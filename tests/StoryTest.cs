@@ -134,6 +134,9 @@ namespace Tests
             Player.Shake();
             Player.Run(0.2f);
             Assert.True(tutorial.IsComplete);
+            Player.Run(0.5f);
+            Tutorial<Stage4Tutorial>(four);
+            Assert.Equal(1f, Find("phone").GetComponent<SpriteRenderer>().color.a);
             var five = Room<Stage5Script>(5, v =>
             {
                 Example.Build.Sprite("VW", Rooms.Interactions, 1.5f, -1.5f).AddComponent<Rigidbody2D>();

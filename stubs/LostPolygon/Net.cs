@@ -4,8 +4,8 @@
 // can answer the game's network queries locally, e.g.
 //     GAME_HOSTS="pool.ntp.org=127.0.0.1:12300;other.example.org=127.0.0.1"
 // An optional port after the address stands in for whatever port the game connects to on that
-// host. Names not in the map are looked up in the real DNS. A socket waits at most
-// ReceiveTimeoutMs for an answer, so a silent server gives an error rather than a hang.
+// host. Names not in the map are looked up in the real DNS. As with .NET's socket, Receive waits
+// for an answer for as long as ReceiveTimeout says (0, the default, waits forever).
 using System.Collections.Generic;
 using RealNet = System.Net;
 using RealSockets = System.Net.Sockets;
@@ -86,15 +86,15 @@ namespace LostPolygon.System.Net.Sockets
 
     public class Socket
     {
-        public const int ReceiveTimeoutMs = 3000;
         private readonly RealSockets.Socket socket;
 
         public Socket(AddressFamily addressFamily, SocketType socketType, ProtocolType protocolType)
         {
             socket = new RealSockets.Socket((RealSockets.AddressFamily)addressFamily, (RealSockets.SocketType)socketType,
                                             (RealSockets.ProtocolType)protocolType);
-            socket.ReceiveTimeout = ReceiveTimeoutMs;
         }
+
+        public int ReceiveTimeout { get { return socket.ReceiveTimeout; } set { socket.ReceiveTimeout = value; } }
 
         public void Connect(IPEndPoint remoteEP) { socket.Connect(remoteEP.EndPoint); }
         public int Send(byte[] buffer) { return socket.Send(buffer); }
