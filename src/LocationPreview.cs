@@ -117,10 +117,7 @@ public class LocationPreview : ButtonScript, IQuestView
 			elapsedTime += Time.deltaTime;
 			yield return null;
 		}
-		for (int i = 0; i < partsToColorize.Count; i++)
-		{
-			partsToColorize[i].material.color = color;
-		}
+		ChangeLocationColor(color);
 	}
 
 	private List<SpriteRenderer> GetPartsToColorize()
