@@ -354,7 +354,7 @@ public class Inventory : AbstractInventory
             if (obj)
             {
                 HidePanel();
-                HightlightAllChildrenObjects(obj);
+                HighlightAllChildrenObjects(obj);
                 engine.analyticsManager.LogFlashlightHintUsedEvent();
             }
         }
@@ -364,7 +364,7 @@ public class Inventory : AbstractInventory
         }
     }
 
-    private void HightlightAllChildrenObjects(GameObject obj)
+    private void HighlightAllChildrenObjects(GameObject obj)
     {
 
         foreach (Transform child in obj.GetComponentsInChildren<Transform>()){
