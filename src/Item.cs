@@ -29,7 +29,7 @@ public class Item
         return this;
     }
 
-    public Item WithDesciption(string description)
+    public Item WithDescription(string description)
     {
         Description = description;
         return this;
