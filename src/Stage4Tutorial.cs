@@ -3,19 +3,19 @@ using System.Collections;
 
 public class Stage4Tutorial : TutorialController
 {
-    bool shaked = false;
+    bool shaken = false;
     protected override void InitTutorial()
     {
         DeclarePhases(new TutorialPhase(FirstPhase));
         // The flag is set on any shake, whether or not the phase is running.
-        GameView.OnShakeAction += delegate { shaked = true; };
+        GameView.OnShakeAction += delegate { shaken = true; };
     }
 
     IEnumerator FirstPhase()
     {
         ShowShake();
         // Polls every 0.1 s until the player shakes.
-        while (!shaked)
+        while (!shaken)
         {
             yield return new WaitForSeconds(.1f);
         }
