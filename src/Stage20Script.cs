@@ -5,12 +5,12 @@ public class Stage20Script : GameView
 	public GameObject Light;
 
 	int wiresCutCount;
-	bool lampDiactivated;
+	bool lampDeactivated;
 
 	public void OnKeyClick(EventData data)
 	{
 		// Until the lamp is disabled, touching the key flashes the light red six times instead.
-		if (lampDiactivated) {
+		if (lampDeactivated) {
 			GameObject key = data.EventObject;
 			Inventory.AddItem (key);
 		} else {
@@ -30,7 +30,7 @@ public class Stage20Script : GameView
 			GameObject lamp = data.EventObject;
 			LeanTween.rotateZ (lamp, 60f, 0.5f).setEase (LeanTweenType.easeOutBounce);
 			lamp.collider2D.enabled = false;
-			lampDiactivated = true;
+			lampDeactivated = true;
 			SoundManager.Instance.PlaySuccessSound ();
 		}
 	}
