@@ -6,7 +6,7 @@ using UnityEngine;
 public class Stage34Script : GameView {
 	 float boardStartX = -2.775f;
 	 float boardStartY = 1.727f;
-	 float ceilSize = .35f;
+	 float cellSize = .35f;
 	
 	/// <summary>
 	/// Target cell for each pin, indexed by the pin's Tag; y is zero or negative because rows run
@@ -25,12 +25,12 @@ public class Stage34Script : GameView {
 	
 	public void OnDragEnd (EventData eventData) {
 		// Rounds to the nearest cell, e.g. x = -1.025 gives (-1.025 + 2.775) / 0.35 = 5.
-		int xInCeil = Mathf.RoundToInt((eventData.EventObject.transform.localPosition.x - boardStartX) / ceilSize);
-		int yInCeil = Mathf.RoundToInt((eventData.EventObject.transform.localPosition.y - boardStartY) / ceilSize);
+		int xInCell = Mathf.RoundToInt((eventData.EventObject.transform.localPosition.x - boardStartX) / cellSize);
+		int yInCell = Mathf.RoundToInt((eventData.EventObject.transform.localPosition.y - boardStartY) / cellSize);
 
 		int pinIndex = int.Parse (eventData.Tag);
 		Vector2 rightPlace = rightPlaces[pinIndex];
-		if (rightPlace.Equals (new Vector2(xInCeil, yInCeil))) {
+		if (rightPlace.Equals (new Vector2(xInCell, yInCell))) {
 			// Leaving the right cell clears the flag, so a solved pin can be unsolved again.
 			rightPlacesStates[pinIndex] = true;
 		} else {
@@ -38,8 +38,8 @@ public class Stage34Script : GameView {
 		}
 		
 		// Snaps the pin to the centre of the cell it was dropped in.
-		float newX = xInCeil * ceilSize + boardStartX;
-		float newY = yInCeil * ceilSize + boardStartY;
+		float newX = xInCell * cellSize + boardStartX;
+		float newY = yInCell * cellSize + boardStartY;
 		eventData.EventObject.transform.localPosition = new Vector2 (newX, newY);
 
 		Singleton<SoundManager>.Instance.PlayClickSound ();
