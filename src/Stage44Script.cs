@@ -14,7 +14,7 @@ public class Stage44Script : GameView {
 	List<GameObject> objectsToDelete;
 	GameObject[] posters;
 	
-	int numberofPins = 12;
+	int numberOfPins = 12;
 	
 	int currentGameState;
 	int numberOfGameStates = 3;
@@ -26,7 +26,7 @@ public class Stage44Script : GameView {
 	/// <summary>
 	/// Resting spot for each tap area, restored after every drag; 6 left pins, then 6 right.
 	/// </summary>
-	Vector3[] tapPoisitions = {
+	Vector3[] tapPositions = {
 		new Vector3(-1.89f, 3.5f, 0), new Vector3(-1.89f, 2.77f, 0), new Vector3(-1.89f, 2.03f, 0), new Vector3(-1.89f, 1.31f, 0), new Vector3(-1.89f, .58f, 0), new Vector3(-1.89f, -.14f, 0),
 		new Vector3(1.933f, 3.5f, 0), new Vector3(1.933f, 2.77f, 0), new Vector3(1.933f, 2.03f, 0), new Vector3(1.933f, 1.31f, 0), new Vector3(1.933f, .58f, 0), new Vector3(1.933f, -.14f, 0),
 	};
@@ -50,15 +50,15 @@ public class Stage44Script : GameView {
 	/// Scene objects are found by name: pin1 to pin12, tap1 to tap12, and the three posters.
 	/// </summary>
 	void Awake() {
-		pins = new GameObject[numberofPins];
-		for (int i = 0; i < numberofPins; i ++) {
+		pins = new GameObject[numberOfPins];
+		for (int i = 0; i < numberOfPins; i ++) {
 			pins[i] = GameObject.Find("pin" + (i + 1));
 		}
 		
 		objectsToDelete = new List<GameObject>();
 		
-		tapAreas = new GameObject[numberofPins];
-		for (int i = 0; i < numberofPins; i ++) {
+		tapAreas = new GameObject[numberOfPins];
+		for (int i = 0; i < numberOfPins; i ++) {
 			tapAreas[i] = GameObject.Find("tap" + (i + 1));
 		}
 		
@@ -78,12 +78,12 @@ public class Stage44Script : GameView {
 	}
 	
 	void ShowPins() {
-		for (int i = 0; i < numberofPins / 2; i ++) {
+		for (int i = 0; i < numberOfPins / 2; i ++) {
 			// Left pins slide in one after another, 0.2 s apart; right pins mirror the timing.
 			LeanTween.moveLocalX(pins[i], leftPinsX, showPinsSpeed).setDelay ( i * showPinsDelayStep).setEase (LeanTweenType.easeOutBack);
 		}
-		for (int i = numberofPins / 2; i < numberofPins; i ++) {
-			LeanTween.moveLocalX(pins[i], rightPinsX, showPinsSpeed).setDelay ( (i - numberofPins/2) * showPinsDelayStep).setEase (LeanTweenType.easeOutBack);
+		for (int i = numberOfPins / 2; i < numberOfPins; i ++) {
+			LeanTween.moveLocalX(pins[i], rightPinsX, showPinsSpeed).setDelay ( (i - numberOfPins/2) * showPinsDelayStep).setEase (LeanTweenType.easeOutBack);
 		}
 		
 		// Lowers the poster for the current key.
@@ -103,7 +103,7 @@ public class Stage44Script : GameView {
 			int pinIndex = int.Parse(eventData.Tag);
 			input.Add (pinIndex);
 			previousPin = pinIndex;
-			for (int i = 0; i < numberofPins; i ++) {
+			for (int i = 0; i < numberOfPins; i ++) {
 				if (i != pinIndex) {
 					// Only the start pin's tap area stays active while dragging.
 					tapAreas [i].SetActive (false);
@@ -118,7 +118,7 @@ public class Stage44Script : GameView {
 		if (Inventory.SelectedItemIs ("thread")) {
 			UpdateLaceState (eventData.EventObject.transform.position);
 			Vector3 objPosition = eventData.EventObject.GetComponent<BoxCollider2D> ().bounds.center;
-			for (int i = 0; i < numberofPins; i ++) {
+			for (int i = 0; i < numberOfPins; i ++) {
 				// Adds only the first pin the drag is over, so a drag step adds at most one pin.
 				if (CanCreateNextLace (objPosition, i)) {
 					CreateNextLace (i);
@@ -141,10 +141,10 @@ public class Stage44Script : GameView {
 			
 			objectsToDelete.Clear ();
 			
-			for (int i = 0; i < numberofPins; i ++)
+			for (int i = 0; i < numberOfPins; i ++)
 			{
 				tapAreas[i].SetActive(true);
-				tapAreas[i].transform.position = tapPoisitions[i];
+				tapAreas[i].transform.position = tapPositions[i];
 			}
 		}
 	}
@@ -205,8 +205,8 @@ public class Stage44Script : GameView {
 		obj.transform.position = center;
 	}
 	
-	void UpdateLaceState(Vector3 guidePoisiton) {
-		Vector2 guidePositionVec = guidePoisiton;
+	void UpdateLaceState(Vector3 guidePosition) {
+		Vector2 guidePositionVec = guidePosition;
 		float currentLaceX = currentLace.transform.position.x - guidePositionVec.x;
 		float currentLaceY = currentLace.transform.position.y - guidePositionVec.y;
 		float angle = Mathf.Atan2(currentLaceY, currentLaceX);
@@ -217,7 +217,7 @@ public class Stage44Script : GameView {
 		
 		currentLace.transform.localEulerAngles = new Vector3 (0, 0, laceAngle);
 		
-		float distance = Vector3.Distance (currentLace.transform.position, guidePoisiton);
+		float distance = Vector3.Distance (currentLace.transform.position, guidePosition);
 		
 		Vector3 laceScale = currentLace.transform.localScale;
 		// The sprite is stretched along y to the distance; the 100 factor suits its pixel size.
