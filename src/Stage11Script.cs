@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class Stage11Script : GameView
 {
-	List<GameObject> lazers;
+	List<GameObject> lasers;
 	GameObject control;
 	List<GameObject> prisoners;
 
@@ -17,12 +17,12 @@ public class Stage11Script : GameView
 	void Awake()
 	{
 		control = GameObject.Find ("control3");
-		lazers = new List<GameObject> ();
-		lazers.Add (GameObject.Find ("lazer1"));
-		lazers.Add (GameObject.Find ("lazer2"));
+		lasers = new List<GameObject> ();
+		lasers.Add (GameObject.Find ("lazer1"));
+		lasers.Add (GameObject.Find ("lazer2"));
 		// Aims the lasers once at load so they point at the control before any drag.
-		foreach (GameObject lazer in lazers) {
-			UpdateLaserState (lazer);
+		foreach (GameObject laser in lasers) {
+			UpdateLaserState (laser);
 		}
 		prisoners = new List<GameObject> ();
 		for (int i = 0; i < numberOfPrisoners; i++) {
@@ -53,30 +53,30 @@ public class Stage11Script : GameView
 
 	public void OnControlDrag(EventData eventData)
 	{
-		foreach (GameObject lazer in lazers) {
-			UpdateLaserState (lazer);
+		foreach (GameObject laser in lasers) {
+			UpdateLaserState (laser);
 		}
 	}
 
-	private void UpdateLaserState(GameObject lazer)
+	private void UpdateLaserState(GameObject laser)
 	{
 		Vector2 pos = control.transform.position;
-		float dx = lazer.transform.position.x - pos.x;
-		float dy = lazer.transform.position.y - pos.y;
+		float dx = laser.transform.position.x - pos.x;
+		float dy = laser.transform.position.y - pos.y;
 		// Atan2 gives the direction from control to laser; adding 90 turns the sprite's up axis
 		// toward the control, and the modulo keeps it in 0 to 360, e.g. -30 + 90 = 60.
 		float angleInRad = Mathf.Atan2 (dy, dx);
 		float angleInDeg = angleInRad * Mathf.Rad2Deg;
 		float angle = angleInDeg + 90;
 		angle = (angle + 360) % 360; 
-		lazer.transform.localEulerAngles = new Vector3 (0, 0, angle);
-		//Scale lazer
-		float distance = Vector3.Distance (lazer.transform.position, control.transform.position);
-		Vector3 localScale = lazer.transform.localScale;
+		laser.transform.localEulerAngles = new Vector3 (0, 0, angle);
+		//Scale laser
+		float distance = Vector3.Distance (laser.transform.position, control.transform.position);
+		Vector3 localScale = laser.transform.localScale;
 		// The sprite length follows the distance times 100, so a distance of 0.5 gives a y scale
 		// of 50.
 		localScale.y = distance * 100; 
-		lazer.transform.localScale = localScale;
+		laser.transform.localScale = localScale;
 	}
 
 	private void CheckWin()
@@ -98,8 +98,8 @@ public class Stage11Script : GameView
 
 	private void HideObjects()
 	{
-		foreach (GameObject lazer in lazers) {
-			LeanTween.hide (lazer);
+		foreach (GameObject laser in lasers) {
+			LeanTween.hide (laser);
 		}
 		foreach (GameObject prisoner in prisoners) {
 			LeanTween.hide (prisoner);
