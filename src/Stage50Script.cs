@@ -16,7 +16,7 @@ public class Stage50Script : GameView
 	/// <summary>
 	/// One flag per cover, indexed by the button tag; the level is won only when all four are true.
 	/// </summary>
-	private bool[] catchedBalls = new bool[4];
+	private bool[] caughtBalls = new bool[4];
 
 	// Handles pressed buttons
 	public void OnButtonDown (EventData eventData)
@@ -67,7 +67,7 @@ public class Stage50Script : GameView
 
 			// A miss through a closed cover clears all earlier catches, so the four catches must
 			// come without a miss.
-			ResetCatchedBalls();
+			ResetCaughtBalls();
 
 			LeanTween.hide(ball).setOnComplete(()=> {
 				//  Change state
@@ -95,7 +95,7 @@ public class Stage50Script : GameView
 				NextState();
 				// Marked only after the drop tween ends, so CheckWin sees the catch after the
 				// animation.
-				catchedBalls[coverIndex] = true;
+				caughtBalls[coverIndex] = true;
 
 				CheckWin();
 			});
@@ -114,19 +114,19 @@ public class Stage50Script : GameView
 		ball.GetComponent<Animator>().SetInteger("state", currentState);
 	}
 
-	// Resets catched balls array
-	private void ResetCatchedBalls()
+	// Resets caught balls array
+	private void ResetCaughtBalls()
 	{
-		for (int i = 0; i < catchedBalls.Length; i++)
-			catchedBalls[i] = false;
+		for (int i = 0; i < caughtBalls.Length; i++)
+			caughtBalls[i] = false;
 	}
 
 	// Checks if player completed level
 	private void CheckWin()
 	{
-		foreach (bool catched in catchedBalls)
+		foreach (bool caught in caughtBalls)
 		{
-			if (!catched)
+			if (!caught)
 				return;
 		}
 
