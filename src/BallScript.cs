@@ -12,6 +12,6 @@ public class BallScript : MonoBehaviour {
 	/// Passes the index of the cover where the ball landed on to the stage.
 	/// </summary>
 	public void OnFallFisihed(int coverIndex) {
-		script.OnBallFalled (coverIndex);
+		script.OnBallFell (coverIndex);
 	}
 }

@@ -58,7 +58,7 @@ public class Stage50Script : GameView
 	
 	
 	// Handles ball entering tube
-	public void OnBallFalled(int coverIndex)
+	public void OnBallFell(int coverIndex)
 	{
 		// Hide ball
 		if (covers[coverIndex].activeInHierarchy)
