@@ -15,7 +15,7 @@ public class Stage8Tutorial : TutorialController
 
     protected override void InitTutorial()
     {
-        DeclarePhases(new TutorialPhase(FirstPhase), new TutorialPhase(SecondPage));
+        DeclarePhases(new TutorialPhase(FirstPhase), new TutorialPhase(SecondPhase));
 
         TipsPanel = GameView.Inventory.panel;
         InfoPopup = GameView.Inventory.InfoPopup.gameObject;
@@ -38,7 +38,7 @@ public class Stage8Tutorial : TutorialController
     }
 
 
-    private IEnumerator SecondPage()
+    private IEnumerator SecondPhase()
     {
         ShowPointer(1.68f, -0.86f);
 
