@@ -14,7 +14,7 @@ public class Stage16Script : GameView
 
 	public GameObject Rope;
 
-	public GameObject RopeCoonection;
+	public GameObject RopeConnection;
 
 	LineRenderer ropeRenderer;
 
@@ -95,7 +95,7 @@ public class Stage16Script : GameView
 	{
 		base.Update ();
 		// Keeps the rope's first end on its connection point every frame while physics moves it.
-		Rope.GetComponent<LineRenderer> ().SetPosition (0, RopeCoonection.transform.position);
+		Rope.GetComponent<LineRenderer> ().SetPosition (0, RopeConnection.transform.position);
 
 		// The gear is frozen once the rail passes x 3.25, and the door flag stops a second
 		// opening.

@@ -58,7 +58,7 @@ namespace Tests
                 drag.enabled = false;
                 v.Rope = Click("Rope", "OnRopeClick", -1.5f, 2);
                 v.Rope.AddComponent<LineRenderer>();
-                v.RopeCoonection = Build.Obj("RopeConnection", Rooms.Interactions);
+                v.RopeConnection = Build.Obj("RopeConnection", Rooms.Interactions);
                 v.Load = Body("Load", 1.5f, 2.5f);
                 v.Catch = Body("Catch", 1.5f, 2, "OnCatchCollide");
                 v.Gear = Body("Gear", 1.8f, -2.2f);
