@@ -5,7 +5,7 @@ public class BallScript : MonoBehaviour {
 	
 	void Awake() {
 		// Expects Stage50Script on the main camera.
-		script =(Stage50Script)Camera.main.GetComponent<Stage50Script> ();
+		script = Camera.main.GetComponent<Stage50Script> ();
 	}
 	
 	/// <summary>

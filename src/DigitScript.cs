@@ -42,7 +42,7 @@ public class DigitScript : MonoBehaviour {
         //Set max int for digit screen
         for (int i = 0; i < NumberOfDigits; i++)
         {
-            maxDigit+=(int)(9f*Mathf.Pow(10f, (float) i));
+            maxDigit+=(int)(9f*Mathf.Pow(10f, i));
         }
         
        

@@ -244,8 +244,8 @@ public class GuidePopup : PopupBehaviour
     private void ShowPage(Page page)
     {
         pops[(int)page].enableEmission = false;
-        SpriteRenderer pageRenderer = (int)page == (int)Page.Left ? leftPage : rightPage;
-        GameObject previousOrNext = (int)page == (int)Page.Left ? previous : next;
+        SpriteRenderer pageRenderer = page == Page.Left ? leftPage : rightPage;
+        GameObject previousOrNext = page == Page.Left ? previous : next;
 
         GameObject spot = pageRenderer.gameObject.transform.FindChild("use").gameObject;
         spot.SetActive(false);
@@ -265,7 +265,7 @@ public class GuidePopup : PopupBehaviour
 
         // Revealing a left page makes the right page the next buyable one, so it is redrawn with
         // its blank sprite.
-        if ((int) page == (int) Page.Left)
+        if (page == Page.Left)
         {
             UpdatePageSprite(rightPage, currentLeftPage + 1, true);
         }

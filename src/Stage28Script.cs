@@ -21,7 +21,7 @@ public class Stage28Script : CodeGameView
 		
 		// The copy is invisible and does the spinning; LateUpdate copies its position to the real
 		// carrier each frame.
-		trainCarrierCopy = (GameObject)Object.Instantiate(TrainCarrier);
+		trainCarrierCopy = Object.Instantiate(TrainCarrier);
 		trainCarrierCopy.transform.SetParent(TrainCarrier.transform.parent);
 		trainCarrierCopy.transform.localPosition = TrainCarrier.transform.localPosition;
 
