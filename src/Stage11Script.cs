@@ -112,8 +112,7 @@ public class Stage11Script : GameView
 
 	public void OnCaseClick(EventData data)
 	{
-		GameObject obj = data.EventObject;
-		obj.renderer.enabled = true;
+		data.EventObject.renderer.enabled = true;
 		if (Key != null) {
 			Key.renderer.enabled = true;
 			Key.collider2D.enabled = true;

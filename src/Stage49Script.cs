@@ -31,7 +31,6 @@ public class Stage49Script : CellGameView {
 	{
 		base.UpdateCellImage (cellIndex);
 		GameObject cell = GameObject.Find (CellPrefix + (cellIndex + 1));
-		CellScript script = GetCellScript (cellIndex);
 		int index = CurrentCellsState [cellIndex];
 		// Each state moves the cell down one notch, e.g. state 2 gives 3.442 - 1.252 = 2.19.
 		LeanTween.moveLocalY (cell, startY + index * stepY, .15f);

@@ -6,8 +6,6 @@ public class Stage58Script : CellGameView
 	{
 		base.UpdateCellImage(cellIndex);
 
-		int currentState = CurrentCellsState[cellIndex];
-		
 		GameObject cell = GameObject.Find(CellPrefix + (cellIndex + 1).ToString());
 		
 		// Each state change turns the cell by half a turn, whatever the state value.
