@@ -350,11 +350,11 @@ public class Inventory : AbstractInventory
         DisableHighlight();
         if (ConsumeHint(engine.Hints.FlashlightCount))
         {
-            GameObject obj = GameObject.Find("UserInteractions");
-            if (obj)
+            GameObject interactions = GameObject.Find("UserInteractions");
+            if (interactions)
             {
                 HidePanel();
-                HighlightAllChildrenObjects(obj);
+                HighlightAllChildrenObjects(interactions);
                 engine.analyticsManager.LogFlashlightHintUsedEvent();
             }
         }
@@ -364,10 +364,10 @@ public class Inventory : AbstractInventory
         }
     }
 
-    private void HighlightAllChildrenObjects(GameObject obj)
+    private void HighlightAllChildrenObjects(GameObject root)
     {
 
-        foreach (Transform child in obj.GetComponentsInChildren<Transform>()){
+        foreach (Transform child in root.GetComponentsInChildren<Transform>()){
 
             // Only active triggers get a glow. Disabled colliders and objects tagged
             // "noninteractive" are skipped.

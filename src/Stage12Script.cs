@@ -53,10 +53,10 @@ public class Stage12Script : GameView
 
 	private void ResetStars()
 	{
-		foreach (GameObject obj in stars) {
-			LeanTween.cancel (obj);
-			LeanTween.alpha (obj, 0, 0.25f);
-			obj.collider2D.enabled = true;
+		foreach (GameObject star in stars) {
+			LeanTween.cancel (star);
+			LeanTween.alpha (star, 0, 0.25f);
+			star.collider2D.enabled = true;
 		}
 		CurrentGlowTag = null;
 		starsCompleteCount = 0;

@@ -33,9 +33,9 @@ public class Stage16Script : GameView
 
 	public void OnPosterClick (EventData data)
 	{
-		GameObject obj = data.EventObject;
-		obj.collider2D.enabled = false;
-		LeanTween.alpha (obj, 0, 0.5f);
+		GameObject poster = data.EventObject;
+		poster.collider2D.enabled = false;
+		LeanTween.alpha (poster, 0, 0.5f);
 		SoundManager.Instance.PlayClickSound ();
 	}
 

@@ -18,8 +18,8 @@ public class Stage5Script : GameView {
 		bus.GetComponent<Rigidbody2D> ().AddForce (new Vector2 (Input.acceleration.x * forceSpeed, 0));
 	}
 	
-	public void OnKeyClick(EventData obj) {
-		Inventory.AddItem (obj.EventObject);
+	public void OnKeyClick(EventData eventData) {
+		Inventory.AddItem (eventData.EventObject);
 	}
 	
 	public override void OnDoorClick (EventData eventData)
