@@ -61,7 +61,7 @@ public class Stage51Script : GameView
 		for (int i = 0; i < balls.Length; i++)
 		{
 			// Change state
-			int diff = ballStates[i];
+			int previousState = ballStates[i];
 
 			// A ball moving left stops at its runner when the runner is at or left of it, else it
 			// goes to 0. Example: runner 2, ball 4 gives 2.
@@ -71,7 +71,7 @@ public class Stage51Script : GameView
 				ballStates[i] = 0;
 
 			// Update
-			float time = (diff - ballStates[i]) * moveSpeed;
+			float time = (previousState - ballStates[i]) * moveSpeed;
 			LeanTween.moveLocalX(balls[i], ballStartX + ballStates[i] * ballStepX, time);
 		}
 
@@ -87,7 +87,7 @@ public class Stage51Script : GameView
 		for (int i = 0; i < balls.Length; i++)
 		{
 			// Change state
-			int diff = ballStates[i];
+			int previousState = ballStates[i];
 
 			// A ball moving right stops one short of a runner that is to its right, else it goes
 			// to the last position, 4.
@@ -97,7 +97,7 @@ public class Stage51Script : GameView
 				ballStates[i] = numberOfBallStates - 1;
 
 			// Update
-			float time = (ballStates[i] - diff) * moveSpeed;
+			float time = (ballStates[i] - previousState) * moveSpeed;
 			LeanTween.moveLocalX(balls[i], ballStartX + ballStates[i] * ballStepX, time);
 		}
 
@@ -145,10 +145,10 @@ public class Stage51Script : GameView
 	{
 		base.OpenDoors();
 		
-		foreach (GameObject gameObject in balls)
-			LeanTween.hide(gameObject);
+		foreach (GameObject ball in balls)
+			LeanTween.hide(ball);
 		
-		foreach (GameObject gameObject in runners)
-			LeanTween.hide(gameObject);
+		foreach (GameObject runner in runners)
+			LeanTween.hide(runner);
 	}
 }
