@@ -5,7 +5,7 @@ public class Stage47Script : GameView {
 	/// The bulb takes water at the left end of the cart track and freezes at the right end.
 	/// </summary>
 	public GameObject water, cart, bulbWater, bulbIce, bulbWaterStick, bulbIceStick, stick, key;
-	GameObject currentObj;
+	GameObject currentBulb;
 	bool isStickSet;
 	float cartLeftThresholdX = -1.354370f, cartRightThresholdX = 1.169181f;
 	
@@ -24,15 +24,15 @@ public class Stage47Script : GameView {
 			
 			if (isStickSet) {
 				// With the stick already set, the water fills the stick version of the bulb.
-				currentObj = bulbWaterStick;
+				currentBulb = bulbWaterStick;
 				LeanTween.hide (stick);
 			} else {
-				currentObj = bulbWater;
+				currentBulb = bulbWater;
 			}
 			
 			Singleton<SoundManager>.Instance.PlayWaterSound();
 			
-			LeanTween.alpha(currentObj, 1, 1);
+			LeanTween.alpha(currentBulb, 1, 1);
 		}
 	}
 	
@@ -42,8 +42,8 @@ public class Stage47Script : GameView {
 	
 	public void OnCartEndDrag(EventData eventData) {
 		//Only move forward
-		if (cart.transform.position.x >= cartRightThresholdX && currentObj != null) {
-			if (currentObj.Equals (bulbWater) || currentObj.Equals (bulbWaterStick)) {
+		if (cart.transform.position.x >= cartRightThresholdX && currentBulb != null) {
+			if (currentBulb.Equals (bulbWater) || currentBulb.Equals (bulbWaterStick)) {
 				
 				if (isStickSet) {
 					// The key is parented to the frozen stick bulb so the two move together, and
@@ -54,18 +54,18 @@ public class Stage47Script : GameView {
 						Singleton<SoundManager>.Instance.PlaySuccessSound();
 					});
 					LeanTween.hide (bulbWaterStick);
-					currentObj = bulbIceStick;
+					currentBulb = bulbIceStick;
 				}else {
 					LeanTween.alpha (bulbIce, 1, 1);
 					LeanTween.hide (bulbWater);
-					currentObj = bulbIce;
+					currentBulb = bulbIce;
 				}
 				
 			}
 		}
 		//But Back
-		if (cart.transform.position.x < cartRightThresholdX && currentObj != null && currentObj.Equals (bulbIce)) {
-			currentObj = bulbWater;
+		if (cart.transform.position.x < cartRightThresholdX && currentBulb != null && currentBulb.Equals (bulbIce)) {
+			currentBulb = bulbWater;
 			LeanTween.alpha (bulbWater, 1, 1);
 			LeanTween.hide (bulbIce);
 		}
@@ -79,17 +79,17 @@ public class Stage47Script : GameView {
 		if (Inventory.SelectedItemIs ("stick")) {
 			// The stick goes into an empty bulb or a water-filled one only; it does not go into
 			// ice.
-			if (currentObj == null) {
+			if (currentBulb == null) {
 				isStickSet = true;
 				Inventory.RemoveSelectedItem ();
 				AddStickToBulb ();
 				Singleton<SoundManager>.Instance.PlaySuccessSound ();
-			} else if (currentObj.Equals (bulbWater)) { 
+			} else if (currentBulb.Equals (bulbWater)) { 
 				isStickSet = true;
 				Inventory.RemoveSelectedItem ();
 				LeanTween.hide (bulbWater);
 				LeanTween.alpha (bulbWaterStick, 1, 1);
-				currentObj = bulbWaterStick;
+				currentBulb = bulbWaterStick;
 				Singleton<SoundManager>.Instance.PlaySuccessSound ();
 			}
 		}
