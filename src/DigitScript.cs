@@ -15,7 +15,7 @@ public class DigitScript : MonoBehaviour {
     private GameObject sign;
 	
     public int NumberOfDigits;
-    private int maxDigit;
+    private int maxNumber;
     private bool isSignAvailable;
     private int currentNumber;
     public int InitNumber;
@@ -42,7 +42,7 @@ public class DigitScript : MonoBehaviour {
         //Set max int for digit screen
         for (int i = 0; i < NumberOfDigits; i++)
         {
-            maxDigit+=(int)(9f*Mathf.Pow(10f, i));
+            maxNumber+=(int)(9f*Mathf.Pow(10f, i));
         }
         
        
@@ -51,25 +51,25 @@ public class DigitScript : MonoBehaviour {
 	
     GameObject getNextDigit()
     {
-        GameObject gameObj = getGameObject(digitSprites, "digit");
+        GameObject digit = getGameObject(digitSprites, "digit");
         Vector3 pos = gameObject.transform.position;
         // Each new digit goes one digit width to the right of the previous one.
-        pos.x+=digits.Count*gameObj.renderer.bounds.size.x;
-        gameObj.transform.position = pos;
+        pos.x+=digits.Count*digit.renderer.bounds.size.x;
+        digit.transform.position = pos;
         
-        return gameObj;
+        return digit;
     }
 	
     GameObject getGameObject(Sprite[] sprites, string name)
     {
-        GameObject console = new GameObject(name);
-        console.transform.parent = gameObject.transform;
-        console.AddComponent<SpriteRenderer>();
-        console.GetComponent<SpriteRenderer>().sprite = sprites[0];        
-        console.GetComponent<SpriteRenderer>().sortingLayerName = gameObject.GetComponent<SpriteRenderer>().sortingLayerName;
-        console.GetComponent<SpriteRenderer>().sortingOrder = gameObject.GetComponent<SpriteRenderer>().sortingOrder; 
+        GameObject spriteObject = new GameObject(name);
+        spriteObject.transform.parent = gameObject.transform;
+        spriteObject.AddComponent<SpriteRenderer>();
+        spriteObject.GetComponent<SpriteRenderer>().sprite = sprites[0];        
+        spriteObject.GetComponent<SpriteRenderer>().sortingLayerName = gameObject.GetComponent<SpriteRenderer>().sortingLayerName;
+        spriteObject.GetComponent<SpriteRenderer>().sortingOrder = gameObject.GetComponent<SpriteRenderer>().sortingOrder; 
         
-        return console;
+        return spriteObject;
     }
     
     void CreateSign()
@@ -84,10 +84,10 @@ public class DigitScript : MonoBehaviour {
     public void SetNumber(int number)
     {
         
-        // Values too large for the display show as all nines and are kept as maxDigit, with their sign.
-        if (Mathf.Abs(number) >= maxDigit)
+        // Values too large for the display show as all nines and are kept as maxNumber, with their sign.
+        if (Mathf.Abs(number) >= maxNumber)
         {
-            currentNumber = number < 0 ? -maxDigit : maxDigit;
+            currentNumber = number < 0 ? -maxNumber : maxNumber;
             for (int i = 0; i < NumberOfDigits; i++)
             {
                 SetDigitState(i, 9);
@@ -135,7 +135,7 @@ public class DigitScript : MonoBehaviour {
     
     public void AddNumber(int number) 
     {
-        // Adds to the stored number, which is clamped to ±maxDigit after an overflow.
+        // Adds to the stored number, which is clamped to ±maxNumber after an overflow.
         currentNumber+=number;
         this.SetNumber(currentNumber);
     }
