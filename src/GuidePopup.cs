@@ -189,8 +189,8 @@ public class GuidePopup : PopupBehaviour
                 text = string.Empty;
             spot.SetActive(false);
         }
-        TypogenicText tex = pageRenderer.transform.Find("pageNumber").GetComponent<TypogenicText>();
-        tex.Text = text;
+        TypogenicText pageNumber = pageRenderer.transform.Find("pageNumber").GetComponent<TypogenicText>();
+        pageNumber.Text = text;
     }
 
     /// <summary>
