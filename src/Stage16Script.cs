@@ -51,7 +51,7 @@ public class Stage16Script : GameView
 			Inventory.RemoveSelectedItem ();
 			Saw.renderer.sortingOrder = 5;
 			Saw.transform.eulerAngles = new Vector3 (0, 0, 90);
-			Saw.transform.transform.position = new Vector3 (-1.51f, 1.11f);
+			Saw.transform.position = new Vector3 (-1.51f, 1.11f);
 			Saw.collider2D.enabled = true;
 			Saw.GetComponent<ButtonScript> ().enabled = false;
 			Saw.GetComponent<DragTrigger> ().enabled = true;
