@@ -64,7 +64,7 @@ public class Stage12Script : GameView
 
 	public override void PassLevel ()
 	{
-		//Deativate any glows
+		//Deactivate any glows
 		ResetStars ();
 
 		base.PassLevel ();
