@@ -89,11 +89,11 @@ public class ScalesScript : MonoBehaviour
 		
 		// A box also counts as touching the scales if it overlaps a box already on them, but never
 		// itself.
-		foreach (BoxScript current in Boxes)
+		foreach (BoxScript stackedBox in Boxes)
 		{
-			if (!box.Equals(current))
+			if (!box.Equals(stackedBox))
 			{
-				Bounds bounds = current.collider2D.bounds;
+				Bounds bounds = stackedBox.collider2D.bounds;
 				
 				if (bounds.Intersects(box.collider2D.bounds))
 					return true;
