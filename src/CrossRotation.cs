@@ -6,15 +6,15 @@ public class CrossRotation : MonoBehaviour
 	
 	private void OnEnable()
 	{
-		LeanTween.cancel(base.gameObject);
-		Vector3 localEulerAngles = base.gameObject.transform.localEulerAngles;
+		LeanTween.cancel(gameObject);
+		Vector3 localEulerAngles = gameObject.transform.localEulerAngles;
 		localEulerAngles.z = 0f;
-		base.gameObject.transform.localEulerAngles = localEulerAngles;
+		gameObject.transform.localEulerAngles = localEulerAngles;
 		// One turn eases in from rest, then repeats forever at constant speed. Speed is degrees
 		// per second.
-		LeanTween.rotateAroundLocal(base.gameObject, Vector3.back, 360f, 360f / this.Speed).setEase(LeanTweenType.easeInSine).setOnComplete(delegate()
+		LeanTween.rotateAroundLocal(gameObject, Vector3.back, 360f, 360f / this.Speed).setEase(LeanTweenType.easeInSine).setOnComplete(delegate()
 		{
-			LeanTween.rotateAroundLocal(base.gameObject, Vector3.back, 360f, 360f / this.Speed).setRepeat(-1);
+			LeanTween.rotateAroundLocal(gameObject, Vector3.back, 360f, 360f / this.Speed).setRepeat(-1);
 		});
 	}
 }

@@ -14,7 +14,7 @@ public class LevelDoor : MonoBehaviour
 			// A locked door shows its lock and turns off its button, so it cannot be clicked.
 			this.locked = value;
 			this.LockObject.SetActive(this.locked);
-			base.GetComponent<ButtonScript>().enabled = !this.locked;
+			GetComponent<ButtonScript>().enabled = !this.locked;
 		}
 	}
 	
@@ -34,7 +34,7 @@ public class LevelDoor : MonoBehaviour
 	public void Start()
 	{
 		// The button's tag carries the level number as text.
-		base.GetComponent<ButtonScript>().Tag = this.LevelNumber.ToString();
+		GetComponent<ButtonScript>().Tag = this.LevelNumber.ToString();
 	}
 	
 	public int LevelNumber;

@@ -10,7 +10,7 @@ public class LockAnimation : MonoBehaviour
 	private void Start()
 	{
 		// Each lock gets a random bob period and wing speed, so several locks drift out of step.
-		LeanTween.moveLocalY(base.gameObject, base.transform.localPosition.y + 0.75f, UnityEngine.Random.Range(1.75f, 2.25f)).setEase(LeanTweenType.easeInOutSine).setLoopPingPong();
+		LeanTween.moveLocalY(gameObject, transform.localPosition.y + 0.75f, UnityEngine.Random.Range(1.75f, 2.25f)).setEase(LeanTweenType.easeInOutSine).setLoopPingPong();
 		float time = UnityEngine.Random.Range(0.175f, 0.225f);
 		LeanTween.rotateAroundLocal(this.LeftWing, Vector3.back, -40f, time).setEase(LeanTweenType.easeInOutSine).setLoopPingPong();
 		LeanTween.rotateAroundLocal(this.RightWing, Vector3.back, 40f, time).setEase(LeanTweenType.easeInOutSine).setLoopPingPong();
