@@ -314,20 +314,20 @@ public class GuidePopup : PopupBehaviour
 
         SpriteRenderer frontPage;
         SpriteRenderer backPage;
-        SpriteRenderer originPage1;
+        SpriteRenderer originFrontPage;
         SpriteRenderer originBackPage;
-        int frontPageIndex, originPage1Index, newBackPageIndex;
+        int frontPageIndex, originFrontPageIndex, newBackPageIndex;
         
         if (page == Page.Right)
         {
             frontPage = transitionalRightPage;
             backPage = transitionalLeftPage;
-            originPage1 = rightPage;
+            originFrontPage = rightPage;
             originBackPage = leftPage;
 
             frontPageIndex = currentLeftPage + 1;
             newBackPageIndex = currentLeftPage + 2;
-            originPage1Index = newBackPageIndex + 1;
+            originFrontPageIndex = newBackPageIndex + 1;
 
             // currentLeftPage changes before any sprite is drawn; the UpdateNavigation call at the
             // end relies on the new value.
@@ -337,14 +337,14 @@ public class GuidePopup : PopupBehaviour
         {
             frontPage = transitionalLeftPage;
             backPage = transitionalRightPage;
-            originPage1 = leftPage;
+            originFrontPage = leftPage;
             originBackPage = rightPage;
 
             frontPageIndex = currentLeftPage;
-            originPage1Index = currentLeftPage - 2;
-            newBackPageIndex = originPage1Index + 1;
+            originFrontPageIndex = currentLeftPage - 2;
+            newBackPageIndex = originFrontPageIndex + 1;
 
-            currentLeftPage = originPage1Index;
+            currentLeftPage = originFrontPageIndex;
         }
 
         UpdatePageSprite(frontPage, frontPageIndex);
@@ -352,7 +352,7 @@ public class GuidePopup : PopupBehaviour
         frontPage.gameObject.SetActive(true);
         LeanTween.scaleX(frontPage.transform.parent.gameObject, 0, PageFlipTime).setEase(LeanTweenType.easeInBack);
         
-        UpdatePageSprite(originPage1, originPage1Index);
+        UpdatePageSprite(originFrontPage, originFrontPageIndex);
         UpdatePageSprite(backPage, newBackPageIndex);
         backPage.transform.parent.localScale = new Vector3(0, 1);
         backPage.gameObject.SetActive(true);
