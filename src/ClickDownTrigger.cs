@@ -11,7 +11,7 @@ public class ClickDownTrigger : BasicTrigger, IPointerDownHandler
     [FormerlySerializedAs("CallName")]
     public string OnClick;
 
-    public virtual void OnPointerDown(PointerEventData eventDat)
+    public virtual void OnPointerDown(PointerEventData data)
     {
         ExecuteEvent(OnClick);
     }

@@ -12,7 +12,7 @@ public class ClickTrigger : BasicTrigger, IPointerClickHandler
 
     #region IPointerClickHandler implementation
 
-    public virtual void OnPointerClick(PointerEventData eventDat)
+    public virtual void OnPointerClick(PointerEventData data)
     {
         ExecuteEvent(OnClick);
     }

@@ -11,7 +11,7 @@ public class ClickUpTrigger : BasicTrigger, IPointerUpHandler
     [FormerlySerializedAs("CallName")]
     public string OnClick;
 
-    public virtual void OnPointerUp(PointerEventData eventDat)
+    public virtual void OnPointerUp(PointerEventData data)
     {
         ExecuteEvent(OnClick);
     }
