@@ -5,13 +5,13 @@ public class BallScript : MonoBehaviour {
 	
 	void Awake() {
 		// Expects Stage50Script on the main camera.
-		script =(Stage50Script)Camera.main.GetComponent<Stage50Script> ();
+		script = Camera.main.GetComponent<Stage50Script> ();
 	}
 	
 	/// <summary>
 	/// Passes the index of the cover where the ball landed on to the stage.
 	/// </summary>
 	public void OnFallFisihed(int coverIndex) {
-		script.OnBallFalled (coverIndex);
+		script.OnBallFell (coverIndex);
 	}
 }

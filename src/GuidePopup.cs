@@ -189,8 +189,8 @@ public class GuidePopup : PopupBehaviour
                 text = string.Empty;
             spot.SetActive(false);
         }
-        TypogenicText tex = pageRenderer.transform.Find("pageNumber").GetComponent<TypogenicText>();
-        tex.Text = text;
+        TypogenicText pageNumber = pageRenderer.transform.Find("pageNumber").GetComponent<TypogenicText>();
+        pageNumber.Text = text;
     }
 
     /// <summary>
@@ -244,8 +244,8 @@ public class GuidePopup : PopupBehaviour
     private void ShowPage(Page page)
     {
         pops[(int)page].enableEmission = false;
-        SpriteRenderer pageRenderer = (int)page == (int)Page.Left ? leftPage : rightPage;
-        GameObject previousOrNext = (int)page == (int)Page.Left ? previous : next;
+        SpriteRenderer pageRenderer = page == Page.Left ? leftPage : rightPage;
+        GameObject previousOrNext = page == Page.Left ? previous : next;
 
         GameObject spot = pageRenderer.gameObject.transform.FindChild("use").gameObject;
         spot.SetActive(false);
@@ -265,7 +265,7 @@ public class GuidePopup : PopupBehaviour
 
         // Revealing a left page makes the right page the next buyable one, so it is redrawn with
         // its blank sprite.
-        if ((int) page == (int) Page.Left)
+        if (page == Page.Left)
         {
             UpdatePageSprite(rightPage, currentLeftPage + 1, true);
         }
@@ -314,20 +314,20 @@ public class GuidePopup : PopupBehaviour
 
         SpriteRenderer frontPage;
         SpriteRenderer backPage;
-        SpriteRenderer originPage1;
+        SpriteRenderer originFrontPage;
         SpriteRenderer originBackPage;
-        int frontPageIndex, originPage1Index, newBackPageIndex;
+        int frontPageIndex, originFrontPageIndex, newBackPageIndex;
         
         if (page == Page.Right)
         {
             frontPage = transitionalRightPage;
             backPage = transitionalLeftPage;
-            originPage1 = rightPage;
+            originFrontPage = rightPage;
             originBackPage = leftPage;
 
             frontPageIndex = currentLeftPage + 1;
             newBackPageIndex = currentLeftPage + 2;
-            originPage1Index = newBackPageIndex + 1;
+            originFrontPageIndex = newBackPageIndex + 1;
 
             // currentLeftPage changes before any sprite is drawn; the UpdateNavigation call at the
             // end relies on the new value.
@@ -337,14 +337,14 @@ public class GuidePopup : PopupBehaviour
         {
             frontPage = transitionalLeftPage;
             backPage = transitionalRightPage;
-            originPage1 = leftPage;
+            originFrontPage = leftPage;
             originBackPage = rightPage;
 
             frontPageIndex = currentLeftPage;
-            originPage1Index = currentLeftPage - 2;
-            newBackPageIndex = originPage1Index + 1;
+            originFrontPageIndex = currentLeftPage - 2;
+            newBackPageIndex = originFrontPageIndex + 1;
 
-            currentLeftPage = originPage1Index;
+            currentLeftPage = originFrontPageIndex;
         }
 
         UpdatePageSprite(frontPage, frontPageIndex);
@@ -352,7 +352,7 @@ public class GuidePopup : PopupBehaviour
         frontPage.gameObject.SetActive(true);
         LeanTween.scaleX(frontPage.transform.parent.gameObject, 0, PageFlipTime).setEase(LeanTweenType.easeInBack);
         
-        UpdatePageSprite(originPage1, originPage1Index);
+        UpdatePageSprite(originFrontPage, originFrontPageIndex);
         UpdatePageSprite(backPage, newBackPageIndex);
         backPage.transform.parent.localScale = new Vector3(0, 1);
         backPage.gameObject.SetActive(true);

@@ -14,7 +14,7 @@ public class Stage16Script : GameView
 
 	public GameObject Rope;
 
-	public GameObject RopeCoonection;
+	public GameObject RopeConnection;
 
 	LineRenderer ropeRenderer;
 
@@ -33,9 +33,9 @@ public class Stage16Script : GameView
 
 	public void OnPosterClick (EventData data)
 	{
-		GameObject obj = data.EventObject;
-		obj.collider2D.enabled = false;
-		LeanTween.alpha (obj, 0, 0.5f);
+		GameObject poster = data.EventObject;
+		poster.collider2D.enabled = false;
+		LeanTween.alpha (poster, 0, 0.5f);
 		SoundManager.Instance.PlayClickSound ();
 	}
 
@@ -51,7 +51,7 @@ public class Stage16Script : GameView
 			Inventory.RemoveSelectedItem ();
 			Saw.renderer.sortingOrder = 5;
 			Saw.transform.eulerAngles = new Vector3 (0, 0, 90);
-			Saw.transform.transform.position = new Vector3 (-1.51f, 1.11f);
+			Saw.transform.position = new Vector3 (-1.51f, 1.11f);
 			Saw.collider2D.enabled = true;
 			Saw.GetComponent<ButtonScript> ().enabled = false;
 			Saw.GetComponent<DragTrigger> ().enabled = true;
@@ -95,7 +95,7 @@ public class Stage16Script : GameView
 	{
 		base.Update ();
 		// Keeps the rope's first end on its connection point every frame while physics moves it.
-		Rope.GetComponent<LineRenderer> ().SetPosition (0, RopeCoonection.transform.position);
+		Rope.GetComponent<LineRenderer> ().SetPosition (0, RopeConnection.transform.position);
 
 		// The gear is frozen once the rail passes x 3.25, and the door flag stops a second
 		// opening.
