@@ -46,7 +46,7 @@ namespace Tests
         }
     }
 
-    /// <summary>Issue 15: network time, local notifications, ads and analytics.</summary>
+    /// <summary>Network time, local notifications, ads and analytics.</summary>
     public class ServicesTest : GameTest
     {
         static double Since(DateTime time) { return (Engine.CurrentTime.Value - time).TotalSeconds; }
