@@ -94,8 +94,8 @@ public class AdManager
         DateTime currentTime = gameEngine.CurrentTime.Value;
 
         bool enoughLevels = openedLevel > 16;
-        bool enoungTimePassed = currentTime > lastAdsShowTime;
-        return ForceShowInterstitialAd || (enoughLevels && enoungTimePassed);
+        bool enoughTimePassed = currentTime > lastAdsShowTime;
+        return ForceShowInterstitialAd || (enoughLevels && enoughTimePassed);
     }
 
     private bool DisplayInterstitialAd()

@@ -75,8 +75,8 @@ public class AdMobManager
         DateTime currentTime = gameEngine.CurrentTime.Value;
 
         bool enoughLevels = openedLevel > 16;
-        bool enoungTimePassed = currentTime > lastAdsShowTime;
-        return ForceShowInterstitialAd || (enoughLevels && enoungTimePassed);
+        bool enoughTimePassed = currentTime > lastAdsShowTime;
+        return ForceShowInterstitialAd || (enoughLevels && enoughTimePassed);
     }
 
     private bool DisplayInterstitialAd()
