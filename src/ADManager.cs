@@ -90,10 +90,10 @@ public class AdManager
         int openedLevel = gameEngine.OpenedLevel;
         // Interstitials need more than 16 opened levels and at least 600 s since the last one,
         // unless forced.
-        DateTime lastAdsShowTime = gameEngine.LastAdsShowTime.AddSeconds(600);
+        DateTime lastAdsShowTime = gameEngine.LastAdsShowTime.AddSeconds(GameEngine.InterstitialAdCooldown);
         DateTime currentTime = gameEngine.CurrentTime.Value;
 
-        bool enoughLevels = openedLevel > 16;
+        bool enoughLevels = openedLevel > GameEngine.InterstitialAdMinLevel;
         bool enoughTimePassed = currentTime > lastAdsShowTime;
         return ForceShowInterstitialAd || (enoughLevels && enoughTimePassed);
     }

@@ -71,10 +71,10 @@ public class AdMobManager
     {
         int openedLevel = gameEngine.OpenedLevel;
         // More than 16 opened levels and 600 s since the last ad, unless forced.
-        DateTime lastAdsShowTime = gameEngine.LastAdsShowTime.AddSeconds(600);
+        DateTime lastAdsShowTime = gameEngine.LastAdsShowTime.AddSeconds(GameEngine.InterstitialAdCooldown);
         DateTime currentTime = gameEngine.CurrentTime.Value;
 
-        bool enoughLevels = openedLevel > 16;
+        bool enoughLevels = openedLevel > GameEngine.InterstitialAdMinLevel;
         bool enoughTimePassed = currentTime > lastAdsShowTime;
         return ForceShowInterstitialAd || (enoughLevels && enoughTimePassed);
     }
