@@ -37,7 +37,7 @@ public class NotificationManager : MonoBehaviour
         bool notificationsAllowed = Singleton<GameEngine>.Instance.Settings.Notifications;
         if (pauseStatus && notificationsAllowed)
         {
-            SheduleAllNotifications();
+            ScheduleAllNotifications();
         }
         else
         {
@@ -53,11 +53,11 @@ public class NotificationManager : MonoBehaviour
         // twice.
         if (!paused && notificationsAllowed)
         {
-            SheduleAllNotifications();
+            ScheduleAllNotifications();
         }
     }
 
-    private void SheduleAllNotifications()
+    private void ScheduleAllNotifications()
     {
         foreach (NotificationData data in sources)
         {
@@ -65,7 +65,7 @@ public class NotificationManager : MonoBehaviour
             // scheduled.
             if (data.source.GetDelayInSeconds() > 0)
             {
-                SheduleNotification(data);
+                ScheduleNotification(data);
             }
         }
     }
@@ -80,7 +80,7 @@ public class NotificationManager : MonoBehaviour
         }
     }
 
-    private void SheduleNotification(NotificationData data)
+    private void ScheduleNotification(NotificationData data)
     {
         string title = Strings.Get(data.title);
         string message = Strings.Get("LocalNotification.Message");
