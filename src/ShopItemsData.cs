@@ -10,7 +10,7 @@ public class ShopItemsData
     private static Item[] guideShopItems;
     private static Item[] flashlightsShopItems;
     private static Item[] codelightsShopItems;
-    private static Item[] passsShopItems;
+    private static Item[] passShopItems;
 
     public static Item[] GetCoinShopItems()
     {
@@ -176,7 +176,7 @@ public class ShopItemsData
 
     public static Item[] GetPassShopItems()
     {
-        if (passsShopItems == null)
+        if (passShopItems == null)
         {
             // Price per pass goes 200, 180, 160 and 140.
             Item item1 = new Item()
@@ -199,9 +199,9 @@ public class ShopItemsData
                 .WithPrice(1400)
                 .WithTitle(10.ToString());
 
-            passsShopItems = new[] { item1, item2, item3, item4 };
+            passShopItems = new[] { item1, item2, item3, item4 };
         }
 
-        return passsShopItems;
+        return passShopItems;
     }
 }
