@@ -65,7 +65,7 @@ public class ShopPopUp : Popup
         LayoutRebuilder.MarkLayoutForRebuild(Items.transform as RectTransform);
     }
 
-    private void RemoveChilds()
+    private void RemoveChildren()
     {
         while (Items.transform.childCount > 0)
         {
