@@ -139,8 +139,8 @@ public class PurchaseManager
 	{
 		ShowErrorPopup(errorMessage);
 	}
-    public void OnRestoreFailedEvent(string erorrMessage) {
-        ShowErrorPopup(erorrMessage);
+    public void OnRestoreFailedEvent(string errorMessage) {
+        ShowErrorPopup(errorMessage);
     }
     public void OnTransactionRestoredEvent(string sku) {
         ProvideUnlockLocation(sku, false);
