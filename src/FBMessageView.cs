@@ -70,8 +70,7 @@ public class FBMessageView : MonoBehaviour
         Singleton<GameEngine>.Instance.FacebookManager.LoadPicture(Request.from.picture.data.url, texture =>
             {
                 // The 64x64 rect matches the picture size asked for in the requests query.
-                var s = Sprite.Create(texture as Texture2D, new Rect(0, 0, ImageSize, ImageSize), Vector2.one * 0.5f);
-                ProfileImageView.sprite = s;
+                ProfileImageView.sprite = Sprite.Create(texture as Texture2D, new Rect(0, 0, ImageSize, ImageSize), Vector2.one * 0.5f);
             }
         );
         // Requests without an object leave ItemImageView unchanged.

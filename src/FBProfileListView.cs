@@ -66,8 +66,7 @@ public class FBProfileListView : MonoBehaviour
         NameView.Text = Profile.name;
         Singleton<GameEngine>.Instance.FacebookManager.LoadPicture(Profile.picture.data.url, texture =>
             {
-                var s = Sprite.Create(texture as Texture2D, new Rect(0, 0, ImageSize, ImageSize), Vector2.one * 0.5f);
-                ImageView.sprite = s;
+                ImageView.sprite = Sprite.Create(texture as Texture2D, new Rect(0, 0, ImageSize, ImageSize), Vector2.one * 0.5f);
             }
         );
     }
