@@ -29,8 +29,7 @@ public class FacebookHelpBtn : FacebookBtn
 
         string descr = "Google Play";
 
-        string link = url;
-        FB.Feed(link: link, linkName: caption, linkCaption: descr, linkDescription: text, picture: pic, callback: OnPostedToWall);
+        FB.Feed(link: url, linkName: caption, linkCaption: descr, linkDescription: text, picture: pic, callback: OnPostedToWall);
     }
 
     private void OnPostedToWall(FBResult result)

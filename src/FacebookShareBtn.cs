@@ -20,9 +20,8 @@ public class FacebookShareBtn : FacebookBtn
         
         string descr = "Google Play";
         
-        string link = url;
         // The callback only logs the result; a failed or cancelled post changes no game state.
-        FB.Feed(link: link, linkName: caption, linkCaption: descr, linkDescription: text, picture: pic, callback: OnPostedToWall);
+        FB.Feed(link: url, linkName: caption, linkCaption: descr, linkDescription: text, picture: pic, callback: OnPostedToWall);
     }
     
     private void OnPostedToWall(FBResult result)
