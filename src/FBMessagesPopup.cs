@@ -122,10 +122,10 @@ public class FBMessagesPopup : Popup
         
         // Only "askfor" and "send" get a view; any other action type is dropped silently and can't
         // be accepted.
-        if (request.action_type.Equals("askfor"))
+        if (request.action_type.Equals(FBActionType.AskFor))
         {
             viewSample = RequestMessageSample;
-        } else if (request.action_type.Equals("send"))
+        } else if (request.action_type.Equals(FBActionType.Send))
         {
             viewSample = GiftMessageSample;
         }
@@ -153,32 +153,32 @@ public class FBMessagesPopup : Popup
 
         switch (req.graphObject.type)
         {
-            case "escapesaga:ink":
+            case FBItemType.Guide:
                 targetCurrency = hints.GuideCount;
                 break;
             
-            case "escapesaga:pass":
+            case FBItemType.Pass:
                 targetCurrency = hints.PassCount;
                 break;
             
-            case "escapesaga:flashlight":
+            case FBItemType.Flashlight:
                 targetCurrency = hints.FlashlightCount;
                 break;
         }
         
         // An ask for an item that can't be sent is not accepted, so it stays on the server.
-        if (req.action_type.Equals("askfor") && !manager.RequestableItems.ContainsKey(req.graphObject.type))
+        if (req.action_type.Equals(FBActionType.AskFor) && !manager.RequestableItems.ContainsKey(req.graphObject.type))
             return;
 
         // The request is deleted on the server first and the reward or reply happens only in the
         // success callback, so a failed delete grants nothing.
         manager.RemoveUserRequest(req.id, () =>
         {
-            if (req.action_type.Equals("send"))
+            if (req.action_type.Equals(FBActionType.Send))
             {
                 targetCurrency.Give(1);
             }
-            else if (req.action_type.Equals("askfor"))
+            else if (req.action_type.Equals(FBActionType.AskFor))
             {
                 // The reply goes to the asking friend, and its success is not checked; the request
                 // is already removed either way.

@@ -202,7 +202,7 @@ public class FacebookHelpPopup : Popup
         }
         
         // Every ask is for the ink item, whichever friends are chosen.
-        string actionLink = manager.RequestableItems["escapesaga:ink"];
+        string actionLink = manager.RequestableItems[FBItemType.Guide];
         
         FB.AppRequest(
             message : message,
