@@ -6,10 +6,6 @@ using UnityEngine;
 public class CheckConnectionPopup : PopupBehaviour
 {
 
-    public CheckConnectionPopup()
-    {
-    }
-
     void Start()
     {
         Show();
