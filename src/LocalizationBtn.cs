@@ -26,9 +26,8 @@ public class LocalizationBtn : ButtonScript
 	
 	private void UpdateView()
 	{
-		string text = this.languages[this.currentLanguageIndex];
-		string text2 = text;
-		switch (text2)
+		string language = this.languages[this.currentLanguageIndex];
+		switch (language)
 		{
 			case "ru":
 				this.spriteRenderer.sprite = Ru;
@@ -44,9 +43,9 @@ public class LocalizationBtn : ButtonScript
 		// Cycles through the languages en, ru, en, and so on. The setting is saved before the
 		// active language changes.
 		this.currentLanguageIndex = (this.currentLanguageIndex + 1) % this.languages.Length;
-		string text = this.languages[this.currentLanguageIndex];
-		Singleton<GameEngine>.Instance.Settings.Language = text;
-		LanguageManager.Instance.ChangeLanguage(text);
+		string language = this.languages[this.currentLanguageIndex];
+		Singleton<GameEngine>.Instance.Settings.Language = language;
+		LanguageManager.Instance.ChangeLanguage(language);
 		this.UpdateView();
 	}
 }
