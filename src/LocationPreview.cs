@@ -36,8 +36,7 @@ public class LocationPreview : ButtonScript, IQuestView
 		}
 		// Only a Rewarded quest unlocks the preview; Available or in-progress quests leave it
 		// locked and greyed.
-		bool flag = questStatus != QuestStatus.Rewarded;
-		if (flag)
+		if (questStatus != QuestStatus.Rewarded)
 		{
 			LockedView.SetActive(true);
 			ChangeLocationColor(new Color(0.43f, 0.43f, 0.43f), 0);
