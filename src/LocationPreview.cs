@@ -70,11 +70,11 @@ public class LocationPreview : ButtonScript, IQuestView
 		if (LockedView.activeInHierarchy)
 		{
 			Singleton<SoundManager>.Instance.PlayDoorsOpenSound();
-			GameObject gameObject = LockedView.transform.Find("Lock").gameObject;
-			LeanTween.rotateAround(gameObject, Vector3.forward, 360, 1f);
+			GameObject lockObject = LockedView.transform.Find("Lock").gameObject;
+			LeanTween.rotateAround(lockObject, Vector3.forward, 360, 1f);
 			// The views are swapped only after the lock finishes shrinking, so the lock stays
 			// visible during the spin.
-			LeanTween.scale(gameObject, new Vector2(0, 0), 1f).setOnComplete(new Action(delegate ()
+			LeanTween.scale(lockObject, new Vector2(0, 0), 1f).setOnComplete(new Action(delegate ()
 			{
 				this.LockedView.SetActive(false);
 				this.UnlockedView.SetActive(true);
