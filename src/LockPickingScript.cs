@@ -70,32 +70,32 @@ public class LockPickingScript : MiniGameView
 		this.panels = new List<GameObject>();
 		for (int i = 0; i < this.levelData.NumberOfPanels; i++)
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("panel"));
-			gameObject.name = this.panelName + i;
-			this.SetHole(gameObject, this.levelData.GetPanel(i));
-			this.SetPosition(gameObject, i);
-			this.panels.Add(gameObject);
+			GameObject panel = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("panel"));
+			panel.name = this.panelName + i;
+			this.SetHole(panel, this.levelData.GetPanel(i));
+			this.SetPosition(panel, i);
+			this.panels.Add(panel);
 		}
 	}
 	
 	private void SetPosition(GameObject panelObj, int index)
 	{
-		Vector3 vector = this.panelStartPosition;
-		vector.x = this.GetRandomPanelX(panelObj);
+		Vector3 position = this.panelStartPosition;
+		position.x = this.GetRandomPanelX(panelObj);
 		// Panel i sits i*0.93 below 3.04; for example, the third panel (index 2) lands at y =
 		// 1.18.
-		vector.y -= (float)index * LockPickingScript.panelPaddingY;
-		panelObj.transform.position = vector;
+		position.y -= (float)index * LockPickingScript.panelPaddingY;
+		panelObj.transform.position = position;
 	}
 	
 	private void SetHole(GameObject panelObj, Panel panelData)
 	{
-		GameObject gameObject = panelObj.transform.Find("right block").gameObject;
-		Vector3 position = gameObject.transform.position;
+		GameObject rightBlock = panelObj.transform.Find("right block").gameObject;
+		Vector3 position = rightBlock.transform.position;
 		// Moves the right block away from the left one, so a larger HoleSize gives a wider gap for
 		// the key to fall through.
 		position.x += this.panelWidth + panelData.HoleSize;
-		gameObject.transform.position = position;
+		rightBlock.transform.position = position;
 	}
 	
 	public void OnScreenClick(EventData eventData)
@@ -191,9 +191,9 @@ public class LockPickingScript : MiniGameView
 	
 	private float GetRightBorder(GameObject panel)
 	{
-		GameObject gameObject = panel.transform.Find("right block").gameObject;
+		GameObject rightBlock = panel.transform.Find("right block").gameObject;
 		// The right border shrinks as the hole grows, since the right block sits further right.
-		return panel.transform.position.x + (this.panelWidth - this.panelSidePaddingX - gameObject.transform.position.x);
+		return panel.transform.position.x + (this.panelWidth - this.panelSidePaddingX - rightBlock.transform.position.x);
 	}
 	
 	private float GetTime(int index, float distance)
