@@ -84,7 +84,7 @@ public class LockPickingScript : MiniGameView
 		position.x = this.GetRandomPanelX(panelObj);
 		// Panel i sits i*0.93 below 3.04; for example, the third panel (index 2) lands at y =
 		// 1.18.
-		position.y -= (float)index * LockPickingScript.panelPaddingY;
+		position.y -= index * LockPickingScript.panelPaddingY;
 		panelObj.transform.position = position;
 	}
 	
