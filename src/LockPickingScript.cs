@@ -12,7 +12,7 @@ public class LockPickingScript : MiniGameView
 	const float panelPaddingY = 0.93f;
 	LockPickingLevelData levelData;
 	private string panelName = "panel";
-	private float keyStep = 0.93f;
+	private float keyStep = panelPaddingY;
 	public GameObject key;
 	private List<GameObject> panels;
 	private int currentPanel;
