@@ -49,9 +49,9 @@ public class CameraDirector : ScrollableObject
 	
 	public void LookAt(GameObject go)
 	{
-		Vector2 vector = this.CameraObject.transform.position;
-		vector.y = go.transform.position.y;
-		this.SetPosition(vector);
+		Vector2 position = this.CameraObject.transform.position;
+		position.y = go.transform.position.y;
+		this.SetPosition(position);
 	}
 	
 	public void RecoverLastPosition()
