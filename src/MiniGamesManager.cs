@@ -152,16 +152,16 @@ public class MiniGamesManager : INotificationSource {
     public int GetDelayInSeconds()
     {
         int delay = int.MaxValue;
-        foreach (var data in this.minigamesData.lastWinTime.Keys) {
-            DateTime endTime = GetMinigameLastWinTime(data);
-            MiniGameData nextMiniGameData = GetMinigameCurrentData(data);
+        foreach (var miniGameType in this.minigamesData.lastWinTime.Keys) {
+            DateTime lastWinTime = GetMinigameLastWinTime(miniGameType);
+            MiniGameData nextMiniGameData = GetMinigameCurrentData(miniGameType);
             if (nextMiniGameData == null) {
                 continue;
             }
-            var next = endTime.AddSeconds(nextMiniGameData.CooldownInSeconds);
+            var endTime = lastWinTime.AddSeconds(nextMiniGameData.CooldownInSeconds);
 
             var now = gameEngine.CurrentTime.Value;
-            double timeLeft = (next - now).TotalSeconds;
+            double timeLeft = (endTime - now).TotalSeconds;
 
             if (timeLeft > 0 && timeLeft < delay) {
                 // Truncates, so 12.7 seconds left gives 12.
