@@ -35,7 +35,7 @@ public class MiniGamesManager : INotificationSource {
     {
         data = new Dictionary<MiniGameType, MiniGameData[]>();
 
-        // Each entry pairs a first value with a second; GetDelayInSeconds reads the level's
+        // Each entry pairs a reward with a cooldown in seconds; GetDelayInSeconds reads the level's
         // CooldownInSeconds, so level 0 has no wait.
         data.Add(MiniGameType.CardStack, new MiniGameData[] {
             new CardStackData(12, 0),
