@@ -57,9 +57,7 @@ public class SettingsPopup : Popup
 
     public void OnSettingClick(EventData data)
     {
-        string eTag = data.Tag;
-
-        switch (eTag)
+        switch (data.Tag)
         {
             case "sound":
                 SoundSwitcher.SwitchState();
