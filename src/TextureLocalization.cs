@@ -13,13 +13,13 @@ public class TextureLocalization : MonoBehaviour
         SpriteRenderer image = gameObject.GetComponent<SpriteRenderer>();
 
         Texture2D newTexture = (Texture2D) texture;
-        Bounds bounds1 = image.sprite.bounds;
+        Bounds bounds = image.sprite.bounds;
 
         // Recovers the current sprite's normalized pivot from its bounds, so the new sprite keeps
         // the same anchor. For example, center 0 gives 0.5.
         Vector2 pivot = new Vector2(
-            (-bounds1.center.x/bounds1.extents.x)/2 + 0.5f,
-            (-bounds1.center.y/bounds1.extents.y)/2 + 0.5f);
+            (-bounds.center.x/bounds.extents.x)/2 + 0.5f,
+            (-bounds.center.y/bounds.extents.y)/2 + 0.5f);
 
         // Reuses the old sprite's rect at 100 pixels per unit, so the localized texture must match
         // that layout.
