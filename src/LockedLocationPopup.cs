@@ -59,14 +59,14 @@ public class LockedLocationPopup : Popup, IQuestView
 		string[] titles = this.LocationName.Split(new string[] {"\n"}, StringSplitOptions.None);
 		locationNameText.Text = titles[0];
 		locationLockedText.Text = titles[1];
-		Quest questById = qm.ActiveQuest; 
+		Quest activeQuest = qm.ActiveQuest; 
 		// The quest view shows only when this location's quest is the last in the active quest's
 		// chain. Otherwise the level-progress message shows.
-		if(questById != null && this.QuestId ==GetLastChainedQuest(questById).ID)
+		if(activeQuest != null && this.QuestId ==GetLastChainedQuest(activeQuest).ID)
 		{
-			QuestStatus q = qm.GetQuestStatus(questById.ID);
+			QuestStatus status = qm.GetQuestStatus(activeQuest.ID);
 			// Shows "Begin" if the quest has not started; any other status shows "Continue".
-			if (q == QuestStatus.Available)
+			if (status == QuestStatus.Available)
 			{
 				questBtnText.Text = Strings.Get("Popup.LockedLocation.Begin");
 			}
