@@ -282,9 +282,9 @@ public class QuestManager : INotificationSource
 
     public bool IsQuestOnDelay (string ID)
     {
-        var timeToLeft = GetAcceptTimeForQuest(ID) + new TimeSpan(0, GetQuestById(ID).Delay, 0);
+        var deadline = GetAcceptTimeForQuest(ID) + new TimeSpan(0, GetQuestById(ID).Delay, 0);
         DateTime currentTime = Singleton<GameEngine>.Instance.CurrentTime.Value;
-        return timeToLeft > currentTime;
+        return deadline > currentTime;
     }
 
     public int GetDelayInSeconds ()
@@ -293,9 +293,9 @@ public class QuestManager : INotificationSource
             return 0;
         }
 
-        var timeToLeft = GetAcceptTimeForQuest(activeQuest.ID) + new TimeSpan(0, GetQuestById(activeQuest.ID).Delay, 0);
+        var deadline = GetAcceptTimeForQuest(activeQuest.ID) + new TimeSpan(0, GetQuestById(activeQuest.ID).Delay, 0);
         DateTime currentTime = Singleton<GameEngine>.Instance.CurrentTime.Value;
-        return (int)(timeToLeft - currentTime).TotalSeconds;
+        return (int)(deadline - currentTime).TotalSeconds;
     }
 
     #endregion
