@@ -437,7 +437,7 @@ public class MapView : BaseView
 
     public void UnlockLocation(string unlockQuestId, bool moveCamera)
     {
-        LocationPreview location = GetLocationPreviwByQuestId(unlockQuestId);
+        LocationPreview location = GetLocationPreviewByQuestId(unlockQuestId);
 
         if (location != null)
         {
@@ -481,7 +481,7 @@ public class MapView : BaseView
         Invoke("ShowActiveQuest", delay);
     }
 
-    private LocationPreview GetLocationPreviwByQuestId(string questId)
+    private LocationPreview GetLocationPreviewByQuestId(string questId)
     {
         foreach (LocationPreview location in Locations)
         {
