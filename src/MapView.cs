@@ -74,10 +74,10 @@ public class MapView : BaseView
         if (isFirstLoad)
         {
             Preloader.SetActive(true);
-            GameObject UpperCloud = Preloader.transform.Find("upper").gameObject;
-            GameObject LowerCloud = Preloader.transform.Find("lower").gameObject;
-            LeanTween.moveLocalX(UpperCloud, 5f, 0.6f).setEase(LeanTweenType.easeInOutQuad).setDelay(1f);
-            LeanTween.moveLocalX(LowerCloud, -5f, 0.6f).setEase(LeanTweenType.easeInOutQuad).setDelay(1f);
+            GameObject upperCloud = Preloader.transform.Find("upper").gameObject;
+            GameObject lowerCloud = Preloader.transform.Find("lower").gameObject;
+            LeanTween.moveLocalX(upperCloud, 5f, 0.6f).setEase(LeanTweenType.easeInOutQuad).setDelay(1f);
+            LeanTween.moveLocalX(lowerCloud, -5f, 0.6f).setEase(LeanTweenType.easeInOutQuad).setDelay(1f);
             LeanTween.delayedCall(1f, Singleton<SoundManager>.Instance.PlayCloudTransitionSound);
             isFirstLoad = false;
         }
