@@ -531,7 +531,7 @@ public class MapView : BaseView
 
     public void OnFBHelpClick()
     {
-        Application.OpenURL("https://www.facebook.com/Valtetia");
+        Application.OpenURL(GameEngine.FacebookHelpUrl);
     }
 
     public void OnRestorePurchases()
