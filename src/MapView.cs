@@ -159,7 +159,7 @@ public class MapView : BaseView
             case StoryLine.LastLevel:
                 // Only shown once more than 60 levels are open, meaning past the four 15-level
                 // locations.
-                if (Singleton<GameEngine>.Instance.OpenLevelsRaw > 60)
+                if (Singleton<GameEngine>.Instance.OpenLevelsRaw > GameEngine.NumberOfLevelsInCurrentVersion)
                 {
                     StoryLineTutorials.AttachTutorial(gameObject, phase);
                 }
@@ -271,7 +271,7 @@ public class MapView : BaseView
         {
             // At level 60 the last location placeholder shows the coming soon popup instead of an
             // unlock offer.
-            if (location.UnlockQuestId.Equals("ComingSoon") && gameEngine.OpenedLevel == 60)
+            if (location.UnlockQuestId.Equals("ComingSoon") && gameEngine.OpenedLevel == GameEngine.NumberOfLevelsInCurrentVersion)
             {
                 ComingSoonPopup.Show();
             }
