@@ -14,7 +14,7 @@ public class FortuneWheelManager : INotificationSource
     {
         // The next spin opens 12 h (43200 s) after the last one. The value is negative once the
         // wheel is available.
-        DateTime nextRoundTime = gameEngine.LastSpinTime.AddSeconds(12 * 3600);
+        DateTime nextRoundTime = gameEngine.LastSpinTime.AddSeconds(GameEngine.FortuneWheelCooldown);
         DateTime currentTime = gameEngine.CurrentTime.Value;
         int seconds = (int)(nextRoundTime - currentTime).TotalSeconds;
         return seconds;
