@@ -61,7 +61,7 @@ public class QuestPopup : Popup, IQuestView
             RewardValue.Text = "1";
 
             RewardSprite.sprite = ItemSprites.GetSprite(quest.ItemReward);
-            RescaleSpriteRenderer(RewardSprite, 0.42f);
+            RescaleSpriteRenderer(RewardSprite, SpriteSize);
         }
 
         if (quest is CollectItemsQuest)
@@ -73,7 +73,7 @@ public class QuestPopup : Popup, IQuestView
 
         // Runs for every quest type, so ItemSprite must already hold a sprite for non-collect
         // quests.
-        RescaleSpriteRenderer(ItemSprite, 0.42f);
+        RescaleSpriteRenderer(ItemSprite, SpriteSize);
 
         // ResetView turns both views off first, so exactly one is active afterward.
         if (questManager.GetQuestStatus(QuestId) == QuestStatus.Completed)
@@ -98,7 +98,7 @@ public class QuestPopup : Popup, IQuestView
     }
 
 
-    private void RescaleSpriteRenderer(SpriteRenderer spriteRenderer, float targetSize = 0.42f)
+    private void RescaleSpriteRenderer(SpriteRenderer spriteRenderer, float targetSize = SpriteSize)
     {
         Vector3 rendererSize = spriteRenderer.sprite.bounds.extents; // x = width/2, y = height/2
         float scale = targetSize / Mathf.Max(rendererSize.x, rendererSize.y);
