@@ -58,7 +58,7 @@ public class TransitionController : MonoBehaviour
     {
         // A 4.8 by 8 trigger collider blocks 2D touches while a transition plays.
         touchBlocker = gameObject.AddComponent<BoxCollider2D>();
-        touchBlocker.size = new Vector2(4.8f, 8);
+        touchBlocker.size = new Vector2(BaseView.CameraWidth, BaseView.CameraHeight);
         touchBlocker.isTrigger = true;
         touchBlocker.enabled = false;
 
