@@ -3,7 +3,7 @@ using UnityEngine;
 public class TextScript: MonoBehaviour {
 
     /// <summary>
-    /// Declared but not used in the shown code.
+    /// Not used.
     /// </summary>
     private float lineSpacingCoef = 4.2f;
     
