@@ -35,8 +35,8 @@ public class CountableItem : MonoBehaviour {
 
     public void Start()
     {
-        amountText = transform.FindChild("AmountText").GetComponent<TypogenicText>() as TypogenicText;
-        spriteRenderer = transform.FindChild("ItemSprite").GetComponent<SpriteRenderer>() as SpriteRenderer;
+        amountText = transform.FindChild("AmountText").GetComponent<TypogenicText>();
+        spriteRenderer = transform.FindChild("ItemSprite").GetComponent<SpriteRenderer>();
         spriteRenderer.sprite = ItemSprite;
         if (SpriteOffset == Vector2.zero)
         {
