@@ -212,7 +212,7 @@ public class CardMoveDragTrigger : SwipeTrigger
     private void Drag(PointerEventData data, GameObject gameObj) {
         // Converts the pixel delta to world units for an orthographic camera: world height is
         // orthographicSize * 2 and spans Screen.height pixels.
-        Vector2 swipeDelta = (Vector2)data.delta / (Screen.height/(Camera.main.orthographicSize * 2));
+        Vector2 swipeDelta = data.delta / (Screen.height/(Camera.main.orthographicSize * 2));
         Vector3 position = gameObj.transform.position;
         // Equal bounds mark an axis as locked, which is how UpdateBounds stops motion across the
         // drag direction.
