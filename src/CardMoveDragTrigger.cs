@@ -55,7 +55,7 @@ public class CardMoveDragTrigger : SwipeTrigger
         new CardMoveLevelData(new int[,]{{9, 5, 2, 1}, {13, 6, 7, 16}, {14, 10, 11, 3}, {8, 4, 15, 12}}, new int[]{6, 7, 10, 11})
     };
 
-    void CreateLeveData() {
+    void CreateLevelData() {
         // The current level number indexes this table directly, so it must stay below
         // levelsData.Length.
         levelData = levelsData[Singleton<GameEngine>.Instance.miniGamesManager.GetMinigameCurrentLevel(miniGameType)];
@@ -98,7 +98,7 @@ public class CardMoveDragTrigger : SwipeTrigger
     }
 
     void Awake() {
-        CreateLeveData();
+        CreateLevelData();
         CreateLevelField();
     }
 
