@@ -97,7 +97,7 @@ public abstract class TutorialController : MonoBehaviour
 
     public void ShowMessage(string message, bool showOkBtn = false, bool autoType = true, float positionY = -1)
     {
-        messagePopupOkBtn.gameObject.SetActive(showOkBtn);
+        messagePopupOkBtn.SetActive(showOkBtn);
 
         messagePopup.Show();
         if (autoType)
@@ -453,7 +453,7 @@ public abstract class TutorialController : MonoBehaviour
     protected virtual void DeclareUnrestrictedObject()
     {
         UnrestrictedObjects = new List<GameObject>();
-        UnrestrictedObjects.Add(messagePopupOkBtn.gameObject);
+        UnrestrictedObjects.Add(messagePopupOkBtn);
 
         GameView view = BaseView as GameView;
         // Storyline tutorials keep the inventory and the pause popup blocked as well.
