@@ -146,9 +146,9 @@ public class LockPickingScript : MiniGameView
 	
 	private void ResetGame()
 	{
-		foreach (GameObject obj in this.panels)
+		foreach (GameObject panel in this.panels)
 		{
-			LeanTween.cancel(obj);
+			LeanTween.cancel(panel);
 		}
 		LeanTween.cancel(this.key);
 		this.key.transform.position = this.initKeyPosition;
