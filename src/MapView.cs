@@ -74,10 +74,10 @@ public class MapView : BaseView
         if (isFirstLoad)
         {
             Preloader.SetActive(true);
-            GameObject UpperCloud = Preloader.transform.Find("upper").gameObject;
-            GameObject LowerCloud = Preloader.transform.Find("lower").gameObject;
-            LeanTween.moveLocalX(UpperCloud, 5f, 0.6f).setEase(LeanTweenType.easeInOutQuad).setDelay(1f);
-            LeanTween.moveLocalX(LowerCloud, -5f, 0.6f).setEase(LeanTweenType.easeInOutQuad).setDelay(1f);
+            GameObject upperCloud = Preloader.transform.Find("upper").gameObject;
+            GameObject lowerCloud = Preloader.transform.Find("lower").gameObject;
+            LeanTween.moveLocalX(upperCloud, 5f, 0.6f).setEase(LeanTweenType.easeInOutQuad).setDelay(1f);
+            LeanTween.moveLocalX(lowerCloud, -5f, 0.6f).setEase(LeanTweenType.easeInOutQuad).setDelay(1f);
             LeanTween.delayedCall(1f, Singleton<SoundManager>.Instance.PlayCloudTransitionSound);
             isFirstLoad = false;
         }
@@ -159,7 +159,7 @@ public class MapView : BaseView
             case StoryLine.LastLevel:
                 // Only shown once more than 60 levels are open, meaning past the four 15-level
                 // locations.
-                if (Singleton<GameEngine>.Instance.OpenLevelsRaw > 60)
+                if (Singleton<GameEngine>.Instance.OpenLevelsRaw > GameEngine.NumberOfLevelsInCurrentVersion)
                 {
                     StoryLineTutorials.AttachTutorial(gameObject, phase);
                 }
@@ -271,7 +271,7 @@ public class MapView : BaseView
         {
             // At level 60 the last location placeholder shows the coming soon popup instead of an
             // unlock offer.
-            if (location.UnlockQuestId.Equals("ComingSoon") && gameEngine.OpenedLevel == 60)
+            if (location.UnlockQuestId.Equals("ComingSoon") && gameEngine.OpenedLevel == GameEngine.NumberOfLevelsInCurrentVersion)
             {
                 ComingSoonPopup.Show();
             }
@@ -437,7 +437,7 @@ public class MapView : BaseView
 
     public void UnlockLocation(string unlockQuestId, bool moveCamera)
     {
-        LocationPreview location = GetLocationPreviwByQuestId(unlockQuestId);
+        LocationPreview location = GetLocationPreviewByQuestId(unlockQuestId);
 
         if (location != null)
         {
@@ -481,7 +481,7 @@ public class MapView : BaseView
         Invoke("ShowActiveQuest", delay);
     }
 
-    private LocationPreview GetLocationPreviwByQuestId(string questId)
+    private LocationPreview GetLocationPreviewByQuestId(string questId)
     {
         foreach (LocationPreview location in Locations)
         {
@@ -531,7 +531,7 @@ public class MapView : BaseView
 
     public void OnFBHelpClick()
     {
-        Application.OpenURL("https://www.facebook.com/Valtetia");
+        Application.OpenURL(GameEngine.FacebookHelpUrl);
     }
 
     public void OnRestorePurchases()
