@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 6: the fortune wheel scene.</summary>
+    /// <summary>The fortune wheel scene.</summary>
     public class FortuneWheelTest : GameTest
     {
         static void Reach(string scene) { Assert.True(Player.RunUntil(() => Application.loadedLevelName == scene), scene); }

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 15: the scene components that no script names.</summary>
+    /// <summary>The scene components that no script names.</summary>
     public class SceneComponentsTest : GameTest
     {
         static string Shown(DigitScript digits)
