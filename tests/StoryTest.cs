@@ -105,7 +105,7 @@ namespace Tests
         [Fact]
         public void RoomTwoAndThreeTutorialsLeadToTheKeyAndThePicture()
         {
-            var two = Room<Stage2Script>(2, v => Example.Build.Click("Key", "OnKeyClick", Rooms.Interactions, -1.5f, -1.5f));
+            var two = Room<Stage2Script>(2, v => Build.Click("Key", "OnKeyClick", Rooms.Interactions, -1.5f, -1.5f));
             TutorialController tutorial = Tutorial<Stage2Tutorial>(two);
             foreach (var step in new[] { "Key", "Slot1", "Door" })
             {
@@ -115,8 +115,8 @@ namespace Tests
             Assert.True(tutorial.IsComplete && two.IsDoorOpened());
             var three = Room<Stage3Script>(3, v =>
             {
-                Example.Build.Click("picture", "OnPictureClick", Rooms.Interactions, -1.5f, 1.5f).AddComponent<Rigidbody2D>().isKinematic = true;
-                Example.Build.Click("key", "OnKeyClick", Rooms.Interactions, 1.5f, -1.5f);
+                Build.Click("picture", "OnPictureClick", Rooms.Interactions, -1.5f, 1.5f).AddComponent<Rigidbody2D>().isKinematic = true;
+                Build.Click("key", "OnKeyClick", Rooms.Interactions, 1.5f, -1.5f);
             });
             tutorial = Tutorial<Stage3Tutorial>(three);
             Tap("key");
@@ -139,9 +139,9 @@ namespace Tests
             Assert.Equal(1f, Find("phone").GetComponent<SpriteRenderer>().color.a);
             var five = Room<Stage5Script>(5, v =>
             {
-                Example.Build.Sprite("VW", Rooms.Interactions, 1.5f, -1.5f).AddComponent<Rigidbody2D>();
-                Example.Build.Click("Key", "OnKeyClick", Rooms.Interactions, 1.5f, 1.5f);
-                Example.Build.Click("Box", "OnKeyClick", Rooms.Interactions, -1.5f, 1.5f);
+                Build.Sprite("VW", Rooms.Interactions, 1.5f, -1.5f).AddComponent<Rigidbody2D>();
+                Build.Click("Key", "OnKeyClick", Rooms.Interactions, 1.5f, 1.5f);
+                Build.Click("Box", "OnKeyClick", Rooms.Interactions, -1.5f, 1.5f);
             });
             tutorial = Tutorial<Stage5Tutorial>(five);
             Find("VW").transform.position = new Vector3(-0.5f, -1.5f);
@@ -159,10 +159,10 @@ namespace Tests
             var six = Room<CodeGameView>(6, v =>
             {
                 v.CodeTab = Rooms.CodeTab("82");
-                var stuff = Example.Build.Obj("TutorialStuff");
-                Example.Build.Sprite("eight", stuff).SetActive(false);
-                Example.Build.Sprite("two", stuff).SetActive(false);
-                Example.Build.Click("Code Toggle Button", "OnCodeTabToggleClick", null, -1.8f, 0.6f);
+                var stuff = Build.Obj("TutorialStuff");
+                Build.Sprite("eight", stuff).SetActive(false);
+                Build.Sprite("two", stuff).SetActive(false);
+                Build.Click("Code Toggle Button", "OnCodeTabToggleClick", null, -1.8f, 0.6f);
             });
             var tutorial = Tutorial<Stage6Tutorial>(six);
             Tap("Code Toggle Button");
@@ -181,9 +181,9 @@ namespace Tests
         {
             var seven = Room<GameView>(7, v =>
             {
-                var stuff = Example.Build.Obj("TutorialStuff");
-                Example.Build.Sprite("highlight_wall", stuff).SetActive(false);
-                Example.Build.Sprite("highlight_floor", stuff).SetActive(false);
+                var stuff = Build.Obj("TutorialStuff");
+                Build.Sprite("highlight_wall", stuff).SetActive(false);
+                Build.Sprite("highlight_floor", stuff).SetActive(false);
             });
             TutorialController tutorial = Tutorial<Stage7Tutorial>(seven);
             Assert.NotNull(Find("highlight_wall"));
