@@ -451,7 +451,7 @@ namespace UnityEngine
                 if (place != null) place(clone.transform);
             }
             finally { Flush(); }
-            return go != null ? (Object)clone : (Object)map[comp];
+            return go != null ? clone : map[comp];
         }
 
         private static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
