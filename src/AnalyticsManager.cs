@@ -38,7 +38,7 @@ public class AnalyticsManager
         googleAnalytics.LogEvent(LOCATION_UNLOCKED_CATEGORY, QUEST_ACTION, title, 1);
     }
 
-    public void LogLocationUnockedByPurchaseEvent(string title)
+    public void LogLocationUnlockedByPurchaseEvent(string title)
     {
         // Purchase unlocks set custom dimension 1 to "quests" so they can be told apart from coin
         // purchases.

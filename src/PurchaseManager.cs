@@ -151,7 +151,7 @@ public class PurchaseManager
         string id = GetUnlockQuestIdBySKU(sku);
         if(!gameEngine.questManager.GetQuestStatus(id).Equals(QuestStatus.Rewarded))
         {
-            gameEngine.analyticsManager.LogLocationUnockedByPurchaseEvent(id);
+            gameEngine.analyticsManager.LogLocationUnlockedByPurchaseEvent(id);
             gameEngine.questManager.SkipQuest(id);
             // Юнити тяжело предотвратить вызов метода у объекта, который ещё не инициализировался и обращаться к карте  нечего
             MapView mv = UnityEngine.Object.FindObjectOfType<MapView>();
