@@ -511,6 +511,6 @@ public class Inventory : AbstractInventory
 
     public void OnFacebookHelpClick()
     {
-        Application.OpenURL("https://www.facebook.com/Valtetia");
+        Application.OpenURL(GameEngine.FacebookHelpUrl);
     }
 }
